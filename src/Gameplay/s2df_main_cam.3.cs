@@ -1,0 +1,949 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Gameplay
+{
+    public partial class s2df_main_cam : MonoBehaviour
+    {
+        void ProcessRoomEntry()
+        {
+            ActivateCurrentRoomDoors();
+
+            bool isBossRoom = false;
+
+            int roomIndex = GetRoomIndex((int)CurrentRoom.x, (int)CurrentRoom.y);
+            if (roomIndex >= 0 && roomIndex < RoomStates.Length)
+            {
+                // States 3 and 13 both stand for a boss room, before and after it has been
+                // explored, so the boss setup runs on every entry.
+                if (RoomStates[roomIndex] == 3 || RoomStates[roomIndex] == 13)
+                {
+                    isBossRoom = true;
+
+                    bool isLastStage = progress.IsLastStage();
+                    SetupBossRoom(isLastStage);
+
+                    PrepareBossRoom();
+
+                    StartCoroutine(RunRoomEntry());
+                }
+            }
+
+            for (int i = 0; i < player_active.Length; i++)
+            {
+                if (IsPlayerActive(i))
+                {
+                    obj_player temp = player_heroes[i].GetComponent<obj_player>();
+                    if (temp)
+                    {
+                        if (isBossRoom)
+                        {
+                            temp.OnBossRoomEntered();
+                        }
+                        else
+                        {
+                            temp.OnRoomEntered();
+                        }
+                        ApplyLakHeal(i);
+                    }
+                }
+            }
+
+            if (Summons.Count > 0)
+            {
+                // The loop runs backwards so that KillUnit can remove entries from Summons without
+                // the loop skipping the next entry.
+                for (int i = Summons.Count - 1; i >= 0; i--)
+                {
+                    if (Summons[i] != null)
+                    {
+                        if (Summons[i].tag == "summon")
+                        {
+                            // Outside PvP only summons whose force is 2 are killed, so the other
+                            // summons follow the players into the new room; in PvP every summon is
+                            // killed when a room is entered.
+                            if (!modePVP)
+                            {
+                                ActorBase temp = Summons[i].GetComponent<ActorBase>();
+                                if (temp && temp.force != 2)
+                                {
+                                    continue;
+                                }
+                            }
+                            KillUnit(Summons[i]);
+                        }
+                    }
+                }
+            }
+
+            for (int j = 0; j < player_active.Length; j++)
+            {
+                if (IsPlayerActive(j))
+                {
+                    AssignHeroToSlot(j);
+                }
+            }
+
+        }
+
+        IEnumerator RunRoomEntry()
+        {
+            yield return null;
+        }
+
+
+        void ActivateRoomDoors(float x, float y)
+        {
+            int roomIndex = GetRoomIndex((int)x, (int)y);
+            if (roomIndex < 0 || roomIndex >= RoomStates.Length)
+            {
+                return;
+            }
+
+            // Only children tagged room_changer are treated as doors, and each one is expected to
+            // carry a RoomDoor component.
+            foreach (Transform child in EnemyObjects[roomIndex].transform)
+            {
+                GameObject childObject = child.gameObject;
+                if (childObject.tag == "room_changer")
+                {
+                    RoomDoor roomDoor = childObject.GetComponent<RoomDoor>();
+                    roomDoor.Activate();
+                }
+            }
+
+        }
+
+        public void ActivateCurrentRoomDoors()
+        {
+            ActivateRoomDoors(CurrentRoom.x, CurrentRoom.y);
+        }
+
+        public void MoveThroughDoor(GameObject doorObject)
+        {
+            if (!CanMove)
+                return;
+
+            if (doorObject.GetComponent<RoomDoor>() == null)
+                return;
+
+            // CanMove is cleared while EnterRoom runs so that a second door trigger cannot start a
+            // nested move; it is set back once the move is done.
+            CanMove = false;
+
+            int door_exit = doorObject.GetComponent<RoomDoor>().move_to;
+            float targetX = CurrentRoom.x;
+            float targetY = CurrentRoom.y;
+
+            Vector2 entryPoint = new Vector2(0f, 0f);
+
+            // move_to 0 means east, 1 means south (y - 1), 2 means west, and any other value means
+            // north. Each entry point lies just inside the opposite wall of the next room, in
+            // local tile coordinates.
+            if (door_exit == 0)
+            {
+                targetX += 1f;
+                entryPoint = new Vector2(1f, 4f);
+            }
+            else if (door_exit == 2)
+            {
+                targetX -= 1f;
+                entryPoint = new Vector2(17f, 4f);
+            }
+            else if (door_exit == 1)
+            {
+                targetY -= 1f;
+                entryPoint = new Vector2(9f, 7f);
+            }
+            else
+            {
+                targetY += 1f;
+                entryPoint = new Vector2(9f, 1f);
+            }
+
+            EnterRoom(targetX, targetY, entryPoint);
+
+            CanMove = true;
+        }
+
+        void EnterRoom(float x, float y, Vector2 entryPoint)
+        {
+            ResetShields();
+
+            // A negative entry point means a direct placement with no walk through a door, so the
+            // previous room, its shifts and the last-floor marker are kept as they are.
+            if (entryPoint.x >= 0f && entryPoint.y >= 0f)
+            {
+                int previousIndex = GetRoomIndex((int)CurrentRoom.x, (int)CurrentRoom.y);
+                if (previousIndex >= 0 && previousIndex < RoomStates.Length)
+                {
+                    PreviousRoom = EnemyObjects[previousIndex];
+
+                    PrevShiftY = ShiftY;
+                    PrevShiftX = ShiftX;
+                }
+
+                // The floor marker sits at the floored centre of the room being left; for example,
+                // with CurrentRoom.x = 2 and RoomStepX = 18 the x position is Floor(2.5 * 18) =
+                // 45.
+                Vector2 lastFloorPos = new Vector2(Mathf.Floor((CurrentRoom.x + 0.5f) * RoomStepX), Mathf.Floor((CurrentRoom.y + 0.5f) * RoomStepY));
+                floor_last.transform.position = new Vector3(lastFloorPos.x, lastFloorPos.y, floor_last.transform.position.z);
+            }
+
+            CurrentRoom = new Vector2(x, y);
+
+            CameraTarget = new Vector3(CameraOrigin.x + x * RoomStepX, CameraOrigin.y + y * RoomStepY, transform.position.z);
+            // The minimap moves by one room step plus a small extra per cell in each axis; for
+            // example, with x = 2 the x target is -0.231 + 0.7582 + 2 * RoomStepX.
+            MinimapTarget = new Vector3(-0.231f + x * 0.3791f + x * RoomStepX, 8.7f + y * 0.2167f + y * RoomStepY, Minimap_at_room.transform.position.z);
+            // With a negative entry point the camera and minimap jump straight to their targets;
+            // otherwise only the targets are set here and the actual movement happens elsewhere.
+            if (entryPoint.x < 0f)
+            {
+                transform.position = CameraTarget;
+
+                Minimap_at_room.transform.position = MinimapTarget;
+            }
+
+            Vector2 currentFloorPos = new Vector2(Mathf.Floor((x + 0.5f) * RoomStepX), Mathf.Floor((y + 0.5f) * RoomStepY));
+            floor_current.transform.position = new Vector3(currentFloorPos.x, currentFloorPos.y, floor_current.transform.position.z);
+
+            RevealNeighbours((int)x, (int)y);
+
+            int roomIndex = GetRoomIndex((int)x, (int)y);
+            if (roomIndex < 0 || roomIndex >= RoomStates.Length)
+                return;
+
+            // Both 3 and 13 are tested because a boss room keeps its type after being explored,
+            // when its state has had 10 added to it.
+            if (RoomStates[roomIndex] == 3 || RoomStates[roomIndex] == 13)
+            {
+                bool isFinalDungeon = atDungeon == 6 || atDungeon == 13 || atDungeon == 20;
+                if (AudioEnabled)
+                    audioManager.PlayBossMusic(isFinalDungeon);
+            }
+
+            CurrentRoomObject = EnemyObjects[roomIndex];
+            CurrentRoomObject.SetActive(true);
+
+            // Types 2 and 4, and their explored forms 12 and 14, get their doors opened as soon as
+            // the room is entered; other room types leave the doors to ProcessRoomEntry or other
+            // callers.
+            if (RoomStates[roomIndex] == 2 || RoomStates[roomIndex] == 12 || RoomStates[roomIndex] == 4 || RoomStates[roomIndex] == 14)
+            {
+                ActivateCurrentRoomDoors();
+            }
+
+            MinimapCells[roomIndex].GetComponent<SpriteRenderer>().color = ActiveColor;
+            UpdateMinimap();
+
+            if (entryPoint.x >= 0f && entryPoint.y >= 0f)
+            {
+                // The entry point is local to the room, so it is shifted by the room's position on
+                // the grid; z = -1 keeps the players in front of the room's tiles.
+                Vector3 spawnPos = new Vector3(entryPoint.x + CurrentRoom.x * RoomStepX, entryPoint.y + CurrentRoom.y * RoomStepY, -1f);
+
+                // A single player is placed exactly at the entry point. With two or more players,
+                // each one is moved 0.25 diagonally by player number so they do not stack on one
+                // spot.
+                if (CountActivePlayers() == 1)
+                {
+                    foreach (GameObject player in players)
+                    {
+                        player.transform.position = spawnPos;
+                    }
+                }
+                else
+                {
+                    float offset = 0.25f;
+                    foreach (GameObject player in players)
+                    {
+                        var comp = player.GetComponent<obj_player>();
+                        // The range check stops IsPlayerActive from being called with a
+                        // PLAYER_number that lies outside player_active.
+                        if (comp.PLAYER_number >= 0 && comp.PLAYER_number < player_active.Length)
+                        {
+                            if (IsPlayerActive(comp.PLAYER_number))
+                            {
+                                Vector3 targetPos = new Vector3(spawnPos.x, spawnPos.y, -1f);
+                                switch (comp.PLAYER_number)
+                                {
+                                    case 0:
+                                        targetPos.x += offset;
+                                        targetPos.y += offset;
+                                        break;
+                                    case 1:
+                                        targetPos.x += offset;
+                                        targetPos.y -= offset;
+                                        break;
+                                    case 2:
+                                        targetPos.x -= offset;
+                                        targetPos.y += offset;
+                                        break;
+                                    default:
+                                        targetPos.x -= offset;
+                                        targetPos.y -= offset;
+                                        break;
+                                }
+                                player.transform.position = targetPos;
+                            }
+                        }
+                    }
+                }
+            }
+
+            TickAllAi();
+        }
+
+        public void ResetShields()
+        {
+            // Every entry in the skill shield flags is set back to true each time a room is
+            // entered.
+            for (int i = 0; i < roomSkillShield.Length; i++)
+            {
+                roomSkillShield[i] = true;
+            }
+        }
+
+        void RevealNeighbours(int x, int y)
+        {
+            bool[] neighbours = GetNeighbours(x, y);
+
+            // Directions 0 to 3 line up with the door move_to values, so the neighbour revealed in
+            // each direction matches the room that door leads into.
+            for (int i = 0; i <= 3; i++)
+            {
+                if (neighbours[i])
+                {
+                    int nx = x;
+                    int ny = y;
+
+                    if (i == 0)
+                    {
+                        nx++;
+                    }
+                    else if (i == 1)
+                    {
+                        ny--;
+                    }
+                    else if (i == 2)
+                    {
+                        nx--;
+                    }
+                    else
+                    {
+                        ny++;
+                    }
+
+                    RevealRoom(nx, ny);
+                }
+            }
+        }
+
+        void ExploreRoom(int x, int y)
+        {
+            // Coordinates are checked against the map size before indexing, so neighbours that
+            // fall off the map edge are skipped.
+            if (x < 0 || y < 0 || x >= MapWidth || y >= MapHeight)
+                return;
+
+            int roomIndex = GetRoomIndex(x, y);
+
+            if (roomIndex < 0 || roomIndex >= RoomStates.Length)
+                return;
+
+            // State 0 stands for an empty grid cell with no room, so nothing is generated for it
+            // and it is never shown on the minimap.
+            if (RoomStates[roomIndex] == 0)
+                return;
+
+            // States of 10 or more mark rooms whose content has already been generated (see the +=
+            // 10 at the end), so re-entering never spawns tiles, enemies or items twice.
+            if (RoomStates[roomIndex] >= 10)
+                return;
+
+            MinimapCells[roomIndex].GetComponent<SpriteRenderer>().color = ClearedColor;
+            // The minimap icons are only changed when all three sprites exist; this avoids
+            // indexing minimapImg[2] past the end of a shorter array.
+            if (minimapImg.Length > 2)
+            {
+                if (RoomStates[roomIndex] == 3)
+                {
+                    MinimapCells[roomIndex].GetComponent<SpriteRenderer>().sprite = minimapImg[2];
+                }
+                else if (RoomStates[roomIndex] == 4)
+                {
+                    MinimapCells[roomIndex].GetComponent<SpriteRenderer>().sprite = minimapImg[1];
+                }
+                else
+                {
+                    MinimapCells[roomIndex].GetComponent<SpriteRenderer>().sprite = minimapImg[0];
+                }
+
+                if (RoomStates[roomIndex] == 2)
+                {
+                    MinimapCells[roomIndex].SetActive(true);
+                }
+
+                if (RoomStates[roomIndex] == 3)
+                {
+                    // A boss cell that has not been visited is only shown on the minimap when the
+                    // trickster bonus holds.
+                    if (HasTricksterBonusOne())
+                        MinimapCells[roomIndex].SetActive(true);
+                }
+            }
+
+            // This array is the room's own entry in map_tiles, not a copy, so every edit made
+            // below is written into map_tiles as well.
+            int[] tiles = map_tiles[roomIndex];
+
+            bool handled = GenerateRoomContent(ref tiles, x, y, roomIndex, RoomStates[roomIndex]);
+            if (handled)
+            {
+                // Marking the room as explored by adding 10 means a second call returns early at
+                // the ">= 10" check, so content is generated at most once per room; a fixed layout
+                // that was handled skips the random generation below.
+                RoomStates[roomIndex] += 10;
+                return;
+            }
+
+            if (modePVP)
+            {
+                // PvP rooms get either walls along rows 0 and 6 or one wall across a middle row (2
+                // to 4), plus walls in columns 0 and 16. Code 2 then overwrites the four corner
+                // blocks to clear them.
+                int column = 0;
+                if (Random.Range(1, 101) <= 50)
+                {
+                    int row = 0;
+
+                    for (int i = 0; i < tiles_width; i++)
+                    {
+                        tiles[row * tiles_width + i] = 1;
+                    }
+
+                    row = 6;
+
+                    for (int i = 0; i < tiles_width; i++)
+                    {
+                        tiles[row * tiles_width + i] = 1;
+                    }
+                }
+                else
+                {
+                    int row = Random.Range(2, 5);
+
+                    for (int i = 0; i < tiles_width; i++)
+                    {
+                        tiles[row * tiles_width + i] = 1;
+                    }
+                }
+
+                column = 0;
+                for (int i = 0; i < tiles_height; i++)
+                {
+                    tiles[i * tiles_width + column] = 1;
+                }
+
+                column = 16;
+                for (int i = 0; i < tiles_height; i++)
+                {
+                    tiles[i * tiles_width + column] = 1;
+                }
+
+
+                for (int i = 0; i <= 6; i++)
+                {
+                    if (i < 2 || i > 4)
+                    {
+                        for (int j = 0; j <= 16; j++)
+                        {
+                            if (j < 2 || j > 14)
+                            {
+                                tiles[i * tiles_width + j] = 2;
+                            }
+                        }
+                    }
+                }
+            }
+            else
+            {
+                // The random row falls in 1 to 5 and the random column in 6 to 10, so the cross of
+                // 1s never lies on the outer rows. Code 2 then clears the centre and each doorway
+                // that has a neighbour.
+                int row = Random.Range(1, 6);
+                int column = Random.Range(6, 11);
+
+                for (int col = 0; col < tiles_width; col++)
+                {
+                    tiles[row * tiles_width + col] = 1;
+                }
+
+                for (int r = 0; r < tiles_height; r++)
+                {
+                    tiles[r * tiles_width + column] = 1;
+                }
+
+                // Neighbour indices follow the same order as door directions: 0 is east, 1 is
+                // south, 2 is west and 3 is north. Each open side gets its doorway tiles set to 2.
+                bool[] neighbours = GetNeighbours(x, y);
+
+                if (RoomStates[roomIndex] == 2 || RoomStates[roomIndex] == 3 || RoomStates[roomIndex] == 4)
+                {
+                    for (int i = 2; i <= 4; i++)
+                    {
+                        for (int j = 6; j <= 10; j++)
+                        {
+                            tiles[i * tiles_width + j] = 2;
+                        }
+                    }
+                }
+
+                if (neighbours[3])
+                {
+                    for (int i = 5; i <= 6; i++)
+                    {
+                        for (int j = 7; j <= 9; j++)
+                        {
+                            tiles[i * tiles_width + j] = 2;
+                        }
+                    }
+                }
+
+                if (neighbours[1])
+                {
+                    for (int i = 0; i <= 1; i++)
+                    {
+                        for (int j = 7; j <= 9; j++)
+                        {
+                            tiles[i * tiles_width + j] = 2;
+                        }
+                    }
+                }
+
+                if (neighbours[0])
+                {
+                    for (int i = 2; i <= 4; i++)
+                    {
+                        for (int j = 15; j <= 16; j++)
+                        {
+                            tiles[i * tiles_width + j] = 2;
+                        }
+                    }
+                }
+
+                if (neighbours[2])
+                {
+                    for (int i = 2; i <= 4; i++)
+                    {
+                        for (int j = 0; j <= 1; j++)
+                        {
+                            tiles[i * tiles_width + j] = 2;
+                        }
+                    }
+                }
+            }
+
+            int enemyCount = 0;
+
+            if (RoomStates[roomIndex] == 1 || RoomStates[roomIndex] == 3 || RoomStates[roomIndex] == 5 || RoomStates[roomIndex] == 6)
+            {
+                PlaceObstacles(ref tiles, RoomStates[roomIndex]);
+
+                PlaceEnemies(ref tiles, RoomStates[roomIndex], ref enemyCount);
+
+                // When the first pass places more than one enemy, three more passes are run, so
+                // rooms that have enemies at all end up with noticeably more of them.
+                if (enemyCount > 1)
+                {
+                    PlaceEnemies(ref tiles, RoomStates[roomIndex], ref enemyCount);
+                    PlaceEnemies(ref tiles, RoomStates[roomIndex], ref enemyCount);
+                    PlaceEnemies(ref tiles, RoomStates[roomIndex], ref enemyCount);
+                }
+            }
+
+            PlaceItems(ref tiles, RoomStates[roomIndex], enemyCount);
+
+            if (RoomStates[roomIndex] == 1 || RoomStates[roomIndex] == 6)
+            {
+                PlaceChest(ref tiles, RoomStates[roomIndex]);
+            }
+
+            SpawnRoomTiles(ref tiles, x, y, roomIndex, RoomStates[roomIndex]);
+
+            RoomStates[roomIndex] += 10;
+        }
+
+        void RevealRoom(int x, int y)
+        {
+            if (x < 0 || y < 0 || x >= MapWidth || y >= MapHeight)
+                return;
+
+            int roomIndex = GetRoomIndex(x, y);
+
+            if (roomIndex < 0 || roomIndex >= RoomStates.Length)
+                return;
+
+            if (RoomStates[roomIndex] == 0)
+                return;
+
+            MinimapCells[roomIndex].SetActive(true);
+        }
+
+        bool GenerateRoomContent(ref int[] tiles, int x, int y, int roomIndex, int roomType)
+        {
+            GameObject room = EnemyObjects[roomIndex];
+            // The origin is offset by 1 in each axis from the room's grid corner, so spawns land
+            // in local tile coordinates inside the room; the tutorial layouts place props relative
+            // to this point.
+            Vector2 origin = new Vector2(x * RoomStepX + 1f, y * RoomStepY + 1f);
+
+            int playerCount = CountActivePlayers();
+
+            if (roomType == 3 || roomType == 13)
+            {
+                // BuildStageTiles decides whether the boss room gets a fixed layout. Only then are
+                // the boss floor and the abyss edges added, and if it fails, normal generation
+                // continues.
+                bool built = BuildStageTiles(ref tiles, x, y, roomIndex, room, origin, playerCount);
+
+                if (built)
+                {
+                    GameObject floor = GameHelpers.SpawnPooled(fix_objs, "floor_boss", origin.x + tiles_width / 2, origin.y + tiles_height / 2);
+                    PickupObjects.Add(floor);
+
+                    UpdateAbyssTiles(room, roomIndex);
+                }
+
+                return built;
+            }
+            else
+            {
+                if (IsTutorialStage())
+                {
+                    // Tutorial layouts 6, 8 and 9 return false so they get the normal random
+                    // generation. Any other layout value with no matching branch still returns
+                    // true and gets nothing spawned apart from the abyss update.
+                    if (RoomLayouts[roomIndex] == 6 || RoomLayouts[roomIndex] == 8 || RoomLayouts[roomIndex] == 9)
+                        return false;
+
+                    if (RoomLayouts[roomIndex] == 1)
+                    {
+                        GameObject hint = GameHelpers.SpawnPooled(room, "Tutorial/qm0", origin.x + 14f, origin.y + 3f);
+                        BuffedObjects.Add(hint);
+
+                        for (int i = 3; i <= 6; i++)
+                        {
+                            for (int j = 0; j < tiles_width; j++)
+                            {
+                                float rowPos = i;
+                                float colPos = j;
+
+                                if (i == 6)
+                                {
+                                    switch (j)
+                                    {
+                                        case 7:
+                                        case 9:
+                                            GameObject torch = GameHelpers.SpawnPooled(room, "Destrs/0_torch_0", origin.x + colPos, origin.y + rowPos);
+                                            BuffedObjects.Add(torch);
+                                            break;
+                                    }
+                                }
+                                if (i == 3)
+                                {
+                                    if (j == 2)
+                                    {
+                                        GameObject torch = GameHelpers.SpawnPooled(room, "Destrs/0_torch_0", origin.x + colPos, origin.y + rowPos);
+                                        BuffedObjects.Add(torch);
+                                    }
+                                }
+
+                            }
+                        }
+                    }
+                    else if (RoomLayouts[roomIndex] == 2)
+                    {
+                        GameObject hint = GameHelpers.SpawnPooled(room, "Tutorial/qm1", origin.x + 2f, origin.y + 1f);
+                        BuffedObjects.Add(hint);
+
+
+                        string[] enemyNames = { "Ghost0" };
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, 2f, 4f, playerCount, enemyNames);
+                        enemyNames = new string[] { "HeadlessTutNoShield" };
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, 14f, 4f, playerCount, enemyNames);
+
+                        for (int i = 0; i <= 6; i++)
+                        {
+                            for (int j = 0; j < tiles_width; j++)
+                            {
+                                float rowPos = i;
+                                float colPos = j;
+
+
+                                // These are the low blocks for layout 2: columns 4 and 12 on rows
+                                // 2 to 3, column 5 on rows 2 to 6, and column 11 across the full
+                                // height, which forms a wall between the two enemies.
+                                if ((j == 4 && i >= 2 && i <= 3) || (j == 5 && i >= 2 && i <= 6) || (j == 11 && i >= 0 && i <= 6) || (j == 12 && i >= 2 && i <= 3))
+                                {
+                                    GameObject block = GameHelpers.SpawnPooled(room, "Destrs/0_low_" + UnityEngine.Random.Range(0, 6), origin.x + colPos, origin.y + rowPos);
+                                    BuffedObjects.Add(block);
+                                }
+
+                                if (i == 5)
+                                {
+                                    switch (j)
+                                    {
+                                        case 2:
+                                        case 14:
+                                            GameObject torch = GameHelpers.SpawnPooled(room, "Destrs/0_torch_0", origin.x + colPos, origin.y + rowPos);
+                                            BuffedObjects.Add(torch);
+                                            break;
+                                    }
+                                }
+                                if (i == 1)
+                                {
+                                    if (j == 14)
+                                    {
+                                        GameObject torch = GameHelpers.SpawnPooled(room, "Destrs/0_torch_0", origin.x + colPos, origin.y + rowPos);
+                                        BuffedObjects.Add(torch);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    else if (RoomLayouts[roomIndex] == 3)
+                    {
+                        GameObject hint = GameHelpers.SpawnPooled(room, "Tutorial/qm2", origin.x + 3f, origin.y + 5f);
+                        BuffedObjects.Add(hint);
+
+                        string[] enemyNames = { "HeadlessTutShieldX" };
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, 13f, 5f, playerCount, enemyNames);
+                        enemyNames = new string[] { "HeadlessTutShieldA" };
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, 13f, 1f, playerCount, enemyNames);
+
+                        for (int i = 0; i <= 6; i++)
+                        {
+                            for (int j = 0; j < tiles_width; j++)
+                            {
+                                float rowPos = i;
+                                float colPos = j;
+
+                                // The abyss cells taper off at each corner: three tiles deep on
+                                // rows 0 and 6, two on rows 1 and 5, and one on rows 2 and 4.
+                                if (((i == 0 || i == 6) && (j <= 2 || j >= 14)) || ((i == 1 || i == 5) && (j <= 1 || j >= 15)) || ((i == 2 || i == 4) && (j == 0 || j == 16)))
+                                {
+                                    GameObject abyss = GameHelpers.SpawnPooled(room, "Room/abyss", origin.x + colPos, origin.y + rowPos);
+                                    Abysses.Add(abyss);
+                                }
+
+                                if (j >= 7 && j <= 9)
+                                {
+                                    GameObject block = GameHelpers.SpawnPooled(room, "Destrs/0_low_" + UnityEngine.Random.Range(0, 6), origin.x + colPos, origin.y + rowPos);
+                                    BuffedObjects.Add(block);
+                                }
+                                if (i == 1)
+                                {
+                                    if (j == 3)
+                                    {
+                                        GameObject torch = GameHelpers.SpawnPooled(room, "Destrs/0_torch_0", origin.x + colPos, origin.y + rowPos);
+                                        BuffedObjects.Add(torch);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    else if (RoomLayouts[roomIndex] == 10)
+                    {
+                        GameObject hint = GameHelpers.SpawnPooled(room, "Tutorial/qm3", origin.x + 8f, origin.y + 1f);
+                        BuffedObjects.Add(hint);
+
+                        string[] enemyNames = { "HeadlessTutShieldB" };
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, 5f, 5f, playerCount, enemyNames);
+                        enemyNames = new string[] { "HeadlessTutShieldY" };
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, 11f, 5f, playerCount, enemyNames);
+
+                        for (int i = 0; i <= 6; i++)
+                        {
+                            for (int j = 0; j < tiles_width; j++)
+                            {
+                                float rowPos = i;
+                                float colPos = j;
+
+                                if ((i <= 1 || i >= 4) && (j <= 2 || j >= 14))
+                                {
+                                    GameObject abyss = GameHelpers.SpawnPooled(room, "Room/abyss", origin.x + colPos, origin.y + rowPos);
+                                    Abysses.Add(abyss);
+                                }
+
+                                if (i == 4)
+                                {
+                                    if (j >= 3 && j <= 13)
+                                    {
+                                        GameObject block = GameHelpers.SpawnPooled(room, "Destrs/0_low_" + UnityEngine.Random.Range(0, 6), origin.x + colPos, origin.y + rowPos);
+                                        BuffedObjects.Add(block);
+                                    }
+                                }
+                                if (i == 2)
+                                {
+                                    if (j == 1 || j == 15)
+                                    {
+                                        GameObject torch = GameHelpers.SpawnPooled(room, "Destrs/0_torch_0", origin.x + colPos, origin.y + rowPos);
+                                        BuffedObjects.Add(torch);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    else if (RoomLayouts[roomIndex] == 4)
+                    {
+                        GameObject hint = GameHelpers.SpawnPooled(room, "Tutorial/qm4", origin.x + 8f, origin.y + 1f);
+                        BuffedObjects.Add(hint);
+
+                        string[] enemyNames = { "HeadlessTutShieldB" };
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, 14f, 3f, playerCount, enemyNames);
+                        enemyNames = new string[] { "Skeleton0" };
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, 8f, 3f, playerCount, enemyNames);
+                        enemyNames = new string[] { "HeadlessTutShieldA" };
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, 8f, 6f, playerCount, enemyNames);
+
+                        for (int i = 0; i <= 6; i++)
+                        {
+                            for (int j = 0; j < tiles_width; j++)
+                            {
+                                float rowPos = i;
+                                float colPos = j;
+
+                                if (((i == 2 || i == 4 || i == 5) && (j >= 7 && j <= 9)) || (i == 1 && (j == 5 || j == 11)) || (i == 2 && (j == 5 || j == 6 || j == 10 || j == 11)))
+                                {
+                                    GameObject abyss = GameHelpers.SpawnPooled(room, "Room/abyss", origin.x + colPos, origin.y + rowPos);
+                                    Abysses.Add(abyss);
+                                }
+
+                                if (i == 5 || i == 6)
+                                {
+                                    if (j <= 4 || j >= 12)
+                                    {
+                                        GameObject prop;
+                                        if ((i == 5 && j == 4) || (i == 5 && j == 12))
+                                        {
+                                            prop = GameHelpers.SpawnPooled(room, "Destrs/0_torch_0", origin.x + colPos, origin.y + rowPos);
+                                        }
+                                        else
+                                        {
+                                            prop = GameHelpers.SpawnPooled(room, "Destrs/0_low_" + UnityEngine.Random.Range(0, 6), origin.x + colPos, origin.y + rowPos);
+                                        }
+                                        BuffedObjects.Add(prop);
+                                    }
+                                }
+                            }
+                        }
+
+                        GameObject leftPillar = GameHelpers.SpawnPooled(room, "Destrs/0_high_0", origin.x + 2f, origin.y + 1f);
+                        BuffedObjects.Add(leftPillar);
+
+                        GameObject rightPillar = GameHelpers.SpawnPooled(room, "Destrs/0_high_1", origin.x + 14f, origin.y + 1f);
+                        BuffedObjects.Add(rightPillar);
+                    }
+                    else if (RoomLayouts[roomIndex] == 5)
+                    {
+                        GameObject hint = GameHelpers.SpawnPooled(room, "Tutorial/qm5", origin.x + 11f, origin.y + 1f);
+                        BuffedObjects.Add(hint);
+
+                        string[] enemyNames = { "Spider1" };
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, 12f, 5f, playerCount, enemyNames);
+                        enemyNames = new string[] { "Skeleton0" };
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, 6f, 1f, playerCount, enemyNames);
+                        enemyNames = new string[] { "Skeleton0" };
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, 12f, 3f, playerCount, enemyNames);
+                        
+
+                        for (int i = 0; i <= 6; i++)
+                        {
+                            for (int j = 0; j < tiles_width; j++)
+                            {
+                                float rowPos = i;
+                                float colPos = j;
+
+                                if ((i>=3 && i<=5 && j>=15) || (i==4 && j==14) || (i<=1 && j<=3))
+                                {
+                                    GameObject abyss = GameHelpers.SpawnPooled(room, "Room/abyss", origin.x + colPos, origin.y + rowPos);
+                                    Abysses.Add(abyss);
+                                }
+                                
+                                if((i==5 || i==6) && j<=3 || ((i>=3 && i<=5) && (j>=7 && j<=9)) || (i<=1 && j>=13))
+                                {
+                                    if (i == 6 && j == 0)
+                                    {
+                                        GameObject prop = GameHelpers.SpawnPooled(room, "Destrs/0_high_0", origin.x + colPos, origin.y + rowPos);
+                                        BuffedObjects.Add(prop);
+                                    }
+                                    else if (i == 0 && j == 16)
+                                    {
+                                        GameObject prop = GameHelpers.SpawnPooled(room, "Destrs/0_high_1", origin.x + colPos, origin.y + rowPos);
+                                        BuffedObjects.Add(prop);
+                                    }
+                                    else
+                                    {
+                                        GameObject prop = GameHelpers.SpawnPooled(room, "Destrs/0_low_" + UnityEngine.Random.Range(0, 6), origin.x + colPos, origin.y + rowPos);
+                                        BuffedObjects.Add(prop);
+                                    }
+                                }
+                            }
+                        }
+
+                        GameObject upperTorch = GameHelpers.SpawnPooled(room, "Destrs/0_torch_0", origin.x + 2f, origin.y + 4f);
+                        BuffedObjects.Add(upperTorch);
+
+                        GameObject lowerTorch = GameHelpers.SpawnPooled(room, "Destrs/0_torch_0", origin.x + 2f, origin.y + 2f);
+                        BuffedObjects.Add(lowerTorch);
+                    }
+                    else if (RoomLayouts[roomIndex] == 7)
+                    {
+                        GameObject hint = GameHelpers.SpawnPooled(room, "Tutorial/qm6", origin.x + 2f, origin.y + 5f);
+                        BuffedObjects.Add(hint);
+
+                        for (int i = 1; i <= 6; i++)
+                        {
+                            for (int j = 0; j < tiles_width; j++)
+                            {
+                                float rowPos = i;
+                                float colPos = j;
+
+                                if((i==1 || i==5) && (j==14 || j==15))
+                                {
+                                    GameObject prop = GameHelpers.SpawnPooled(room, "Destrs/0_high_1", origin.x + colPos, origin.y + rowPos);
+                                    BuffedObjects.Add(prop);
+                                }
+                            }
+                        }
+
+                        // Integer division puts this at the room's centre tile; for example, with
+                        // tiles_width = 17 the x offset is 8.
+                        GameObject giant = GameHelpers.SpawnPooled(room, "Destrs/0_giant", origin.x + tiles_width/2, origin.y + tiles_height/2);
+                        BuffedObjects.Add(giant);
+
+                        GameObject leftTorch = GameHelpers.SpawnPooled(room, "Destrs/0_torch_0", origin.x + 6f, origin.y + tiles_height/2);
+                        BuffedObjects.Add(leftTorch);
+
+                        GameObject rightTorch = GameHelpers.SpawnPooled(room, "Destrs/0_torch_0", origin.x + 10f, origin.y + tiles_height / 2);
+                        BuffedObjects.Add(rightTorch);
+
+                        GameObject floor = GameHelpers.SpawnPooled(fix_objs, "floor_treasure", origin.x + tiles_width / 2, origin.y + tiles_height / 2);
+                        PickupObjects.Add(floor);
+                    }
+
+                    // This runs after all the Room/abyss pieces for the layout have been spawned,
+                    // so the update can see every one of them.
+                    UpdateAbyssTiles(room, roomIndex);
+
+                    return true;
+                }
+
+                return false;
+            }
+        }
+    }
+}
