@@ -47,6 +47,9 @@ namespace Gameplay
         // the currently relevant active player, -1 means undetermined
         [HideInInspector] public int acPlayer = -1;
 
+        // the player slot whose select starts the versus level, -1 means none
+        [HideInInspector] public int guiSlotPVP = -1;
+
         // entered name characters per player
         private List<List<string>> nameInput = new List<List<string>>();
         private int maxNameLength = 8;
@@ -2194,6 +2197,12 @@ namespace Gameplay
             }
 
             this.CreateHero(playerID, heroName);
+        }
+
+        public void ResetPlayerNameTo(int playerID, string name)
+        {
+            this.ResetNameInput(playerID);
+            this.sideScroller.heroNames[playerID] = name;
         }
 
         private void ResetNameInput(int playerID)

@@ -139,6 +139,21 @@ namespace Gameplay
         }
 
 
+        /// <summary>
+        /// Makes the data folders and reads this installation's token from options/system,
+        /// drawing and storing a new one on the first start.
+        /// </summary>
+        public static void gi(ref int systemToken)
+        {
+            EnsureDirectories();
+            string _path = OptionsDir + "/system";
+
+            int.TryParse(ReadTextFile(_path), out systemToken);
+            if (systemToken > 0) { return; }
+
+            systemToken = UnityEngine.Random.Range(1, int.MaxValue);
+            WriteTextFile(_path, systemToken.ToString());
+        }
         public static void SaveGameData(ref List<int> indexes)
         {
             string _path = OptionsDir + "/game";

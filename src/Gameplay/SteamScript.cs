@@ -138,6 +138,16 @@ namespace Gameplay
             }
         }
 
+        public bool ja()
+        {
+            throw new System.NotImplementedException("issue #11 Steam");
+        }
+
+        public void jb()
+        {
+            throw new System.NotImplementedException("issue #11 Steam");
+        }
+
         public void UnlockAchievement(string achievement)
         {
             if (!SteamManager.Initialized) return;

@@ -380,7 +380,7 @@ namespace Gameplay
 				// the others to state 0.
 				for (int i = 0; i < 4; i++)
 				{
-					if (i == sci.mainSlot)
+					if (i == sci.acPlayer)
 						sci.ChangeState(i, 9);
 					else
 						sci.ChangeState(i, 0);
@@ -390,20 +390,20 @@ namespace Gameplay
 			{
 				// Versus, Options and Credits react only when the main slot makes the choice.
 				// Other slots are ignored.
-				if (x == sci.mainSlot)
+				if (x == sci.acPlayer)
 					sci.ChangeState(x, 15);
 			}
 			else if (hS == indexOptions)
 			{
-				if (x == sci.mainSlot)
+				if (x == sci.acPlayer)
 					sci.ChangeState(x, 19);
 			}
 			else if (hS == indexCredits)
 			{
-				if (x == sci.mainSlot)
+				if (x == sci.acPlayer)
 					sci.ChangeState(x, 35);
 			}
-			else if (x == sci.mainSlot)
+			else if (x == sci.acPlayer)
 				sci.QuitGame(x);
 		}
 

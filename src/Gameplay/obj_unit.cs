@@ -471,7 +471,7 @@ namespace Gameplay
 
             if (UNIT_HP > 0 && ai_script)
             {
-                if (ai_script.angerOnLife) { ai_script.changeAnger(UNIT_HP / max_HP); }
+                if (ai_script.angerOnLife) { ai_script.ScaleAngerByHealth(UNIT_HP / max_HP * 100f); }
             }
 
             if (hb_script) { hb_script.updateHealthBarSize(UNIT_HP / max_HP); }
@@ -678,7 +678,7 @@ namespace Gameplay
             skillCharge = GameHelpers.AppendItem(skillCharge, 0f);
             if (ai_script)
             {
-                ai_script.recountActiveSkills();
+                ai_script.RebuildZones();
             }
         }
         public void EnableCharge(int nr)
@@ -699,7 +699,7 @@ namespace Gameplay
             skillCD[slot] = 0;
             if (ai_script)
             {
-                ai_script.recountActiveSkills();
+                ai_script.RebuildZones();
             }
         }
 

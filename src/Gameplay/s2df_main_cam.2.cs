@@ -85,8 +85,8 @@ namespace Gameplay
 					ad_d = obj_p.lastAdventureDungeon;
 				}
 
-				if (ad_d > (progress.levelGenData.Length-1)) {
-					ad_d = progress.levelGenData.Length-1;
+				if (ad_d > (progress.dungeons.Length-1)) {
+					ad_d = progress.dungeons.Length-1;
 				}
 			}
 
@@ -278,7 +278,7 @@ namespace Gameplay
 				} else if (inputHandler.GetPlayerSelect (pl_id)) {
 					pl_charge = 3;
 				}
-				guiController.PlayerMove (pl_id, pl_hor, pl_vert, pl_charge);
+				guiController.OnInput (pl_id, pl_hor, pl_vert, pl_charge);
 				return;
 			}
 
@@ -298,7 +298,7 @@ namespace Gameplay
 					if ( GetPlayerIsActive (pl_id) && GameHelpers.IsActiveObject (player_heroes [pl_id]) ) {
 						player_heroes [pl_id].SetActive (false);
 						player_active [pl_id] = false;
-						guiController.SetPlayerActive (pl_id, false);
+						guiController.SetIngameVisible (pl_id, false);
 					} else if (!GetPlayerIsActive (pl_id)) {
 						player_active [pl_id] = true;
 						InitPlayerSlot (pl_id);
@@ -838,7 +838,7 @@ namespace Gameplay
 		public void ApplyPveColors () {
 			for (int i = 0; i < player_active.Length; i++) {
 				Color pl_color = GetPlayerColorPve (i);
-				guiController.SetPlayerColor (i, pl_color, false);
+				guiController.SetFrameColor (i, pl_color, false);
 			}
 		}
 
@@ -851,7 +851,7 @@ namespace Gameplay
 				int pl_id = pvpController.forceControl [i];
 				if (pl_id >= 0 && pl_id < player_active.Length) {
 					Color pl_color = GetPlayerColorPvp (i);
-					guiController.SetPlayerColor (pl_id, pl_color, false);
+					guiController.SetFrameColor (pl_id, pl_color, false);
 				}
 			}
 		}
@@ -859,7 +859,7 @@ namespace Gameplay
 		public void ResetPlayerColors () {
 			for (int i = 0; i < player_active.Length; i++) {
 				Color pl_color = Color.white;
-				guiController.SetPlayerColor (i, pl_color, false);
+				guiController.SetFrameColor (i, pl_color, false);
 			}
 		}
 
@@ -890,11 +890,11 @@ namespace Gameplay
 				if (player_script2) {
 					player_script2.guiSlotPVP = col_id;
 					if (player_script2.classIcon != null) {
-						guiController.SetPlayerClassesIcon (col_id, player_script2.classIcon);
+						guiController.SetClassIcon (col_id, player_script2.classIcon);
 					}
 				}
 			}
-			guiController.SetPlayerColor (col_id, pl_color, reset_col);
+			guiController.SetFrameColor (col_id, pl_color, reset_col);
 		}
 
 
@@ -958,7 +958,7 @@ namespace Gameplay
 		}
 
 		private void ApplyDungeonLighting() {
-			Color[] cols = progress.GetColors ();
+			Color[] cols = progress.GetDungeonColors ();
 			// The colour set needs shadow, base and highlight; otherwise the current lighting is
 			// kept.
 			if (cols.Length < 3) {
@@ -967,8 +967,8 @@ namespace Gameplay
 			shadowTint = cols [0];
 			baseTint = cols [1];
 			highlightTint = cols [2];
-			lightRange = progress.levelGenData [atDungeon].lightRange;
-			lightIntensity = progress.levelGenData [atDungeon].lightIntensity * brightnessMultiplier;
+			lightRange = progress.dungeons [atDungeon].lightRange;
+			lightIntensity = progress.dungeons [atDungeon].lightIntensity * brightnessMultiplier;
 			lightKind = LightType.Point;
 			// Look option 2 overrides the per-dungeon light with the default directional light,
 			// but keeps the dungeon tints.
@@ -1181,6 +1181,141 @@ namespace Gameplay
 					}
 				}
 			}
+		}
+
+		private void DestroyPlayer(GameObject obj)
+		{
+			throw new System.NotImplementedException("issue #7 Combat");
+		}
+
+		private void DropItem()
+		{
+			throw new System.NotImplementedException("issue #7 Combat");
+		}
+
+		private void HealPlayers()
+		{
+			throw new System.NotImplementedException("issue #7 Combat");
+		}
+
+		private void TileOccupancyRevert()
+		{
+			throw new System.NotImplementedException("issue #7 Combat");
+		}
+
+		private int GetCurrentPlayerForDungeon()
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		private ScreenResolution RemoveMaskContainsInt(Vector2 worldPos)
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		private int GetMaskOffset(int x, int y)
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		private void Screenshake(bool b)
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		private void SwitchViewPlayer()
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		private void StartPVPLevelSlot(bool b)
+		{
+			throw new System.NotImplementedException("issue #9 Versus");
+		}
+
+		private bool GetPlayerIsActive(int playerID)
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		public int GetFloorIndex()
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		public GameObject GetFloorObject()
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		public ScreenResolution GetPosToFloorCoord(Vector2 worldPos)
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		public Vector2 GetPosToTileCoord(ScreenResolution tile)
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		public bool IsThereATile(int z, int x, int y, bool comesFromAir, bool justComeFromAir)
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		public void bbg(int dungeon)
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		public void bbh()
+		{
+			throw new System.NotImplementedException("issue #6 Adventure");
+		}
+
+		public void bbi()
+		{
+			throw new System.NotImplementedException("issue #8 Between fights");
+		}
+
+		public string bbl(int hits)
+		{
+			throw new System.NotImplementedException("issue #8 Between fights");
+		}
+
+		public void bbo()
+		{
+			throw new System.NotImplementedException("issue #8 Between fights");
+		}
+
+		public void bbv()
+		{
+			throw new System.NotImplementedException("issue #8 Between fights");
+		}
+
+		public void bbw()
+		{
+			throw new System.NotImplementedException("issue #8 Between fights");
+		}
+
+		public void bci()
+		{
+			throw new System.NotImplementedException("issue #8 Between fights");
+		}
+
+		public void bck(bool b)
+		{
+			throw new System.NotImplementedException("issue #8 Between fights");
+		}
+
+		public void bcl(int playerID, int slot, int inventoryIndex, int action)
+		{
+			throw new System.NotImplementedException("issue #8 Between fights");
+		}
+
+		public void bcw(List<List<int>> storeNumbers)
+		{
+			throw new System.NotImplementedException("issue #8 Between fights");
 		}
 	}
 }

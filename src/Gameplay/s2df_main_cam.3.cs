@@ -945,5 +945,60 @@ namespace Gameplay
                 return false;
             }
         }
+
+        private bool[] GetNeighbours(int x, int y)
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private int GetRoomIndex(int x, int y)
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private bool IsPlayerActive(int playerID)
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void PlaceChest(ref int[] tiles, int roomState)
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void PlaceEnemies(ref int[] tiles, int roomState, ref int enemyCount)
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void PlaceItems(ref int[] tiles, int roomState, int enemyCount)
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void PlaceObstacles(ref int[] tiles, int roomState)
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void PrepareBossRoom()
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void SetupBossRoom(bool isLastStage)
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void SpawnRoomTiles(ref int[] tiles, int x, int y, int roomIndex, int roomState)
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void UpdateMinimap()
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
     }
 }

@@ -1338,5 +1338,85 @@ namespace Gameplay
             }
             this.pvpController.jp(playerIndex, slot);
         }
+
+        private void bbp()
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void bbt()
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void bcu()
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void bch(int n)
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void bcf()
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        private void bdr()
+        {
+            throw new System.NotImplementedException("issue #6 Adventure");
+        }
+
+        public GameObject bdj(int playerIndex, int v)
+        {
+            throw new System.NotImplementedException("issue #5 Heroes");
+        }
+
+        public PU bdl()
+        {
+            throw new System.NotImplementedException("issue #5 Heroes");
+        }
+
+        public void bdk(int playerIndex, string heroName)
+        {
+            throw new System.NotImplementedException("issue #5 Heroes");
+        }
+
+        public bool bds(int playerID)
+        {
+            throw new System.NotImplementedException("issue #5 Heroes");
+        }
+
+        public void bcn(int playerID)
+        {
+            throw new System.NotImplementedException("issue #3 Start");
+        }
+
+        public void bco(int n)
+        {
+            throw new System.NotImplementedException("issue #3 Start");
+        }
+
+        public void bcp(int soundId)
+        {
+            throw new System.NotImplementedException("issue #3 Start");
+        }
+
+        public void bcq(int soundId)
+        {
+            throw new System.NotImplementedException("issue #3 Start");
+        }
+
+        public void bcr()
+        {
+            throw new System.NotImplementedException("issue #3 Start");
+        }
+
+        public void bcs()
+        {
+            throw new System.NotImplementedException("issue #3 Start");
+        }
     }
 }

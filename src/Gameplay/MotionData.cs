@@ -1,0 +1,30 @@
+namespace Gameplay
+{
+    /// <summary>
+    /// How an attack moves its unit: from frame startFrame to endFrame the unit is pushed with
+    /// speedX and speedY, and lift raises it into the air. The parameterless form does not move.
+    /// </summary>
+    public class MotionData
+    {
+        public int startFrame;
+        public int endFrame;
+        public float speedX;
+        public float speedY;
+        public float lift;
+
+        public MotionData()
+        {
+            this.startFrame = -1;
+            this.endFrame = -1;
+        }
+
+        public MotionData(int startFrame, int endFrame, float speedX, float speedY, float lift)
+        {
+            this.startFrame = startFrame;
+            this.endFrame = endFrame;
+            this.speedX = speedX;
+            this.speedY = speedY;
+            this.lift = lift;
+        }
+    }
+}

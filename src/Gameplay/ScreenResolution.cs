@@ -1,0 +1,69 @@
+namespace Gameplay
+{
+    /// <summary>
+    /// A pair of ints: a tile coordinate for the AI's path finding, or a screen size in the
+    /// options (cev is the width, cew the height). x1/cev and y1/cew name the same two values.
+    /// </summary>
+    public struct ScreenResolution
+    {
+        public int x;
+        public int y;
+
+        public ScreenResolution(int x, int y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+
+        public int x1
+        {
+            get { return x; }
+            set { x = value; }
+        }
+
+        public int y1
+        {
+            get { return y; }
+            set { y = value; }
+        }
+
+        public int cev
+        {
+            get { return x; }
+            set { x = value; }
+        }
+
+        public int cew
+        {
+            get { return y; }
+            set { y = value; }
+        }
+
+        public static bool IsEqual(ScreenResolution a, ScreenResolution b)
+        {
+            return a.x == b.x && a.y == b.y;
+        }
+
+        /// <summary>
+        /// The horizontal direction of the step from a to b: 1 right, -1 left, 0 straight up or
+        /// down.
+        /// </summary>
+        public static int GetDirX(ScreenResolution a, ScreenResolution b)
+        {
+            if (b.x > a.x)
+            {
+                return 1;
+            }
+            if (b.x < a.x)
+            {
+                return -1;
+            }
+            return 0;
+        }
+
+        public bool IsOutside(int minX, int minY, int maxX, int maxY)
+        {
+            return x < minX || y < minY || x > maxX || y > maxY;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Gameplay
+{
+    /// <summary>
+    /// Marks a destructible prop.
+    /// </summary>
+    public class obj_destr : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,57 @@
+// Stand-in for Steamworks.NET's value types used by SteamScript (AppId_t, CGameID, EResult, the stats callback structs); not Steam.
+namespace Steamworks
+{
+    public enum EResult
+    {
+        k_EResultNone = 0,
+        k_EResultOK = 1,
+        k_EResultFail = 2,
+        k_EResultNoConnection = 3,
+        k_EResultInvalidParam = 8,
+        k_EResultBusy = 10,
+        k_EResultTimeout = 16,
+    }
+
+    public struct AppId_t
+    {
+        public uint m_AppId;
+
+        public AppId_t(uint value)
+        {
+            m_AppId = value;
+        }
+
+        public static explicit operator uint(AppId_t id) => id.m_AppId;
+
+        public static explicit operator AppId_t(uint value) => new AppId_t(value);
+
+        public override string ToString() => m_AppId.ToString();
+    }
+
+    /// <summary>A game id; for a plain app it is just the app id widened to 64 bits.</summary>
+    public struct CGameID
+    {
+        public ulong m_GameID;
+
+        public CGameID(AppId_t appId)
+        {
+            m_GameID = appId.m_AppId;
+        }
+
+        public static explicit operator ulong(CGameID id) => id.m_GameID;
+
+        public override string ToString() => m_GameID.ToString();
+    }
+
+    public struct UserStatsReceived_t
+    {
+        public ulong m_nGameID;
+        public EResult m_eResult;
+    }
+
+    public struct UserStatsStored_t
+    {
+        public ulong m_nGameID;
+        public EResult m_eResult;
+    }
+}

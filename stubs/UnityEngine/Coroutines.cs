@@ -1,0 +1,310 @@
+// Stand-in for the Unity engine: coroutines, yield instructions and the scheduler that runs them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+    }
+
+    /// <summary>Resumes the coroutine on the first frame at least this much scaled time later.</summary>
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+
+    /// <summary>Treated as "next frame".</summary>
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    /// <summary>Treated as "next frame".</summary>
+    public sealed class WaitForFixedUpdate : YieldInstruction
+    {
+    }
+
+    /// <summary>Asked once a frame; the coroutine waits while keepWaiting is true.</summary>
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current => null;
+
+        public bool MoveNext() => keepWaiting;
+
+        public virtual void Reset()
+        {
+        }
+    }
+
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        private readonly Func<bool> predicate;
+
+        public WaitUntil(Func<bool> predicate)
+        {
+            this.predicate = predicate;
+        }
+
+        public override bool keepWaiting => !predicate();
+    }
+
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        private readonly Func<bool> predicate;
+
+        public WaitWhile(Func<bool> predicate)
+        {
+            this.predicate = predicate;
+        }
+
+        public override bool keepWaiting => predicate();
+    }
+
+    /// <summary>Waits in unscaled (simulated) time.</summary>
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        private double until = -1.0;
+
+        public WaitForSecondsRealtime(float time)
+        {
+            waitTime = time;
+        }
+
+        public float waitTime { get; set; }
+
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (until < 0.0)
+                {
+                    until = Time.unscaledTimeD + waitTime;
+                }
+                if (Time.unscaledTimeD + 1e-5 >= until)
+                {
+                    until = -1.0;
+                    return false;
+                }
+                return true;
+            }
+        }
+    }
+
+    /// <summary>Always finished: nothing loads in the background here.</summary>
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone => true;
+        public float progress => 1f;
+        public int priority { get; set; }
+        public bool allowSceneActivation { get; set; } = true;
+
+        public event Action<AsyncOperation> completed
+        {
+            add => value?.Invoke(this);
+            remove { }
+        }
+    }
+
+    /// <summary>A running coroutine, as returned by StartCoroutine; yield it to wait for its end.</summary>
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour owner;
+        internal readonly IEnumerator root;
+        internal readonly string methodName;
+        internal readonly bool isInvoke;
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal bool done;
+        internal int resumeFrame;
+        internal double resumeTime = double.NegativeInfinity;
+        internal Coroutine waitingFor;
+        internal List<Coroutine> waiters;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName, bool isInvoke)
+        {
+            this.owner = owner;
+            this.root = root;
+            this.methodName = methodName;
+            this.isInvoke = isInvoke;
+            stack.Push(root);
+        }
+
+        internal void Stop()
+        {
+            done = true;
+        }
+    }
+
+    /// <summary>
+    /// Runs coroutines once a frame after Update: "yield return null" (or anything unknown) waits a
+    /// frame, WaitForSeconds that much scaled time, a nested IEnumerator runs to its end first, a
+    /// Coroutine waits for that coroutine's end.
+    /// </summary>
+    internal static class Scheduler
+    {
+        private static readonly List<Coroutine> running = new List<Coroutine>();
+
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName, bool isInvoke)
+        {
+            var coroutine = new Coroutine(owner, routine, methodName, isInvoke);
+            owner.routines.RemoveAll(c => c.done);
+            owner.routines.Add(coroutine);
+            running.Add(coroutine);
+            Resume(coroutine);
+            return coroutine;
+        }
+
+        /// <summary>Stops the coroutines (invokes false) or the invokes (invokes true) of a behaviour.</summary>
+        internal static void StopAll(MonoBehaviour owner, bool invokes)
+        {
+            foreach (Coroutine coroutine in owner.routines)
+            {
+                if (coroutine.isInvoke == invokes)
+                {
+                    coroutine.Stop();
+                }
+            }
+        }
+
+        internal static void StopEverything(MonoBehaviour owner)
+        {
+            foreach (Coroutine coroutine in owner.routines)
+            {
+                coroutine.Stop();
+            }
+            owner.routines.Clear();
+        }
+
+        internal static void Advance()
+        {
+            foreach (Coroutine coroutine in running.ToArray())
+            {
+                if (IsReady(coroutine))
+                {
+                    Resume(coroutine);
+                }
+            }
+            running.RemoveAll(c => c.done);
+        }
+
+        internal static void Reset()
+        {
+            foreach (Coroutine coroutine in running)
+            {
+                coroutine.Stop();
+            }
+            running.Clear();
+        }
+
+        private static bool IsReady(Coroutine coroutine)
+        {
+            if (coroutine.done || Time.frameCount < coroutine.resumeFrame)
+            {
+                return false;
+            }
+            if (coroutine.waitingFor != null && !coroutine.waitingFor.done)
+            {
+                return false;
+            }
+            return Time.timeD + 1e-5 >= coroutine.resumeTime;
+        }
+
+        private static void Resume(Coroutine coroutine)
+        {
+            coroutine.waitingFor = null;
+            coroutine.resumeTime = double.NegativeInfinity;
+            while (!coroutine.done)
+            {
+                IEnumerator top = coroutine.stack.Peek();
+                bool more;
+                try
+                {
+                    more = top.MoveNext();
+                }
+                catch (Exception error)
+                {
+                    Engine.ReportError(error);
+                    Finish(coroutine);
+                    return;
+                }
+                if (coroutine.done)
+                {
+                    return;
+                }
+                if (!more)
+                {
+                    coroutine.stack.Pop();
+                    if (coroutine.stack.Count == 0)
+                    {
+                        Finish(coroutine);
+                        return;
+                    }
+                    continue;
+                }
+                object yielded = top.Current;
+                if (yielded is IEnumerator nested && coroutine.stack.Count < 1000)
+                {
+                    coroutine.stack.Push(nested);
+                    continue;
+                }
+                Wait(coroutine, yielded);
+                return;
+            }
+        }
+
+        private static void Wait(Coroutine coroutine, object yielded)
+        {
+            coroutine.resumeFrame = Time.frameCount + 1;
+            switch (yielded)
+            {
+                case WaitForSeconds wait:
+                    coroutine.resumeTime = Time.timeD + wait.seconds;
+                    break;
+                case Coroutine other when !other.done && !ReferenceEquals(other, coroutine):
+                    coroutine.waitingFor = other;
+                    other.waiters ??= new List<Coroutine>();
+                    other.waiters.Add(coroutine);
+                    break;
+            }
+        }
+
+        /// <summary>Ends a coroutine; those waiting for it go on at once.</summary>
+        private static void Finish(Coroutine coroutine)
+        {
+            coroutine.done = true;
+            if (coroutine.waiters == null)
+            {
+                return;
+            }
+            foreach (Coroutine waiter in coroutine.waiters.ToArray())
+            {
+                if (!waiter.done && ReferenceEquals(waiter.waitingFor, coroutine))
+                {
+                    Resume(waiter);
+                }
+            }
+            coroutine.waiters = null;
+        }
+
+        internal static IEnumerator InvokeRoutine(MonoBehaviour owner, string methodName, float time, float repeatRate)
+        {
+            yield return time > 0f ? new WaitForSeconds(time) : null;
+            while (true)
+            {
+                Engine.CallByName(owner, methodName, null, true);
+                if (repeatRate <= 0f)
+                {
+                    yield break;
+                }
+                yield return new WaitForSeconds(repeatRate);
+            }
+        }
+    }
+}
