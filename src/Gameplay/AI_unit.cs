@@ -130,12 +130,6 @@ public class AI_unit : MonoBehaviour {
 		}
 	}
 
-	public void CustomUpdate () {
-		throw new System.NotImplementedException("issue #7 Combat");
-	}
-	public void bd () {
-		throw new System.NotImplementedException("issue #7 Combat");
-	}
 	public void ResetAI () {
 		if (!hasBeenInitialized) {
 			Start();

@@ -47,9 +47,6 @@ namespace Gameplay
         // the currently relevant active player, -1 means undetermined
         [HideInInspector] public int acPlayer = -1;
 
-        // the player slot whose select starts the versus level, -1 means none
-        [HideInInspector] public int guiSlotPVP = -1;
-
         // entered name characters per player
         private List<List<string>> nameInput = new List<List<string>>();
         private int maxNameLength = 8;

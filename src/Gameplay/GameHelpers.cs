@@ -282,7 +282,7 @@ namespace Gameplay
 			}
 			if (summonAi)
 			{
-				summonAi.bd();
+				summonAi.ResetAI();
 			}
 			mainCam.RegisterUnit(gameObject);
 			return gameObject;

@@ -6,9 +6,14 @@ namespace Gameplay
     {
         public static NewsBox bsw;
 
+        private void Awake()
+        {
+            bsw = this;
+        }
+
         public void iy(bool visible)
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            this.gameObject.SetActive(visible);
         }
     }
 }

@@ -140,12 +140,13 @@ namespace Gameplay
 
         public bool ja()
         {
-            throw new System.NotImplementedException("issue #11 Steam");
+            return SteamManager.Initialized;
         }
 
         public void jb()
         {
-            throw new System.NotImplementedException("issue #11 Steam");
+            // Asks for the stats at once; Update keeps retrying while this returns false.
+            isLoaded = SteamUserStats.RequestCurrentStats();
         }
 
         public void UnlockAchievement(string achievement)

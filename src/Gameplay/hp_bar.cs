@@ -2,31 +2,50 @@ using UnityEngine;
 
 namespace Gameplay
 {
+    /// <summary>
+    /// The health bar over a unit: fill is scaled along x to the share of HP left. A hero's bar
+    /// (setEQ) also lights cooldownLights[slot] while that skill cools down.
+    /// </summary>
     public class hp_bar : MonoBehaviour
     {
+        public SpriteRenderer fill;
+        public GameObject[] cooldownLights = new GameObject[0];
+
+        private float fullWidth;
+        private bool showCooldowns = false;
+
+        void Awake()
+        {
+            fullWidth = fill.transform.localScale.x;
+        }
+
         public void setColor(Color c)
         {
-            throw new System.NotImplementedException("issue #7 Combat");
+            fill.color = c;
         }
 
         public void setEQ()
         {
-            throw new System.NotImplementedException("issue #7 Combat");
+            showCooldowns = true;
         }
 
         public void startCDonCooldownText(int slot)
         {
-            throw new System.NotImplementedException("issue #7 Combat");
+            if (!showCooldowns || slot >= cooldownLights.Length) { return; }
+            cooldownLights[slot].SetActive(true);
         }
 
         public void stopCDonCooldownText(int slot)
         {
-            throw new System.NotImplementedException("issue #7 Combat");
+            if (!showCooldowns || slot >= cooldownLights.Length) { return; }
+            cooldownLights[slot].SetActive(false);
         }
 
         public void updateHealthBarSize(float ratio)
         {
-            throw new System.NotImplementedException("issue #7 Combat");
+            Vector3 sca = fill.transform.localScale;
+            sca.x = fullWidth * ratio;
+            fill.transform.localScale = sca;
         }
     }
 }

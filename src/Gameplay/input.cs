@@ -2,108 +2,165 @@ using UnityEngine;
 
 namespace Gameplay
 {
+    /// <summary>
+    /// The buttons of the players. Player 0 plays on the keyboard with one of two keyboard types;
+    /// the other players play on gamepads.
+    /// </summary>
     public class input : MonoBehaviour
     {
         public string[] jNames = new string[0];
 
-        public bool GetPlayerBack(int p)
-        {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
+        // the keyboard player
+        private int keyboardPlayer = 0;
 
-        public bool GetPlayerC1(int p)
-        {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
+        // the keyboard type: 0 type A, 1 type B
+        private int keyboardType = 0;
 
-        public bool GetPlayerC2(int p)
-        {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
+        // toggles the keyboard type while playing
+        private KeyCode keyboardTypeKey = KeyCode.Tab;
 
-        public bool GetPlayerC3(int p)
+        // keys per keyboard type: right, down, left, up, then the buttons A, X, B, Y, RB, Start
+        private KeyCode[][] keyboardKeys = new KeyCode[][]
         {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
+            new KeyCode[] { KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.UpArrow, KeyCode.X, KeyCode.Z, KeyCode.C, KeyCode.V, KeyCode.Space, KeyCode.Return },
+            new KeyCode[] { KeyCode.D, KeyCode.S, KeyCode.A, KeyCode.W, KeyCode.J, KeyCode.U, KeyCode.K, KeyCode.I, KeyCode.L, KeyCode.Return }
+        };
 
-        public bool GetPlayerC4(int p)
-        {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
-
-        public bool GetPlayerC5(int p)
-        {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
-
-        public bool GetPlayerCharge1IsHold(int p)
-        {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
-
-        public bool GetPlayerDash(int p)
-        {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
-
+        // menu: right pressed
         public bool GetPlayerDown(int p)
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            return this.KeyDown(p, 0);
         }
 
-        public bool GetPlayerForward(int p)
-        {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
-
-        public bool GetPlayerLeft(int p)
-        {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
-
-        public bool GetPlayerRight(int p)
-        {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
-
-        public bool GetPlayerSelect(int p)
-        {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
-
-        public bool GetPlayerTime(int p)
-        {
-            throw new System.NotImplementedException("issue #3 Start");
-        }
-
+        // menu: left pressed
         public bool GetPlayerUp(int p)
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            return this.KeyDown(p, 2);
         }
 
+        // menu: down pressed
+        public bool GetPlayerBack(int p)
+        {
+            return this.KeyDown(p, 1);
+        }
+
+        // menu: up pressed
+        public bool GetPlayerForward(int p)
+        {
+            return this.KeyDown(p, 3);
+        }
+
+        // moving: right held
+        public bool GetPlayerDash(int p)
+        {
+            return this.KeyHeld(p, 0);
+        }
+
+        // moving: down held
+        public bool GetPlayerLeft(int p)
+        {
+            return this.KeyHeld(p, 1);
+        }
+
+        // moving: left held
+        public bool GetPlayerRight(int p)
+        {
+            return this.KeyHeld(p, 2);
+        }
+
+        // moving: up held
+        public bool GetPlayerTime(int p)
+        {
+            return this.KeyHeld(p, 3);
+        }
+
+        // attack (A) held, so holding it goes on with the combo
+        public bool GetPlayerC1(int p)
+        {
+            return this.KeyHeld(p, 4);
+        }
+
+        // menu: confirm, the attack button (A) pressed
+        public bool GetPlayerCharge1IsHold(int p)
+        {
+            return this.KeyDown(p, 4);
+        }
+
+        // melee skill (X)
+        public bool GetPlayerC2(int p)
+        {
+            return this.KeyDown(p, 5);
+        }
+
+        // ranged skill (B), in menus back
+        public bool GetPlayerC3(int p)
+        {
+            return this.KeyDown(p, 6);
+        }
+
+        // special skill (Y)
+        public bool GetPlayerC4(int p)
+        {
+            return this.KeyDown(p, 7);
+        }
+
+        // block (RB)
+        public bool GetPlayerC5(int p)
+        {
+            return this.KeyDown(p, 8);
+        }
+
+        // Start
+        public bool GetPlayerSelect(int p)
+        {
+            return this.KeyDown(p, 9);
+        }
+
+        private bool KeyDown(int p, int key)
+        {
+            if (p != this.keyboardPlayer) return false;
+
+            return Input.GetKeyDown(this.keyboardKeys[this.keyboardType][key]);
+        }
+
+        private bool KeyHeld(int p, int key)
+        {
+            if (p != this.keyboardPlayer) return false;
+
+            return Input.GetKey(this.keyboardKeys[this.keyboardType][key]);
+        }
+
+        // true when a gamepad is connected; the names of the gamepads are kept in jNames
         public bool sj()
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            this.jNames = Input.GetJoystickNames();
+            for (int i = 0; i < this.jNames.Length; i++)
+            {
+                if (!string.IsNullOrEmpty(this.jNames[i])) return true;
+            }
+            return false;
         }
 
         public void sl(System.Collections.Generic.List<string> gamepadFiles)
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            throw new System.NotImplementedException("issue #10 Gamepads");
         }
 
+        // set the keyboard type, 0 or 1
         public void sm(int keyboardType)
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            this.keyboardType = keyboardType == 1 ? 1 : 0;
         }
 
+        // the keyboard type toggle pressed
         public bool sn()
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            return Input.GetKeyDown(this.keyboardTypeKey);
         }
 
         public void so(int index, ref int button, ref int axis, ref float value)
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            throw new System.NotImplementedException("issue #10 Gamepads");
         }
     }
 }

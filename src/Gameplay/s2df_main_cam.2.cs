@@ -283,7 +283,7 @@ namespace Gameplay
 			}
 
 			// The PVP slot's select starts a PVP level, unless the wait condition holds.
-			if ((pl_id == guiController.guiSlotPVP) && inputHandler.GetPlayerSelect (pl_id)) {
+			if ((pl_id == guiController.acPlayer) && inputHandler.GetPlayerSelect (pl_id)) {
 				if (PrevShiftY > 0) { //pvp wait condition
 					return;
 				}
@@ -294,7 +294,7 @@ namespace Gameplay
 			if (presentationMode) {
 				// In presentation mode, select toggles a player in or out. Joining also re-applies
 				// view, shake and dungeon lighting.
-				if ( (pl_id != guiController.guiSlotPVP) && inputHandler.GetPlayerSelect (pl_id) ) {
+				if ( (pl_id != guiController.acPlayer) && inputHandler.GetPlayerSelect (pl_id) ) {
 					if ( GetPlayerIsActive (pl_id) && GameHelpers.IsActiveObject (player_heroes [pl_id]) ) {
 						player_heroes [pl_id].SetActive (false);
 						player_active [pl_id] = false;
@@ -376,7 +376,7 @@ namespace Gameplay
 				GameObject gobj = child.gameObject;
 				AI_unit ai_u = gobj.GetComponent<AI_unit>();
 				if(ai_u != null) {
-					ai_u.CustomUpdate ();
+					ai_u.ResetAI ();
 				}
 			}
 
@@ -385,7 +385,7 @@ namespace Gameplay
 				GameObject gobj = child.gameObject;
 				AI_unit ai_u = gobj.GetComponent<AI_unit>();
 				if(ai_u != null) {
-					ai_u.CustomUpdate ();
+					ai_u.ResetAI ();
 				}
 			}
 		}
@@ -705,6 +705,58 @@ namespace Gameplay
 			if (obju) {
 				GameHelpers.SetRgbKeepAlpha (explo.GetComponent<SpriteRenderer> (), obju.death_color);
 			}
+		}
+
+		/// <summary>
+		/// An enemy killed by a hit: outside PVP every living hero gains ten experience per level
+		/// of the enemy, and the enemy may drop what its destr_drop offers.
+		/// </summary>
+		public void RewardKill (GameObject enemy) {
+			if (modePVP) {
+				return;
+			}
+			int exp = enemy.GetComponent<obj_unit> ().unit_level * 10;
+			for (int i=0; i<player_heroes.Length; i++) {
+				if (player_active [i] && GameHelpers.IsActiveObject (player_heroes [i])) {
+					GiveExperience (i, exp);
+				}
+			}
+			if (enemy.GetComponent<destr_drop> ()) {
+				RollPowerupDrop (enemy);
+			}
+		}
+
+		/// <summary>
+		/// Each level needs the ExperienceTable entry of the last LevelRequirements step it has
+		/// reached; what is left over carries into the next level, up to MaxCharacterLevel.
+		/// </summary>
+		private void GiveExperience (int pl, int exp) {
+			obj_unit obj_u = player_heroes [pl].GetComponent<obj_unit> ();
+			obj_player obj_p = player_heroes [pl].GetComponent<obj_player> ();
+			if (obj_u.unit_level >= GameHelpers.MaxCharacterLevel) {
+				return;
+			}
+			obj_p.curEXP += exp;
+			int needed = GetLevelExperience (obj_u.unit_level);
+			while (obj_p.curEXP >= needed && obj_u.unit_level < GameHelpers.MaxCharacterLevel) {
+				obj_p.curEXP -= needed;
+				obj_u.unit_level++;
+				obj_p.xb ();
+				PlayLevelUpEffect (player_heroes [pl]);
+				ReportHeroAchievement (obj_p.classID, obj_u.unit_level);
+				needed = GetLevelExperience (obj_u.unit_level);
+			}
+			guiController.SetExp (pl, obj_u.unit_level, obj_p.curEXP, needed);
+		}
+
+		private int GetLevelExperience (int level) {
+			int step = 0;
+			for (int i=0; i<GameHelpers.LevelRequirements.Length; i++) {
+				if (level >= GameHelpers.LevelRequirements [i]) {
+					step = i;
+				}
+			}
+			return GameHelpers.ExperienceTable [step];
 		}
 
 		public void PlayLevelUpEffect (GameObject player) {
@@ -1124,7 +1176,7 @@ namespace Gameplay
 				AI_unit boss_ai_u = boss.GetComponent<AI_unit> ();
 				if (boss_ai_u) {
 					// The new boss is ticked once right away, so it acts on its spawn frame.
-					boss_ai_u.CustomUpdate ();
+					boss_ai_u.ResetAI ();
 				}
 			}
 		}
@@ -1177,25 +1229,72 @@ namespace Gameplay
 					}
 					AI_unit endboss_ai_u = endboss.GetComponent<AI_unit> ();
 					if (endboss_ai_u) {
-						endboss_ai_u.CustomUpdate ();
+						endboss_ai_u.ResetAI ();
 					}
 				}
 			}
 		}
 
+		/// <summary>
+		/// A hero has died: it counts the death, shows the dead HUD (with the revive hint for
+		/// softcore heroes) and, once no active hero of an adventure is left alive, the game over.
+		/// </summary>
 		private void DestroyPlayer(GameObject obj)
 		{
-			throw new System.NotImplementedException("issue #7 Combat");
+			obj_player obj_p = obj.GetComponent<obj_player> ();
+			int pl = obj_p.PLAYER_number;
+			SpawnDeathEffect (obj);
+			playerAlive [pl] = false;
+			if (modePVP) {
+				guiController.ShowDeadHud (pl, false);
+				return;
+			}
+			obj_p.numDeaths++;
+			guiController.ShowDeadHud (pl, !obj_p.isHardcore);
+			// The dying hero is hidden only after this call.
+			for (int i=0; i<player_active.Length; i++) {
+				if (i != pl && player_active [i] && GameHelpers.IsActiveObject (player_heroes [i])) {
+					return;
+				}
+			}
+			guiController.ShowGameOver ();
 		}
 
+		/// <summary>
+		/// A big treasure: every active hero is offered two items and gold (the third entry),
+		/// rolled at the dungeon level, in the paused treasure menu.
+		/// </summary>
 		private void DropItem()
 		{
-			throw new System.NotImplementedException("issue #7 Combat");
+			newItemSelection = new List<List<Item>> ();
+			for (int i=0; i<player_heroes.Length; i++) {
+				List<Item> items = new List<Item> ();
+				if (player_active [i] && player_heroes [i] != null) {
+					obj_player obj_p = player_heroes [i].GetComponent<obj_player> ();
+					items.Add (ItemFactory.CreateItem (UnityEngine.Random.Range (0, ItemFactory.SlotNames.Length), dungeon_level, dungeon_level, obj_p));
+					items.Add (ItemFactory.CreateItem (UnityEngine.Random.Range (0, ItemFactory.SlotNames.Length), dungeon_level, dungeon_level, obj_p));
+					items.Add (ItemFactory.CreateItem (5, dungeon_level, dungeon_level, obj_p));
+				}
+				newItemSelection.Add (items);
+			}
+			UI_pause = true;
+			for (int i=0; i<player_active.Length; i++) {
+				if (player_active [i]) {
+					guiController.ChangeState (i, 4);
+				}
+			}
 		}
 
+		/// <summary>
+		/// Fully heals every living hero.
+		/// </summary>
 		private void HealPlayers()
 		{
-			throw new System.NotImplementedException("issue #7 Combat");
+			for (int i=0; i<player_heroes.Length; i++) {
+				if (player_active [i] && GameHelpers.IsActiveObject (player_heroes [i])) {
+					player_heroes [i].GetComponent<obj_unit> ().HealPercent (100f);
+				}
+			}
 		}
 
 		private void TileOccupancyRevert()
@@ -1228,9 +1327,18 @@ namespace Gameplay
 			throw new System.NotImplementedException("issue #6 Adventure");
 		}
 
+		/// <summary>
+		/// The main player's select during a fight pauses the game (b) and opens the pause menu:
+		/// the versus one (21) in a match, else the dungeon one (14). bck(false) resumes.
+		/// </summary>
 		private void StartPVPLevelSlot(bool b)
 		{
-			throw new System.NotImplementedException("issue #9 Versus");
+			UI_pause = b;
+			if (modePVP) {
+				guiController.ChangeState (guiController.acPlayer, 21);
+			} else {
+				guiController.ChangeState (guiController.acPlayer, 14);
+			}
 		}
 
 		private bool GetPlayerIsActive(int playerID)
@@ -1280,7 +1388,10 @@ namespace Gameplay
 
 		public string bbl(int hits)
 		{
-			throw new System.NotImplementedException("issue #8 Between fights");
+			// The evasion shown for the hits a hero took in a dungeon: 100% without a hit, halved
+			// by every hundred hits.
+			float evasion = 100f * 100f / (100f + hits);
+			return GameHelpers.FormatFloat (evasion, "0.0");
 		}
 
 		public void bbo()
@@ -1300,22 +1411,101 @@ namespace Gameplay
 
 		public void bci()
 		{
-			throw new System.NotImplementedException("issue #8 Between fights");
+			// Every hero has taken the reward of the angel or demon: the heroes are saved and the
+			// game goes on.
+			for (int i=0; i<player_active.Length; i++) {
+				if (bds (i)) {
+					AssignHeroToSlot (i);
+				}
+			}
+			UI_pause = false;
 		}
 
 		public void bck(bool b)
 		{
-			throw new System.NotImplementedException("issue #8 Between fights");
+			// Leaves the pause menu: every menu closes (the idle players' first, as the GUI does) and
+			// the game goes on, unless b keeps it paused.
+			for (int i=0; i<player_active.Length; i++) {
+				if (!player_active [i]) {
+					guiController.ChangeState (i, 3);
+				}
+			}
+			for (int i=0; i<player_active.Length; i++) {
+				if (player_active [i]) {
+					guiController.ChangeState (i, -1);
+				}
+			}
+			UI_pause = b;
 		}
 
 		public void bcl(int playerID, int slot, int inventoryIndex, int action)
 		{
-			throw new System.NotImplementedException("issue #8 Between fights");
+			// An item stored in the inventory: action 0 equips it (the item it replaces takes its
+			// place), action 2 sells it for the price the inventory shows.
+			obj_player obj_p = player_heroes [playerID].GetComponent<obj_player> ();
+			List<Item> stored = obj_p.inventory [slot];
+			Item item = stored [inventoryIndex];
+			if (action == 0) {
+				Item replaced = EquipItem (obj_p, item);
+				if (replaced != null) {
+					stored [inventoryIndex] = replaced;
+				} else {
+					stored.RemoveAt (inventoryIndex);
+				}
+			} else if (action == 2) {
+				stored.RemoveAt (inventoryIndex);
+				obj_p.gold = Mathf.Min (obj_p.gold + ItemFactory.GetSecondaryStat (item.quality, item.isEpic), ItemFactory.MaxGold);
+			}
+			AssignHeroToSlot (playerID);
 		}
 
 		public void bcw(List<List<int>> storeNumbers)
 		{
-			throw new System.NotImplementedException("issue #8 Between fights");
+			// Every hero gets the big treasure it chose (page, link): an item equipped (link 0) or
+			// stored, or the gold of the third offer. Without items or free inventory space only the
+			// gold was offered: the third offer's gold, or 1 when there were no offers at all.
+			for (int i=0; i<player_active.Length; i++) {
+				if (!bds (i)) {
+					continue;
+				}
+				obj_player obj_p = player_heroes [i].GetComponent<obj_player> ();
+				List<Item> items = newItemSelection [i];
+				int page = storeNumbers [i] [0];
+				int link = storeNumbers [i] [1];
+				if (items.Count <= 0) {
+					obj_p.gold = Mathf.Min (obj_p.gold + 1, ItemFactory.MaxGold);
+				} else if (obj_p.va () <= 0 || page == 2) {
+					obj_p.gold = Mathf.Min (obj_p.gold + items [2].quality, ItemFactory.MaxGold);
+				} else if (link == 0) {
+					Item replaced = EquipItem (obj_p, items [page]);
+					if (replaced != null) {
+						obj_p.inventory [replaced.type].Add (replaced);
+					}
+				} else {
+					obj_p.inventory [items [page].type].Add (items [page]);
+				}
+				AssignHeroToSlot (i);
+			}
+			UI_pause = false;
+		}
+
+		// Equips item in the slot of its type and returns the item it replaces, null for an empty
+		// slot. The stats follow, and the epic items worn count for the epic achievements.
+		private Item EquipItem (obj_player obj_p, Item item) {
+			Item replaced = obj_p.eq_items [item.type];
+			obj_p.eq_items [item.type] = item;
+			obj_p.xb ();
+			int epics = 0;
+			for (int i=0; i<obj_p.eq_items.Length; i++) {
+				if (obj_p.eq_items [i] != null && obj_p.eq_items [i].isEpic) {
+					epics++;
+				}
+			}
+			UnlockEpicAchievements (epics);
+			if (replaced == null || replaced.type < 0) {
+				return null;
+			}
+			return replaced;
 		}
 	}
 }

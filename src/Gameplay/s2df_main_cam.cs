@@ -339,6 +339,7 @@ namespace Gameplay
             RefreshSaveData();
             InitializeOptions();
             ResetBindingState();
+            guiController.Initialize();
         }
 
         private void Update()
@@ -1371,52 +1372,93 @@ namespace Gameplay
 
         public GameObject bdj(int playerIndex, int v)
         {
-            throw new System.NotImplementedException("issue #5 Heroes");
+            // v is the class; -1 and unknown classes get the first class's prefab.
+            Vector3 pos = parent_players.transform.position;
+            GameObject player_GO = GameHelpers.SpawnResource(parent_players, progress.GetClassSpritePath(v), pos.x, pos.y);
+            player_GO.GetComponent<obj_player>().PLAYER_number = playerIndex;
+            player_heroes[playerIndex] = player_GO;
+            players.Add(player_GO);
+            ApplyPlayerColor(player_GO, playerIndex);
+            return player_GO;
         }
 
         public PU bdl()
         {
-            throw new System.NotImplementedException("issue #5 Heroes");
+            // A new positive token for a hero that has none.
+            return new PU(Random.Range(1, int.MaxValue));
         }
 
         public void bdk(int playerIndex, string heroName)
         {
-            throw new System.NotImplementedException("issue #5 Heroes");
+            // The saved hero is rebuilt from its class prefab with the fields the HeroData
+            // constructors took from it; its stats follow from them in xb.
+            HeroData data = SaveStorage.LoadHero(heroName);
+            GameObject player_GO = bdj(playerIndex, data.classID);
+            obj_unit unit = player_GO.GetComponent<obj_unit>();
+            obj_player player = player_GO.GetComponent<obj_player>();
+            player.classID = data.classID;
+            player.gold = data.gold;
+            player.invSlots = data.invSlots;
+            unit.unit_level = data.unit_level;
+            player.curEXP = data.curEXP;
+            player.eq_items = data.eq_items;
+            player.inventory = data.inventory;
+            player.levelUpgrades = data.levelUpgrades;
+            player.blessingAngel = data.blessingAngel;
+            player.blessingDevil = data.blessingDevil;
+            player.tricksterBonus = data.tricksterBonus;
+            player.heroName = data.heroName;
+            player.lastAdventureDungeon = data.lastAdventureDungeon;
+            player.isHardcore = data.isHardcore;
+            player.numDeaths = data.numDeaths;
+            player.uniqueToken = data.uniqueToken;
+            player.systemToken = data.systemToken;
+            player.pu = data.pu;
+            player.systemDevice = data.systemDevice;
+            player.systemOS = data.systemOS;
+            player.bestDungeonTime = data.bestDungeonTime;
+            player.bestDungeonHit = data.bestDungeonHit;
+            player.xb();
         }
 
         public bool bds(int playerID)
         {
-            throw new System.NotImplementedException("issue #5 Heroes");
+            // A slot counts once it is active and its player has named a hero.
+            return player_active[playerID] && heroNames[playerID].Length > 0;
         }
 
+        // the GUI is open for a player: the game pauses
         public void bcn(int playerID)
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            this.UI_pause = true;
         }
 
+        // music track n; 1 is the menu music
         public void bco(int n)
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            this.audioManager.PlayMusic(n);
         }
 
         public void bcp(int soundId)
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            this.audioManager.PlaySound(soundId);
         }
 
         public void bcq(int soundId)
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            this.audioManager.StopSound(soundId);
         }
 
+        // the music stops while the map loads
         public void bcr()
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            this.audioManager.StopMusic();
         }
 
+        // the versus music (track 0)
         public void bcs()
         {
-            throw new System.NotImplementedException("issue #3 Start");
+            this.audioManager.PlayMusic(0);
         }
     }
 }

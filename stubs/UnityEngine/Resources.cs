@@ -496,7 +496,10 @@ namespace UnityEngine
             }
             if (value.ValueKind == JsonValueKind.Object && !type.IsAbstract && !type.IsInterface)
             {
-                object instance = Activator.CreateInstance(type, true);
+                // Like Unity's serializer, a class without a parameterless constructor is made
+                // without running one.
+                bool constructed = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null;
+                object instance = constructed ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 SetFields(instance, value, prefab, file);
                 return instance;
             }

@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Example;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// A fresh start of the game for each test: an empty data folder, a reset engine and Steam
+    /// stand-in, a fixed random seed and the example's scene. Tests drive it with the host's
+    /// Press/Hold/Wait and read Screen().
+    /// </summary>
+    public class GameFixture : IDisposable
+    {
+        /// <summary>The data folder (PIXELIA_DATA) of the whole test run.</summary>
+        public static readonly string DataDir = Path.Combine(Path.GetTempPath(), "pixelia-tests-" + Environment.ProcessId);
+
+        // SaveStorage reads persistentDataPath into static fields once per process, so the folder
+        // is set before any test touches the game.
+        [ModuleInitializer]
+        internal static void SetDataFolder()
+        {
+            Environment.SetEnvironmentVariable("PIXELIA_DATA", DataDir);
+        }
+
+        public GameFixture()
+        {
+            if (Directory.Exists(DataDir))
+            {
+                Directory.Delete(DataDir, true);
+            }
+            Directory.CreateDirectory(DataDir);
+            Start();
+        }
+
+        public Host Host { get; private set; }
+
+        /// <summary>Frames of the start until the title screen is shown (startup image and fade).</summary>
+        public const int StartupFrames = 330;
+
+        /// <summary>A new start of the game on a reset engine; the data folder is kept.</summary>
+        public void Start()
+        {
+            Engine.Reset();
+            Steamworks.SteamStandIn.Reset();
+            UnityEngine.Random.InitState(1);
+            Host = new Host();
+        }
+
+        /// <summary>Runs the startup until the title screen.</summary>
+        public void ToTitle()
+        {
+            Host.Wait(StartupFrames);
+        }
+
+        public void Press(KeyCode key) => Host.Press(key);
+
+        public void Hold(KeyCode key, int frames) => Host.Hold(key, frames);
+
+        public void Wait(int frames) => Host.Wait(frames);
+
+        public string Screen() => Host.Screen();
+
+        /// <summary>A component of the main camera, e.g. Get&lt;Gameplay.GUI&gt;().</summary>
+        public T Get<T>() where T : Component => Host.Get<T>();
+
+        /// <summary>The first component of that type in the scene, on any object.</summary>
+        public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>(true);
+
+        /// <summary>A file under the data folder, e.g. "options/options.json".</summary>
+        public static string DataFile(string relativePath) => Path.Combine(DataDir, relativePath);
+
+        public void Dispose()
+        {
+            Engine.Reset();
+        }
+    }
+}

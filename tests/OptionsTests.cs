@@ -1,0 +1,122 @@
+using System.IO;
+using Gameplay;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class OptionsTests
+    {
+        // title -> main menu -> Options (third link line)
+        private static void OpenOptions(GameFixture game)
+        {
+            game.ToTitle();
+            game.Press(KeyCode.Return);
+            game.Press(KeyCode.DownArrow);
+            game.Press(KeyCode.DownArrow);
+            game.Press(KeyCode.Return);
+        }
+
+        [Fact]
+        public void ChangedSettingsAreAppliedSavedAndReadOnTheNextStart()
+        {
+            using GameFixture game = new GameFixture();
+            OpenOptions(game);
+            Assert.Contains("- Options -", game.Screen());
+
+            // difficulty line: Casual -> Hard
+            game.Press(KeyCode.DownArrow);
+            game.Press(KeyCode.RightArrow);
+            game.Press(KeyCode.RightArrow);
+            game.Press(KeyCode.RightArrow);
+            game.Press(KeyCode.Return);
+            // sound line, from the same column 3 to 4
+            game.Press(KeyCode.DownArrow);
+            game.Press(KeyCode.RightArrow);
+            game.Press(KeyCode.Return);
+            // music line, to 0
+            game.Press(KeyCode.DownArrow);
+            for (int i = 0; i < 4; i++)
+            {
+                game.Press(KeyCode.LeftArrow);
+            }
+            game.Press(KeyCode.Return);
+            // keyboard type on the first line
+            game.Press(KeyCode.UpArrow);
+            game.Press(KeyCode.UpArrow);
+            game.Press(KeyCode.UpArrow);
+            game.Press(KeyCode.Return);
+            // Apply Changes: two lines up from the keyboard type (Back, Apply)
+            game.Press(KeyCode.UpArrow);
+            game.Press(KeyCode.UpArrow);
+            game.Press(KeyCode.Return);
+
+            Audio audio = game.Get<s2df_main_cam>().audioController.GetComponent<Audio>();
+            Assert.Equal(1f, audio.volumeSound);
+            Assert.Equal(0f, audio.volumeMusic);
+            string saved = File.ReadAllText(GameFixture.DataFile("options/options.json"));
+            Assert.Contains("\"soundVol\"", saved);
+
+            game.Start();
+            OpenOptions(game);
+            string screen = game.Screen();
+            Assert.Contains("Keyboard Controls: [ Type B ]", screen);
+            Assert.Contains("Game Difficulty: Hard", screen);
+            Assert.Contains("Sound volume: 4", screen);
+            Assert.Contains("Music volume: 0", screen);
+            Assert.Contains("Brightness: 3", screen);
+        }
+
+        [Fact]
+        public void OutOfRangeValuesAreClampedOnTheNextStart()
+        {
+            using GameFixture game = new GameFixture();
+            Directory.CreateDirectory(GameFixture.DataFile("options"));
+            File.WriteAllText(GameFixture.DataFile("options/options.json"),
+                "{\"soundVol\":9,\"musicVol\":-3,\"brightness\":7,\"ingameLook\":5,\"difficulty\":-1,\"fullscreen\":false,\"resolution\":40,\"p1Color\":99,\"p2Color\":-2}");
+            game.Start();
+            OpenOptions(game);
+
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            Assert.Equal(4, main.optionsVolSound);
+            Assert.Equal(0, main.optionsVolMusic);
+            Assert.Equal(4, main.optionsBrightness);
+            Assert.Equal(2, main.optionsIngameLook);
+            Assert.Equal(0, main.optionsDifficulty);
+            Assert.Equal(main.optionsAllowedRes.Count - 1, main.optionsRes);
+            Assert.Equal(main.playerColors.Length - 1, main.playerColorPVE[0]);
+            Assert.Equal(0, main.playerColorPVE[1]);
+            Assert.Contains("Resolution: [ 450p ]", game.Screen());
+            // the start saves the clamped values back
+            Assert.Contains("\"soundVol\": 4", File.ReadAllText(GameFixture.DataFile("options/options.json")));
+        }
+    
+
+        [Fact]
+        public void KeyboardTypeKeyTogglesInPlayButNotInMenus()
+        {
+            using GameFixture game = new GameFixture();
+            OpenOptions(game);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            input keys = game.Get<input>();
+
+            game.Press(KeyCode.Tab);
+            Assert.Equal(0, main.optionsKeyboardType);
+
+            // in play (no GUI pause) the toggle applies type B at once and saves it
+            main.UI_pause = false;
+            game.Press(KeyCode.Tab);
+            Assert.Equal(1, main.optionsKeyboardType);
+            Assert.Contains("\"KBtype\": 1", File.ReadAllText(GameFixture.DataFile("options/options.json")));
+
+            Input.SetKey(KeyCode.D, true);
+            Input.SetKey(KeyCode.RightArrow, true);
+            game.Wait(1);
+            Assert.True(keys.GetPlayerDash(0));
+            Assert.False(keys.GetPlayerDash(1));
+            Input.SetKey(KeyCode.D, false);
+            game.Wait(1);
+            Assert.False(keys.GetPlayerDash(0));
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using Gameplay;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void TitleMenuCreditsBackAndQuit()
+        {
+            using GameFixture game = new GameFixture();
+            game.ToTitle();
+            Assert.Contains("Keyboard: Press", game.Screen());
+
+            game.Press(KeyCode.Return);
+            string menu = game.Screen();
+            foreach (string entry in new[] { "Play Adventure", "Play Versus", "Options", "Credits", "Quit Game" })
+            {
+                Assert.Contains(entry, menu);
+            }
+
+            // Credits is the fourth link line.
+            game.Press(KeyCode.DownArrow);
+            game.Press(KeyCode.DownArrow);
+            game.Press(KeyCode.DownArrow);
+            game.Press(KeyCode.Return);
+            Assert.Contains("Special thanks to", game.Screen());
+
+            game.Press(KeyCode.Escape);
+            Assert.Contains("Play Adventure", game.Screen());
+            // back on the Credits link: one down is Quit Game
+            game.Press(KeyCode.DownArrow);
+            Assert.False(Engine.QuitRequested);
+            game.Press(KeyCode.Return);
+            Assert.True(Engine.QuitRequested);
+        }
+
+        [Fact]
+        public void BackFromTheMenuReturnsToTheTitle()
+        {
+            using GameFixture game = new GameFixture();
+            game.ToTitle();
+            game.Press(KeyCode.Return);
+            Assert.Equal(0, game.Get<GUI>().acPlayer);
+
+            game.Press(KeyCode.Escape);
+            Assert.Contains("Keyboard: Press", game.Screen());
+            Assert.Equal(-1, game.Get<GUI>().acPlayer);
+            Assert.False(game.Get<s2df_main_cam>().player_active[0]);
+        }
+
+        [Fact]
+        public void KeysBeforeTheTitleAreIgnored()
+        {
+            using GameFixture game = new GameFixture();
+            game.Wait(30);
+            game.Press(KeyCode.Return);
+            game.ToTitle();
+            Assert.Contains("Keyboard: Press", game.Screen());
+            Assert.Equal(-1, game.Get<GUI>().acPlayer);
+        }
+
+        [Fact]
+        public void AnObjectPutAwayIsUsedAgain()
+        {
+            using GameFixture game = new GameFixture();
+            game.ToTitle();
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            GameObject text = GameHelpers.SpawnPooled(null, "TEXTMESH_center", 0f, 0f);
+
+            main.DestroyObject(text);
+            game.Wait(1);
+            Assert.True(text != null);
+            Assert.False(text.activeSelf);
+
+            Assert.Same(text, GameHelpers.SpawnPooled(main.parent_UI, "TEXTMESH_center", 1f, 2f));
+            Assert.True(text.activeInHierarchy);
+            Assert.Equal(2f, text.transform.position.y);
+            Assert.Null(Camera.main.GetComponent<Pooling>().jx("TEXTMESH_center"));
+        }
+    }
+}
