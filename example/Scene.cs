@@ -45,7 +45,7 @@ namespace Example
             // s2df_main_cam
             main.gameVersion = 110;
             main.versionSuffix = "";
-            main.parent_players = Child(cam, "parent_players");
+            main.parent_players = Child(null, "parent_players");
             main.parent_shots = Child(null, "parent_shots");
             main.parent_effects = Child(null, "parent_effects");
             main.parent_UI = Child(cam, "parent_UI");
@@ -58,6 +58,10 @@ namespace Example
             main.heroDeathBG = Picture(cam, "heroDeathBG");
             main.pvpBG = Picture(cam, "pvpBG");
             main.pvpText = Child(cam, "pvpText");
+            Label(main.pvpText, 9f, 9.5f);
+            // shown only during a versus match
+            main.pvpBG.SetActive(false);
+            main.pvpText.SetActive(false);
             main.camLight = Child(cam, "camLight");
             main.camLight.AddComponent<Light>();
             main.audioController = Child(cam, "audioController");
@@ -75,7 +79,8 @@ namespace Example
             main.player_heroes = new GameObject[4];
             main.heroNames = new string[] { "", "", "", "" };
             main.playerInputPause = new float[4];
-            main.map_tiles = new int[4][];
+            // one row per cell of the 5 by 5 room grid (s2df_main_cam.bbh)
+            main.map_tiles = new int[25][];
             main.dungeonHits = new int[4];
             main.dungeonDamage = new double[4];
             main.roomSkillShield = new bool[4];
@@ -119,7 +124,7 @@ namespace Example
 
             UnityLists(cam);
             cam.SetActive(true);
-            foreach (GameObject root in new[] { main.parent_shots, main.parent_effects, main.fix_objs, main.floor_last, main.floor_current, main.Rooms, news })
+            foreach (GameObject root in new[] { main.parent_players, main.parent_shots, main.parent_effects, main.fix_objs, main.floor_last, main.floor_current, main.Rooms, news })
             {
                 root.SetActive(true);
             }

@@ -7,14 +7,14 @@ namespace Tests
 {
     public class OptionsTests
     {
-        // title -> main menu -> Options (third link line)
-        private static void OpenOptions(GameFixture game)
+        // title -> main menu -> Options (third link line), with the keys of keyboard type A or B
+        private static void OpenOptions(GameFixture game, KeyCode confirm = KeyCode.X, KeyCode down = KeyCode.DownArrow)
         {
             game.ToTitle();
-            game.Press(KeyCode.Return);
-            game.Press(KeyCode.DownArrow);
-            game.Press(KeyCode.DownArrow);
-            game.Press(KeyCode.Return);
+            game.Press(confirm);
+            game.Press(down);
+            game.Press(down);
+            game.Press(confirm);
         }
 
         [Fact]
@@ -29,27 +29,27 @@ namespace Tests
             game.Press(KeyCode.RightArrow);
             game.Press(KeyCode.RightArrow);
             game.Press(KeyCode.RightArrow);
-            game.Press(KeyCode.Return);
+            game.Press(KeyCode.X);
             // sound line, from the same column 3 to 4
             game.Press(KeyCode.DownArrow);
             game.Press(KeyCode.RightArrow);
-            game.Press(KeyCode.Return);
+            game.Press(KeyCode.X);
             // music line, to 0
             game.Press(KeyCode.DownArrow);
             for (int i = 0; i < 4; i++)
             {
                 game.Press(KeyCode.LeftArrow);
             }
-            game.Press(KeyCode.Return);
+            game.Press(KeyCode.X);
             // keyboard type on the first line
             game.Press(KeyCode.UpArrow);
             game.Press(KeyCode.UpArrow);
             game.Press(KeyCode.UpArrow);
-            game.Press(KeyCode.Return);
+            game.Press(KeyCode.X);
             // Apply Changes: two lines up from the keyboard type (Back, Apply)
             game.Press(KeyCode.UpArrow);
             game.Press(KeyCode.UpArrow);
-            game.Press(KeyCode.Return);
+            game.Press(KeyCode.X);
 
             Audio audio = game.Get<s2df_main_cam>().audioController.GetComponent<Audio>();
             Assert.Equal(1f, audio.volumeSound);
@@ -58,7 +58,7 @@ namespace Tests
             Assert.Contains("\"soundVol\"", saved);
 
             game.Start();
-            OpenOptions(game);
+            OpenOptions(game, KeyCode.J, KeyCode.S);
             string screen = game.Screen();
             Assert.Contains("Keyboard Controls: [ Type B ]", screen);
             Assert.Contains("Game Difficulty: Hard", screen);

@@ -42,11 +42,12 @@ namespace Tests
             eu.ActivateUnit();
             game.Wait(2);
             output.WriteLine("hero hp " + hu.UNIT_HP + " enemy hp " + eu.UNIT_HP + "/" + eu.max_HP + " lvl " + eu.unit_level + " dmg " + hero.GetComponent<obj_player>().wm(-1));
-            for (int i = 0; i < 40 && eu.IsAlive(); i++)
+            for (int i = 0; i < 60 && eu.IsAlive(); i++)
             {
                 enemy.transform.position = new Vector3(hero.transform.position.x + 1.2f, 3f, 0f);
                 hero.GetComponent<obj_player>().ClassAttack();
-                game.Wait(12);
+                game.Wait(4);
+                game.Wait(8);
                 output.WriteLine(i + ": " + hero.GetComponent<AnimationController>().atAni + " enemy hp " + eu.UNIT_HP + " alive " + enemy.activeSelf + " x " + enemy.transform.position.x + " exp " + hero.GetComponent<obj_player>().curEXP);
             }
             game.Wait(60);

@@ -13,7 +13,7 @@ namespace Tests
             game.ToTitle();
             Assert.Contains("Keyboard: Press", game.Screen());
 
-            game.Press(KeyCode.Return);
+            game.Press(KeyCode.X);
             string menu = game.Screen();
             foreach (string entry in new[] { "Play Adventure", "Play Versus", "Options", "Credits", "Quit Game" })
             {
@@ -24,15 +24,15 @@ namespace Tests
             game.Press(KeyCode.DownArrow);
             game.Press(KeyCode.DownArrow);
             game.Press(KeyCode.DownArrow);
-            game.Press(KeyCode.Return);
+            game.Press(KeyCode.X);
             Assert.Contains("Special thanks to", game.Screen());
 
-            game.Press(KeyCode.Escape);
+            game.Press(KeyCode.C);
             Assert.Contains("Play Adventure", game.Screen());
             // back on the Credits link: one down is Quit Game
             game.Press(KeyCode.DownArrow);
             Assert.False(Engine.QuitRequested);
-            game.Press(KeyCode.Return);
+            game.Press(KeyCode.X);
             Assert.True(Engine.QuitRequested);
         }
 
@@ -41,10 +41,10 @@ namespace Tests
         {
             using GameFixture game = new GameFixture();
             game.ToTitle();
-            game.Press(KeyCode.Return);
+            game.Press(KeyCode.X);
             Assert.Equal(0, game.Get<GUI>().acPlayer);
 
-            game.Press(KeyCode.Escape);
+            game.Press(KeyCode.C);
             Assert.Contains("Keyboard: Press", game.Screen());
             Assert.Equal(-1, game.Get<GUI>().acPlayer);
             Assert.False(game.Get<s2df_main_cam>().player_active[0]);
@@ -55,7 +55,7 @@ namespace Tests
         {
             using GameFixture game = new GameFixture();
             game.Wait(30);
-            game.Press(KeyCode.Return);
+            game.Press(KeyCode.X);
             game.ToTitle();
             Assert.Contains("Keyboard: Press", game.Screen());
             Assert.Equal(-1, game.Get<GUI>().acPlayer);

@@ -296,8 +296,9 @@ namespace Gameplay
             {
                 if (atFrame == motion.startFrame)
                 {
-                    // The push is stored for a right-facing unit; obj_unit mirrors it.
-                    unit.SetKnockback(motion.speedX, motion.speedY);
+                    // A forward push, stored for a right-facing unit; obj_unit mirrors it. It stays
+                    // on the unit's line: speedY and lift do not move it on the ground plane.
+                    unit.SetKnockback(motion.speedX, 0);
                     inMotion = true;
                 }
                 else if (atFrame > motion.endFrame)

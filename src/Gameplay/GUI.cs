@@ -4546,7 +4546,9 @@ namespace Gameplay
 
             for (int i = 0; i < 4; i++)
             {
-                if (i == 0) this.ChangeState(i, 7);
+                // The first title ends the start's binding stage: per-player input runs from
+                // here on (menus on the players' own keys) and the saved gamepads are loaded.
+                if (i == 0) this.sideScroller.ExitBindingMode();
                 else this.ChangeState(i, 3);
             }
 

@@ -1,8 +1,9 @@
 namespace Gameplay
 {
     /// <summary>
-    /// How an attack moves its unit: from frame startFrame to endFrame the unit is pushed with
-    /// speedX and speedY, and lift raises it into the air. The parameterless form does not move.
+    /// How an attack moves its unit: from frame startFrame to endFrame the unit is pushed forward
+    /// at speedX. speedY and lift come with the table but do not move the unit, which stays on
+    /// its line. The parameterless form does not move.
     /// </summary>
     public class MotionData
     {

@@ -51,7 +51,7 @@ namespace Gameplay
 
         private void Update()
         {
-            if (!this.matchRunning || this.sideScroller.UI_pause) return;
+            if (!this.matchRunning || !this.sideScroller.modePVP || this.sideScroller.UI_pause) return;
 
             // The match is over once the living champions all belong to one force.
             int winner = -1;
@@ -110,15 +110,13 @@ namespace Gameplay
 
         /// <summary>
         /// check the players chosen for the force slots (-1 is a bot) and keep them: a player can
-        /// control only one force, and at least one force needs a player
+        /// control only one force, and the main player controls one
         /// </summary>
         public bool jl(int[] players)
         {
-            bool hasPlayer = false;
             for (int i = 0; i < players.Length; i++)
             {
                 if (players[i] < 0) continue;
-                hasPlayer = true;
 
                 for (int j = i + 1; j < players.Length; j++)
                 {
@@ -126,21 +124,25 @@ namespace Gameplay
                 }
             }
 
-            if (!hasPlayer) return false;
+            if (System.Array.IndexOf(players, this.gui.acPlayer) < 0) return false;
 
             this.forceControl = (int[])players.Clone();
             return true;
         }
 
         /// <summary>
-        /// build the chosen champion for a player; a player controlling no force only watches
+        /// build the chosen champion for a player; a player who controls no force does not take
+        /// part in the match
         /// </summary>
         public void jp(int playerIndex, int slot)
         {
-            int at = System.Array.IndexOf(this.forceControl, playerIndex);
-            if (at < 0) return;
+            if (System.Array.IndexOf(this.forceControl, playerIndex) < 0)
+            {
+                this.sideScroller.player_active[playerIndex] = false;
+                return;
+            }
 
-            GameObject champion = this.SpawnChampion(slot, at, this.sideScroller.parent_players);
+            GameObject champion = this.SpawnChampion(slot, this.sideScroller.parent_players);
             champion.GetComponent<obj_player>().PLAYER_number = playerIndex;
             champion.GetComponent<obj_player>().guiSlotPVP = playerIndex;
             champion.GetComponent<AI_unit>().AI_activated = false;
@@ -149,11 +151,13 @@ namespace Gameplay
 
             this.sideScroller.player_heroes[playerIndex] = champion;
             this.sideScroller.players.Add(champion);
+            // A champion is no named hero, so it is never saved as one.
+            this.sideScroller.heroNames[playerIndex] = "";
         }
 
         /// <summary>
-        /// start a match in the arena: the champions of the players that joined go to the spawn
-        /// points of their forces, every other force gets a bot with a random unlocked champion
+        /// start a match in the arena: the champions of the players go to the spawn points of
+        /// their forces, every other force gets a bot with a random unlocked champion
         /// </summary>
         public void StartMatch(GameObject arena, Vector2 origin)
         {
@@ -161,23 +165,41 @@ namespace Gameplay
             // In 2 vs 2 both slots of a team start on the same side.
             Vector2[] spots = new Vector2[] { new Vector2(1f, 1f), new Vector2(15f, 5f), new Vector2(1f, 5f), new Vector2(15f, 1f) };
             int[] teamSpots = new int[] { 0, 2, 1, 3 };
+            // A bot takes the number of a player slot that holds no champion of a player.
+            int botNumber = 0;
 
             this.fighters.Clear();
             for (int at = 0; at < this.forceControl.Length; at++)
             {
                 int pl = this.forceControl[at];
                 GameObject champion;
-                if (pl >= 0 && this.sideScroller.player_active[pl] && this.sideScroller.player_heroes[pl] != null)
+                if (this.HasChampion(pl))
                 {
                     champion = this.sideScroller.player_heroes[pl];
                     champion.SetActive(true);
                 }
                 else
                 {
-                    champion = this.SpawnChampion(this.RandomChampion(), at, arena);
-                    champion.GetComponent<obj_player>().PLAYER_number = -1;
+                    while (this.HasChampion(botNumber)) botNumber++;
+
+                    champion = this.SpawnChampion(this.RandomChampion(), arena);
+                    champion.GetComponent<obj_player>().PLAYER_number = botNumber;
+                    champion.GetComponent<obj_player>().guiSlotPVP = botNumber;
                     champion.GetComponent<AI_unit>().AI_activated = true;
+                    botNumber++;
                 }
+
+                champion.GetComponent<ActorBase>().force = this.GetForce(at);
+
+                // Champions wear the color of their force.
+                Color color = this.sideScroller.GetPlayerColorPvp(at);
+                foreach (Transform child in champion.transform)
+                {
+                    if (child.tag != "sprite") continue;
+                    SpriteRenderer sr = child.GetComponent<SpriteRenderer>();
+                    if (sr) sr.color = color;
+                }
+                champion.GetComponent<obj_unit>().death_color = color;
 
                 Vector2 spot = spots[at];
                 if (this.pvpMode == 2) spot = spots[teamSpots[at]];
@@ -193,6 +215,7 @@ namespace Gameplay
 
             this.lastStanding = this.GetForce(0);
             this.matchRunning = true;
+            this.ShowScores();
         }
 
         private void EndMatch(int winner)
@@ -204,17 +227,41 @@ namespace Gameplay
             // every match counts for STAT_MATCHES
             this.steam.AddStat(0, 1);
 
+            this.ShowScores();
+            this.sideScroller.UI_pause = true;
+            this.gui.ShowMatchOver();
+        }
+
+        // the wins of the forces on the versus text and on the tags of the players
+        private void ShowScores()
+        {
+            string score = "";
+            for (int at = 0; at < this.forceControl.Length; at++)
+            {
+                int force = this.GetForce(at);
+                // In 2 vs 2 a team is named once, at its first slot.
+                if (at > 0 && force == this.GetForce(at - 1)) continue;
+
+                score = score + this.gui.TeamName(force, " " + this.forceWins[force]) + "   ";
+            }
+            this.sideScroller.pvpText.GetComponent<TextMesh>().text = score.Trim();
+
             for (int at = 0; at < this.forceControl.Length; at++)
             {
                 int pl = this.forceControl[at];
-                if (pl < 0 || !this.sideScroller.player_active[pl]) continue;
+                if (!this.HasChampion(pl)) continue;
 
                 int force = this.GetForce(at);
                 this.gui.SetPvpTag(pl, this.gui.TeamName(force, " " + this.forceWins[force]), this.forceWins[force]);
             }
+        }
 
-            this.sideScroller.UI_pause = true;
-            this.gui.ShowMatchOver();
+        // a player that joined the match with a champion
+        private bool HasChampion(int pl)
+        {
+            if (pl < 0 || pl >= this.sideScroller.player_active.Length) return false;
+
+            return this.sideScroller.player_active[pl] && this.sideScroller.player_heroes[pl] != null && System.Array.IndexOf(this.forceControl, pl) >= 0;
         }
 
         // the force of a slot: in 2 vs 2 slots 0 and 1 are team blue, 2 and 3 team red
@@ -224,21 +271,11 @@ namespace Gameplay
             return at;
         }
 
-        private GameObject SpawnChampion(int champion, int at, GameObject parent)
+        private GameObject SpawnChampion(int champion, GameObject parent)
         {
             GameObject obj = GameHelpers.SpawnResource(parent, this.v.GetChampionSpritePath(champion), 0f, 0f);
-            obj.GetComponent<ActorBase>().force = this.GetForce(at);
-
-            // Champions wear the color of their force.
-            Color color = this.sideScroller.GetPlayerColorPvp(at);
-            foreach (Transform child in obj.transform)
-            {
-                if (child.tag != "sprite") continue;
-                SpriteRenderer sr = child.GetComponent<SpriteRenderer>();
-                if (sr) sr.color = color;
-            }
-            obj.GetComponent<obj_unit>().death_color = color;
-
+            // The stats of a champion come from its class at the first level.
+            obj.GetComponent<obj_player>().xb();
             return obj;
         }
 

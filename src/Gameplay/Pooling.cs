@@ -51,6 +51,9 @@ namespace Gameplay
                 this.pool[o.name].Remove(o);
             }
             o.transform.parent = null;
+            // A reused shot, unit or AI starts over: their Reset restores what the last use
+            // changed.
+            o.SendMessage("Reset", SendMessageOptions.DontRequireReceiver);
         }
     }
 }

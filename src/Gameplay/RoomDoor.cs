@@ -28,10 +28,10 @@ namespace Gameplay
         }
 
         // Stay rather than enter, so a hero already standing in the door when it opens goes
-        // through as well.
+        // through as well. While the party is moving between rooms no door takes it further.
         private void OnTriggerStay2D(Collider2D other)
         {
-            if (isOpen && other.GetComponent<obj_player>())
+            if (isOpen && !_script.IsInputLocked() && other.GetComponent<obj_player>())
             {
                 _script.MoveThroughDoor(gameObject);
             }

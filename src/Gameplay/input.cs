@@ -141,9 +141,12 @@ namespace Gameplay
             return false;
         }
 
+        // the saved gamepad configs, by file name
+        private System.Collections.Generic.List<string> gamepadFiles = new System.Collections.Generic.List<string>();
+
         public void sl(System.Collections.Generic.List<string> gamepadFiles)
         {
-            throw new System.NotImplementedException("issue #10 Gamepads");
+            this.gamepadFiles = gamepadFiles;
         }
 
         // set the keyboard type, 0 or 1

@@ -112,12 +112,24 @@ namespace Gameplay
 
         public void OnBossRoomEntered()
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // The boss room is cleared. After the dungeon's last stage the hero keeps its best
+            // time and fewest hits there, and the next dungeon opens to it.
+            OnRoomEntered();
+            s2df_main_cam cam = Camera.main.GetComponent<s2df_main_cam>();
+            if (!Camera.main.GetComponent<Version>().IsLastStage()) { return; }
+            int d = cam.atDungeon;
+            while (bestDungeonTime.Count <= d) { bestDungeonTime.Add(0f); }
+            while (bestDungeonHit.Count <= d) { bestDungeonHit.Add(-1); }
+            if (bestDungeonTime[d] <= 0f || cam.dungeonTime < bestDungeonTime[d]) { bestDungeonTime[d] = cam.dungeonTime; }
+            int hits = cam.dungeonHits[PLAYER_number];
+            if (bestDungeonHit[d] < 0 || hits < bestDungeonHit[d]) { bestDungeonHit[d] = hits; }
+            if (lastAdventureDungeon < d + 1) { lastAdventureDungeon = d + 1; }
         }
 
         public void OnRoomEntered()
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // A cleared room readies the hero's skills for the next one.
+            unit.SetCooldownsMinimal();
         }
 
         public void tickAIPlayer_min(float dt)

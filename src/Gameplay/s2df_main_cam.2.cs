@@ -736,6 +736,10 @@ namespace Gameplay
 			if (obj_u.unit_level >= GameHelpers.MaxCharacterLevel) {
 				return;
 			}
+			// A scoundrel's ring (tricksterBonus[0], tiers 1-4) adds its EXP bonus.
+			if (obj_p.tricksterBonus [0] > 0) {
+				exp = exp * (100 + GameHelpers.BonusThresholds [obj_p.tricksterBonus [0] - 1]) / 100;
+			}
 			obj_p.curEXP += exp;
 			int needed = GetLevelExperience (obj_u.unit_level);
 			while (obj_p.curEXP >= needed && obj_u.unit_level < GameHelpers.MaxCharacterLevel) {
@@ -767,7 +771,7 @@ namespace Gameplay
 
 		private void ClearTileBlock(GameObject obj)
         {
-			ScreenResolution pa = RemoveMaskContainsInt (new Vector2 (obj.transform.position.x, obj.transform.position.y));
+			ScreenResolution pa = GetPosToFloorCoord (new Vector2 (obj.transform.position.x, obj.transform.position.y));
 			int pl_id = GetCurrentPlayerForDungeon ();
 			if (pl_id < 0) {
 				return;
@@ -1106,7 +1110,7 @@ namespace Gameplay
 		{
 			for (int j = MapHeight - 1; j >= 0; j--) {
 				for (int i = 0; i < MapWidth; i++) {
-					int dun_offset = GetMaskOffset (i, j);
+					int dun_offset = GetRoomIndex (i, j);
 					if (dun_offset >= 0 && dun_offset < RoomStates.Length) {
 						// States 4/14 paint room walls yellow and 3/13 paint them red. Tutorial
 						// walls keep their colour.
@@ -1238,6 +1242,7 @@ namespace Gameplay
 		/// <summary>
 		/// A hero has died: it counts the death, shows the dead HUD (with the revive hint for
 		/// softcore heroes) and, once no active hero of an adventure is left alive, the game over.
+		/// In versus the match goes on.
 		/// </summary>
 		private void DestroyPlayer(GameObject obj)
 		{
@@ -1250,6 +1255,10 @@ namespace Gameplay
 				return;
 			}
 			obj_p.numDeaths++;
+			// A softcore hero loses the experience of its level ("Lose EXP on death").
+			if (!obj_p.isHardcore) {
+				obj_p.curEXP = 0;
+			}
 			guiController.ShowDeadHud (pl, !obj_p.isHardcore);
 			// The dying hero is hidden only after this call.
 			for (int i=0; i<player_active.Length; i++) {
@@ -1297,34 +1306,59 @@ namespace Gameplay
 			}
 		}
 
+		/// <summary>
+		/// An enemy of the current room has died: the room's enemy starts (8, see SpawnRoomTiles)
+		/// are plain floor again.
+		/// </summary>
 		private void TileOccupancyRevert()
 		{
-			throw new System.NotImplementedException("issue #7 Combat");
+			int pl_id = GetCurrentPlayerForDungeon ();
+			if (pl_id < 0) {
+				return;
+			}
+			for (int i=0; i<map_tiles [pl_id].Length; i++) {
+				if (map_tiles [pl_id] [i] == 8) {
+					map_tiles [pl_id] [i] = 0;
+				}
+			}
 		}
 
 		private int GetCurrentPlayerForDungeon()
 		{
-			throw new System.NotImplementedException("issue #6 Adventure");
-		}
-
-		private ScreenResolution RemoveMaskContainsInt(Vector2 worldPos)
-		{
-			throw new System.NotImplementedException("issue #6 Adventure");
-		}
-
-		private int GetMaskOffset(int x, int y)
-		{
-			throw new System.NotImplementedException("issue #6 Adventure");
+			// The current room, whose index is also its row of map_tiles; -1 before any dungeon
+			// has been built.
+			return GetRoomIndex ((int)CurrentRoom.x, (int)CurrentRoom.y);
 		}
 
 		private void Screenshake(bool b)
 		{
-			throw new System.NotImplementedException("issue #6 Adventure");
+			// A shake throws the camera off its target for a moment, and Update eases it back;
+			// false ends a shake by putting the camera on its target.
+			if (b) {
+				selfTransform.position = CameraTarget + new Vector3 (UnityEngine.Random.Range (-0.2f, 0.2f), UnityEngine.Random.Range (-0.2f, 0.2f), 0f);
+			} else {
+				selfTransform.position = CameraTarget;
+			}
 		}
 
 		private void SwitchViewPlayer()
 		{
-			throw new System.NotImplementedException("issue #6 Adventure");
+			// The active heroes are shown and take part (their HP bar comes with the first time),
+			// and those outside the current room are brought into its centre, side by side, so a
+			// new stage or a joining hero starts in view.
+			Vector2 center = GetRoomCenterOffset ();
+			for (int i = 0; i < player_active.Length; i++) {
+				if (!GetPlayerIsActive (i)) {
+					continue;
+				}
+				player_heroes [i].SetActive (true);
+				player_heroes [i].GetComponent<obj_unit> ().ActivateWithHealthBar ();
+				Vector3 pos = player_heroes [i].transform.position;
+				if (IsWithin (center.x, pos.x, RoomStepX / 2f) && IsWithin (center.y, pos.y, RoomStepY / 2f)) {
+					continue;
+				}
+				player_heroes [i].transform.position = new Vector3 (center.x + (i - 1.5f) * 0.5f, center.y, -1f);
+			}
 		}
 
 		/// <summary>
@@ -1343,47 +1377,75 @@ namespace Gameplay
 
 		private bool GetPlayerIsActive(int playerID)
 		{
-			throw new System.NotImplementedException("issue #6 Adventure");
+			return player_active [playerID];
 		}
 
 		public int GetFloorIndex()
 		{
-			throw new System.NotImplementedException("issue #6 Adventure");
+			return GetCurrentPlayerForDungeon ();
 		}
 
 		public GameObject GetFloorObject()
 		{
-			throw new System.NotImplementedException("issue #6 Adventure");
+			return CurrentRoomObject;
 		}
 
 		public ScreenResolution GetPosToFloorCoord(Vector2 worldPos)
 		{
-			throw new System.NotImplementedException("issue #6 Adventure");
+			// Tiles are one unit wide and centred on whole steps from the current room's first
+			// tile, so a position rounds to the nearest tile.
+			Vector2 origin = GetRoomOrigin ();
+			return new ScreenResolution ((int)Mathf.Floor (worldPos.x - origin.x + 0.5f), (int)Mathf.Floor (worldPos.y - origin.y + 0.5f));
 		}
 
 		public Vector2 GetPosToTileCoord(ScreenResolution tile)
 		{
-			throw new System.NotImplementedException("issue #6 Adventure");
+			Vector2 origin = GetRoomOrigin ();
+			return new Vector2 (origin.x + tile.x, origin.y + tile.y);
 		}
 
 		public bool IsThereATile(int z, int x, int y, bool comesFromAir, bool justComeFromAir)
 		{
-			throw new System.NotImplementedException("issue #6 Adventure");
+			// Off the room's tiles there is no floor. A pit (9) holds only units that come from
+			// the air, and a destructible (20 and up, see SpawnRoomTiles) only units that go
+			// through it (justComeFromAir); all other codes are floor.
+			if (x < 0 || y < 0 || x >= tiles_width || y >= tiles_height) {
+				return false;
+			}
+			int tile = map_tiles [z] [y * tiles_width + x];
+			if (tile == 9) {
+				return comesFromAir;
+			}
+			if (tile >= 20) {
+				return justComeFromAir;
+			}
+			return true;
 		}
 
 		public void bbg(int dungeon)
 		{
-			throw new System.NotImplementedException("issue #6 Adventure");
-		}
-
-		public void bbh()
-		{
-			throw new System.NotImplementedException("issue #6 Adventure");
+			// The chosen dungeon starts an adventure at its first stage and its first enemy
+			// level, with the time and every player's hits and damage counted from zero.
+			modePVP = false;
+			atDungeon = dungeon;
+			atDungeonStage = 0;
+			dungeon_level = progress.dungeons [dungeon].bxu;
+			dungeon_level_step = progress.dungeons [dungeon].bxv;
+			dungeonTime = 0f;
+			for (int i = 0; i < dungeonHits.Length; i++) {
+				dungeonHits [i] = 0;
+			}
+			for (int i = 0; i < dungeonDamage.Length; i++) {
+				dungeonDamage [i] = 0;
+			}
 		}
 
 		public void bbi()
 		{
-			throw new System.NotImplementedException("issue #8 Between fights");
+			// All heroes are ready for the next stage (atDungeonStage): its enemies stand one level
+			// step per stage above the dungeon's first level, and it is built as the first one is.
+			dungeon_level = progress.dungeons [atDungeon].bxu + dungeon_level_step * atDungeonStage;
+			bbh ();
 		}
 
 		public string bbl(int hits)
@@ -1396,17 +1458,55 @@ namespace Gameplay
 
 		public void bbo()
 		{
-			throw new System.NotImplementedException("issue #8 Between fights");
+			// Every player has picked a champion: the versus match is a stage of one room with a
+			// random tileset and colours, and the champions and bots fight in it.
+			modePVP = true;
+			Tileset tiles = GetComponent<Tileset> ();
+			PVP.tileset = UnityEngine.Random.Range (0, tiles.wallLong.Length);
+			PVP.tilesetFloor = UnityEngine.Random.Range (0, tiles.floor.Length);
+			bbh ();
+			// The arena has no room phases, so nothing of the dungeon runs (or saves the heroes).
+			roomPhase = 0;
+			shouldRespawn = false;
+			AdvanceColorCycle ();
+			for (int i = 0; i < player_active.Length; i++) {
+				if (GetPlayerIsActive (i) && player_heroes [i] != null) {
+					playerAlive [i] = true;
+					guiController.ShowIngameHud (i);
+				}
+			}
+			pvpBG.SetActive (true);
+			pvpText.SetActive (true);
+			pvpController.StartMatch (CurrentRoomObject, GetRoomOrigin ());
+			UI_pause = false;
 		}
 
 		public void bbv()
 		{
-			throw new System.NotImplementedException("issue #8 Between fights");
+			// The stage is given up to be played again from its prepare screen: the fight ends as
+			// when the dungeon is left, and the stage is built anew when the heroes start it.
+			bbw ();
 		}
 
 		public void bbw()
 		{
-			throw new System.NotImplementedException("issue #8 Between fights");
+			// The fight ends: the dungeon is left, lost or won, or the versus match is left. The game
+			// stays paused for the menus that follow, the fallen heroes get up with full health for
+			// the next fight, and the heroes are saved.
+			UI_pause = true;
+			for (int i=0; i<player_active.Length; i++) {
+				if (!player_active [i] || player_heroes [i] == null) {
+					continue;
+				}
+				playerAlive [i] = true;
+				player_heroes [i].GetComponent<obj_unit> ().HealPercent (100f);
+				if (bds (i)) {
+					AssignHeroToSlot (i);
+				}
+			}
+			// The versus background and scores go with the match.
+			pvpBG.SetActive (false);
+			pvpText.SetActive (false);
 		}
 
 		public void bci()
@@ -1418,7 +1518,7 @@ namespace Gameplay
 					AssignHeroToSlot (i);
 				}
 			}
-			UI_pause = false;
+			StartCoroutine (ResumeAfterMenus ());
 		}
 
 		public void bck(bool b)
@@ -1486,7 +1586,56 @@ namespace Gameplay
 				}
 				AssignHeroToSlot (i);
 			}
+			StartCoroutine (ResumeAfterMenus ());
+		}
+
+		// The GUI closes the heroes' menus right after bcw and bci, and each state it sets pauses
+		// the game (bcn), so the game goes on from the next frame.
+		System.Collections.IEnumerator ResumeAfterMenus () {
+			yield return null;
 			UI_pause = false;
+		}
+
+		// The dungeon is cleared: its score (lastScore) and, for every hero, its best time and
+		// fewest hits in it and the next dungeon opened. The score grows with the enemy level the
+		// dungeon ended at and with the difficulty, and shrinks with the party's hits as its evasion
+		// does (bbl).
+		private void RecordDungeonResult () {
+			int heroes = 0;
+			int hits = 0;
+			for (int i=0; i<player_active.Length; i++) {
+				if (bds (i)) {
+					heroes++;
+					hits += dungeonHits [i];
+				}
+			}
+			if (heroes > 0) {
+				hits /= heroes;
+			}
+			int score = (int)(dungeon_level * 100f * GameHelpers.CasualMultipliers [optionsDifficulty] * 100f / (100f + hits));
+			guiController.lastScore = score;
+			UnlockScoreAchievements (score);
+			for (int i=0; i<player_active.Length; i++) {
+				if (!bds (i)) {
+					continue;
+				}
+				obj_player obj_p = player_heroes [i].GetComponent<obj_player> ();
+				while (obj_p.bestDungeonTime.Count <= atDungeon) {
+					obj_p.bestDungeonTime.Add (0f);
+				}
+				while (obj_p.bestDungeonHit.Count <= atDungeon) {
+					obj_p.bestDungeonHit.Add (-1);
+				}
+				if (obj_p.bestDungeonTime [atDungeon] <= 0f || dungeonTime < obj_p.bestDungeonTime [atDungeon]) {
+					obj_p.bestDungeonTime [atDungeon] = dungeonTime;
+				}
+				if (obj_p.bestDungeonHit [atDungeon] < 0 || dungeonHits [i] < obj_p.bestDungeonHit [atDungeon]) {
+					obj_p.bestDungeonHit [atDungeon] = dungeonHits [i];
+				}
+				if (obj_p.lastAdventureDungeon <= atDungeon) {
+					obj_p.lastAdventureDungeon = atDungeon + 1;
+				}
+			}
 		}
 
 		// Equips item in the slot of its type and returns the item it replaces, null for an empty

@@ -32,7 +32,7 @@ namespace Gameplay
 
             for (int i = 0; i < player_active.Length; i++)
             {
-                if (IsPlayerActive(i))
+                if (GetPlayerIsActive(i))
                 {
                     obj_player temp = player_heroes[i].GetComponent<obj_player>();
                     if (temp)
@@ -79,7 +79,7 @@ namespace Gameplay
 
             for (int j = 0; j < player_active.Length; j++)
             {
-                if (IsPlayerActive(j))
+                if (GetPlayerIsActive(j))
                 {
                     AssignHeroToSlot(j);
                 }
@@ -260,11 +260,11 @@ namespace Gameplay
                     foreach (GameObject player in players)
                     {
                         var comp = player.GetComponent<obj_player>();
-                        // The range check stops IsPlayerActive from being called with a
+                        // The range check stops GetPlayerIsActive from being called with a
                         // PLAYER_number that lies outside player_active.
                         if (comp.PLAYER_number >= 0 && comp.PLAYER_number < player_active.Length)
                         {
-                            if (IsPlayerActive(comp.PLAYER_number))
+                            if (GetPlayerIsActive(comp.PLAYER_number))
                             {
                                 Vector3 targetPos = new Vector3(spawnPos.x, spawnPos.y, -1f);
                                 switch (comp.PLAYER_number)
@@ -946,59 +946,412 @@ namespace Gameplay
             }
         }
 
+        /// <summary>
+        /// Starts the stage atDungeon/atDungeonStage: the previous stage's rooms go, the room map is
+        /// laid out, every room is built and explored (its content made), and the heroes stand in
+        /// the start room. The loading screen closes on the next frame.
+        /// </summary>
+        public void bbh()
+        {
+            // A room holds 17 by 7 tiles (a map_tiles row of 119) inside one unit of wall, and the
+            // rooms lie on a 5 by 5 grid with one map_tiles row per cell.
+            tiles_width = 17;
+            tiles_height = 7;
+            RoomStepX = 18f;
+            RoomStepY = 8f;
+            MapWidth = 5;
+            MapHeight = 5;
+            // A room that is left is hidden after ShiftX seconds; for ShiftY seconds the game
+            // counts as moving between rooms.
+            ShiftX = 0.5f;
+            ShiftY = 0.3f;
+            tolerance = 0.1f;
+            ClearedColor = new Color(0.6f, 0.6f, 0.6f, 1f);
+            ActiveColor = Color.white;
+            accentTint = new Color(0.5f, 0f, 0f, 1f);
+            CanMove = true;
+            AudioEnabled = true;
+            RefreshTutorialState();
+
+            // The rooms of the previous stage go with all they hold, and so do the floors of its
+            // boss and treasure rooms, which lie under fix_objs.
+            if (EnemyObjects != null)
+            {
+                for (int i = 0; i < EnemyObjects.Count; i++)
+                {
+                    if (EnemyObjects[i] != null)
+                    {
+                        Destroy(EnemyObjects[i]);
+                        Destroy(MinimapCells[i]);
+                    }
+                }
+                foreach (GameObject floor in PickupObjects)
+                {
+                    if (floor.tag == "floor")
+                    {
+                        Destroy(floor);
+                    }
+                }
+            }
+            if (Summons == null)
+            {
+                Summons = new List<GameObject>();
+                PropObjects = new List<GameObject>();
+            }
+            EnemyObjects = new List<GameObject>();
+            MinimapCells = new List<GameObject>();
+            PickupObjects = new List<GameObject>();
+            Abysses = new List<GameObject>();
+            BuffedObjects = new List<GameObject>();
+            ChestObjects = new List<GameObject>();
+            ShopObjects = new List<GameObject>();
+            roomCleared = new List<bool>();
+
+            // RoomIndexes lists the rooms' cells in the order they were laid out, and RoomLayouts
+            // gives each cell that number. The first room is the start (2), the last the boss
+            // room (3).
+            int cells = MapWidth * MapHeight;
+            RoomStates = new int[cells];
+            RoomIndexes = new int[cells];
+            RoomLayouts = new int[cells];
+            int roomCount;
+            if (modePVP)
+            {
+                // A versus arena is a single room, the start room, in the middle of the map.
+                roomCount = 1;
+                RoomIndexes[0] = GetRoomIndex(MapWidth / 2, MapHeight / 2);
+            }
+            else if (IsTutorialStage())
+            {
+                // The tutorial's rooms lie on a fixed path: up from the first hint, then east
+                // through the lessons to a fork, the treasure (layout 7) up and the boss down.
+                int[] pathX = { 0, 1, 1, 1, 3, 4, 4, 4, 4, 4, 2, 3 };
+                int[] pathY = { 0, 0, 1, 2, 2, 2, 3, 4, 1, 0, 2, 0 };
+                roomCount = pathX.Length;
+                for (int k = 0; k < roomCount; k++)
+                {
+                    int cell = GetRoomIndex(pathX[k], pathY[k]);
+                    RoomStates[cell] = 1;
+                    RoomIndexes[k] = cell;
+                    RoomLayouts[cell] = k;
+                }
+                RoomStates[RoomIndexes[7]] = 4;
+            }
+            else
+            {
+                // Twelve rooms, two more with each stage. Each room grows out of the one laid out
+                // before it, or out of an earlier one where that is boxed in, so the boss room at
+                // the end of the walk lies far from the start. One room on the way holds a
+                // treasure (4); the others hold enemies, with a chest in rooms 6 and maybe in 1.
+                roomCount = 12 + 2 * atDungeonStage;
+                int[] kinds = { 1, 1, 5, 6 };
+                int[] stepX = { 1, 0, -1, 0 };
+                int[] stepY = { 0, -1, 0, 1 };
+                RoomIndexes[0] = GetRoomIndex(MapWidth / 2, MapHeight / 2);
+                RoomStates[RoomIndexes[0]] = 1;
+                for (int k = 1; k < roomCount; k++)
+                {
+                    int from = k - 1;
+                    int next = -1;
+                    while (next < 0)
+                    {
+                        int fx = RoomIndexes[from] % MapWidth;
+                        int fy = RoomIndexes[from] / MapWidth;
+                        int dir = Random.Range(0, 4);
+                        for (int d = 0; d < 4 && next < 0; d++)
+                        {
+                            int cell = GetRoomIndex(fx + stepX[(dir + d) % 4], fy + stepY[(dir + d) % 4]);
+                            if (cell >= 0 && RoomStates[cell] == 0)
+                            {
+                                next = cell;
+                            }
+                        }
+                        from = Random.Range(0, k);
+                    }
+                    RoomStates[next] = kinds[Random.Range(0, kinds.Length)];
+                    RoomIndexes[k] = next;
+                    RoomLayouts[next] = k;
+                }
+                RoomStates[RoomIndexes[Random.Range(1, roomCount - 1)]] = 4;
+            }
+            RoomStates[RoomIndexes[roomCount - 1]] = 3;
+            RoomStates[RoomIndexes[0]] = 2;
+
+            // Each room gets a wall on every side, the door wall and a door where a neighbour lies
+            // behind it, and a minimap cell that stays hidden until the room is revealed.
+            string[] sides = { "right", "bottom", "left", "top" };
+            for (int cell = 0; cell < cells; cell++)
+            {
+                EnemyObjects.Add(null);
+                MinimapCells.Add(null);
+                roomCleared.Add(false);
+                for (int j = 0; j < map_tiles[cell].Length; j++)
+                {
+                    map_tiles[cell][j] = 0;
+                }
+                if (RoomStates[cell] == 0)
+                {
+                    continue;
+                }
+                int x = cell % MapWidth;
+                int y = cell / MapWidth;
+                GameObject room = GameHelpers.SpawnPooled(Rooms, "Room/room", x * RoomStepX, y * RoomStepY);
+                bool[] neighbours = GetNeighbours(x, y);
+                for (int i = 0; i < 4; i++)
+                {
+                    GameObject wall = room.transform.Find("walls_" + sides[i]).gameObject;
+                    GameObject doorWall = room.transform.Find("walls_" + sides[i] + "_door").gameObject;
+                    if (neighbours[i])
+                    {
+                        Destroy(wall);
+                        PickupObjects.Add(doorWall);
+                    }
+                    else
+                    {
+                        Destroy(doorWall);
+                        Destroy(room.transform.Find("door_" + sides[i]).gameObject);
+                        PickupObjects.Add(wall);
+                    }
+                }
+                EnemyObjects[cell] = room;
+                MinimapCells[cell] = GameHelpers.SpawnPooled(Minimap, "Room/minimap_cell", Minimap.transform.position.x + x * 0.3791f, Minimap.transform.position.y + y * 0.2167f);
+                MinimapCells[cell].SetActive(false);
+            }
+
+            // All rooms are made now, then hidden until they are entered.
+            for (int cell = 0; cell < cells; cell++)
+            {
+                if (RoomStates[cell] != 0)
+                {
+                    ExploreRoom(cell % MapWidth, cell / MapWidth);
+                    EnemyObjects[cell].SetActive(false);
+                }
+            }
+
+            ApplyDungeonLighting();
+            EnterRoom(RoomIndexes[0] % MapWidth, RoomIndexes[0] / MapWidth, new Vector2(-1f, -1f));
+            SwitchViewPlayer();
+            roomPhase = 1;
+            StartCoroutine(RunStageStart());
+        }
+
+        IEnumerator RunStageStart()
+        {
+            // The loading screen stays up for a frame; then every player's menu closes, and the
+            // game runs again.
+            yield return null;
+            for (int i = 0; i < player_active.Length; i++)
+            {
+                guiController.ResetState(i);
+            }
+            UI_pause = false;
+        }
+
         private bool[] GetNeighbours(int x, int y)
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // The order of the door directions: 0 east, 1 south, 2 west, 3 north. A neighbour is a
+            // cell that holds a room.
+            int[] stepX = { 1, 0, -1, 0 };
+            int[] stepY = { 0, -1, 0, 1 };
+            bool[] neighbours = new bool[4];
+            for (int i = 0; i < 4; i++)
+            {
+                int roomIndex = GetRoomIndex(x + stepX[i], y + stepY[i]);
+                neighbours[i] = roomIndex >= 0 && RoomStates[roomIndex] != 0;
+            }
+            return neighbours;
         }
 
         private int GetRoomIndex(int x, int y)
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
-        }
-
-        private bool IsPlayerActive(int playerID)
-        {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // The map's rows follow each other; a cell off the map has no index.
+            if (x < 0 || y < 0 || x >= MapWidth || y >= MapHeight)
+            {
+                return -1;
+            }
+            return y * MapWidth + x;
         }
 
         private void PlaceChest(ref int[] tiles, int roomState)
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // A room of state 6 always holds a chest, one of state 1 every fourth time. It stands
+            // on free floor (0), and ten tries that find none give no chest.
+            if (roomState == 1 && Random.Range(0, 4) != 0)
+            {
+                return;
+            }
+            for (int i = 0; i < 10; i++)
+            {
+                int tile = Random.Range(0, tiles.Length);
+                if (tiles[tile] == 0)
+                {
+                    tiles[tile] = 22;
+                    return;
+                }
+            }
         }
 
         private void PlaceEnemies(ref int[] tiles, int roomState, ref int enemyCount)
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // One pass puts one or two enemies on free floor or on the cross (0 or 1), never in
+            // the doorways or the centre that are kept clear (2). A tile that is taken is skipped.
+            int count = Random.Range(1, 3);
+            for (int i = 0; i < count; i++)
+            {
+                int tile = Random.Range(0, tiles.Length);
+                if (tiles[tile] == 0 || tiles[tile] == 1)
+                {
+                    tiles[tile] = 8;
+                    enemyCount++;
+                }
+            }
         }
 
         private void PlaceItems(ref int[] tiles, int roomState, int enemyCount)
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // A treasure room (4) gets its big treasure in the centre. Other rooms get up to two
+            // pots and crates on free floor, one more where one enemy or none waits.
+            if (roomState == 4)
+            {
+                tiles[(tiles_height / 2) * tiles_width + tiles_width / 2] = 23;
+                return;
+            }
+            int count = Random.Range(0, 3);
+            if (enemyCount <= 1)
+            {
+                count++;
+            }
+            for (int i = 0; i < count; i++)
+            {
+                int tile = Random.Range(0, tiles.Length);
+                if (tiles[tile] == 0)
+                {
+                    tiles[tile] = 21;
+                }
+            }
         }
 
         private void PlaceObstacles(ref int[] tiles, int roomState)
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // One to three blocks of up to 2 by 3 tiles fill free floor (0) only, so the cross,
+            // the centre and the doorways stay open. A block is a pit or a row of tall
+            // destructibles; a boss room (3) gets no pits.
+            int groups = Random.Range(1, 4);
+            for (int g = 0; g < groups; g++)
+            {
+                int code = 20;
+                if (roomState != 3 && Random.Range(0, 3) == 0)
+                {
+                    code = 9;
+                }
+                int cx = Random.Range(0, tiles_width - 1);
+                int cy = Random.Range(0, tiles_height - 2);
+                for (int yy = cy; yy <= cy + 2; yy++)
+                {
+                    for (int xx = cx; xx <= cx + 1; xx++)
+                    {
+                        if (tiles[yy * tiles_width + xx] == 0)
+                        {
+                            tiles[yy * tiles_width + xx] = code;
+                        }
+                    }
+                }
+            }
         }
 
         private void PrepareBossRoom()
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // The boss has fallen, so its music gives way to the dungeon's own track.
+            audioManager.PlayMusic(progress.dungeons[atDungeon].music);
         }
 
         private void SetupBossRoom(bool isLastStage)
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // The cleared boss room ends the stage: the dungeon's result follows the last stage
+            // (phase 5), the next stage any other (phase 4).
+            elapsedSeconds = 0f;
+            if (isLastStage)
+            {
+                roomPhase = 5;
+            }
+            else
+            {
+                roomPhase = 4;
+            }
         }
 
+        /// <summary>
+        /// Turns the codes that ExploreRoom and the Place methods wrote into the room's objects.
+        /// The codes of map_tiles: 0 floor, 1 floor of the room's cross, 2 floor kept clear, 8 an
+        /// enemy's start, 9 a pit, and 20 and up a destructible standing on the floor (20 a tall
+        /// one, 21 a pot or crate, 22 a chest, 23 the big treasure); ClearTileBlock takes 20 off
+        /// when it breaks. A boss room's boss and its companions stand in the centre.
+        /// </summary>
         private void SpawnRoomTiles(ref int[] tiles, int x, int y, int roomIndex, int roomState)
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            GameObject room = EnemyObjects[roomIndex];
+            Vector2 origin = new Vector2(x * RoomStepX + 1f, y * RoomStepY + 1f);
+            int playerCount = CountActivePlayers();
+            // A room's enemies are of the two kinds that the stage's pool gives it.
+            string[] enemyNames = progress.GetEnemyPool(0);
+
+            for (int i = 0; i < tiles_height; i++)
+            {
+                for (int j = 0; j < tiles_width; j++)
+                {
+                    int tile = tiles[i * tiles_width + j];
+                    if (tile == 8)
+                    {
+                        EnemySpawner.SpawnRandomEnemy(ChestObjects, room, origin, j, i, playerCount, enemyNames);
+                    }
+                    else if (tile == 9)
+                    {
+                        GameObject abyss = GameHelpers.SpawnPooled(room, "Room/abyss", origin.x + j, origin.y + i);
+                        Abysses.Add(abyss);
+                    }
+                    else if (tile >= 20)
+                    {
+                        string destr = "Destrs/0_high_" + Random.Range(0, 2);
+                        if (tile == 21)
+                        {
+                            destr = "Destrs/0_low_" + Random.Range(0, 6);
+                        }
+                        else if (tile == 22)
+                        {
+                            destr = "Destrs/0_chest";
+                        }
+                        else if (tile == 23)
+                        {
+                            destr = "Destrs/0_giant";
+                            GameObject floor = GameHelpers.SpawnPooled(fix_objs, "floor_treasure", origin.x + j, origin.y + i);
+                            PickupObjects.Add(floor);
+                        }
+                        GameObject prop = GameHelpers.SpawnPooled(room, destr, origin.x + j, origin.y + i);
+                        BuffedObjects.Add(prop);
+                    }
+                }
+            }
+
+            if (roomState == 3)
+            {
+                EnemySpawner.SpawnBossEncounter(ChestObjects, room, origin, tiles_width / 2, tiles_height / 2, playerCount);
+            }
+
+            UpdateAbyssTiles(room, roomIndex);
         }
 
         private void UpdateMinimap()
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // Only the current room shows the active colour; every other room is back to the
+            // cleared colour.
+            int current = GetRoomIndex((int)CurrentRoom.x, (int)CurrentRoom.y);
+            for (int i = 0; i < MinimapCells.Count; i++)
+            {
+                if (i != current && MinimapCells[i] != null)
+                {
+                    MinimapCells[i].GetComponent<SpriteRenderer>().color = ClearedColor;
+                }
+            }
         }
     }
 }

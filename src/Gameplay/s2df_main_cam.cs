@@ -1342,32 +1342,106 @@ namespace Gameplay
 
         private void bbp()
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // Phase 1: the stage's play begins. The dungeon's music starts, and the start room
+            // counts as just entered (phase 3).
+            audioManager.PlayMusic(progress.dungeons[atDungeon].music);
+            roomPhase = 3;
         }
 
         private void bbt()
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // Phase 2: play. A room that the heroes have not been in before hands over to
+            // phase 3.
+            if (!roomCleared[GetCurrentPlayerForDungeon()])
+            {
+                roomPhase = 3;
+            }
         }
 
         private void bcu()
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // Phase 3: the heroes have just entered a room. Its enemies come alive at the
+            // dungeon's level, and its clear check is asked for once, so a room without enemies
+            // counts as cleared at once; in the others the death of the last enemy asks for it.
+            // Then play goes on (phase 2).
+            foreach (Transform child in this.CurrentRoomObject.transform)
+            {
+                if (child.gameObject.tag == "enemy")
+                {
+                    child.GetComponent<obj_unit>().ActivateUnit();
+                }
+            }
+            roomCleared[GetCurrentPlayerForDungeon()] = true;
+            checkRoomClear = true;
+            roomPhase = 2;
         }
 
         private void bch(int n)
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // Phases 4 and 5: the boss has fallen. After n seconds the stage is over: phase 4
+            // opens the prepare screen of the next stage for the players in the game, phase 5
+            // hands over to the dungeon's result (phase 6).
+            elapsedSeconds += Time.deltaTime;
+            if (elapsedSeconds < n)
+            {
+                return;
+            }
+            elapsedSeconds = 0f;
+            if (this.roomPhase == 5)
+            {
+                this.roomPhase = 6;
+                return;
+            }
+            this.roomPhase = 0;
+            atDungeonStage++;
+            dungeon_level += dungeon_level_step;
+            UI_pause = true;
+            for (int i = 0; i < player_active.Length; i++)
+            {
+                if (player_active[i])
+                {
+                    guiController.ChangeState(i, 24);
+                }
+                else
+                {
+                    guiController.ChangeState(i, 3);
+                }
+            }
         }
 
         private void bcf()
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // Phase 6: the dungeon is cleared. It is left with success, and the main player gets
+            // the result pages (34, then the result 25) while the others wait.
+            this.roomPhase = 0;
+            UI_pause = true;
+            RecordDungeonResult();
+            guiController.ProcessDeaths(guiController.acPlayer, true);
+            for (int i = 0; i < player_active.Length; i++)
+            {
+                if (i == guiController.acPlayer)
+                {
+                    guiController.ChangeState(i, 34);
+                }
+                else
+                {
+                    guiController.ChangeState(i, 3);
+                }
+            }
         }
 
         private void bdr()
         {
-            throw new System.NotImplementedException("issue #6 Adventure");
+            // A hero has fallen; it stays hidden until a new stage shows it again
+            // (SwitchViewPlayer). Once no hero of the party stands, the stage's phases stop.
+            for (int i = 0; i < player_active.Length; i++)
+            {
+                if (GetPlayerIsActive(i) && GameHelpers.IsActiveObject(player_heroes[i]))
+                {
+                    return;
+                }
+            }
+            this.roomPhase = 0;
         }
 
         public GameObject bdj(int playerIndex, int v)
