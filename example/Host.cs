@@ -61,8 +61,10 @@ namespace Example
         }
 
         /// <summary>
-        /// Runs one command line: a KeyCode name, "hold KEY N", "wait N"; empty lines and lines
-        /// starting with # do nothing. Returns false for a line it does not understand.
+        /// Runs one command line: a KeyCode name, "hold KEY N", "wait N", and for one virtual
+        /// gamepad (joystick 1) "pad NAME" (attach it), "padbutton N" (press button N) and
+        /// "padaxis N VALUE" (the axis stays at VALUE); empty lines and lines starting with # do
+        /// nothing. Returns false for a line it does not understand.
         /// </summary>
         public bool Run(string line)
         {
@@ -80,6 +82,25 @@ namespace Example
                 && TryKey(parts[1], out KeyCode held) && int.TryParse(parts[2], out frames))
             {
                 Hold(held, frames);
+                return true;
+            }
+            if (parts.Length >= 2 && parts[0].Equals("pad", StringComparison.OrdinalIgnoreCase))
+            {
+                Input.SetJoystickNames(string.Join(" ", parts.Skip(1)));
+                return true;
+            }
+            if (parts.Length == 2 && parts[0].Equals("padbutton", StringComparison.OrdinalIgnoreCase)
+                && int.TryParse(parts[1], out int button) && button >= 0 && button < 20)
+            {
+                Press(KeyCode.Joystick1Button0 + button);
+                return true;
+            }
+            if (parts.Length == 3 && parts[0].Equals("padaxis", StringComparison.OrdinalIgnoreCase)
+                && int.TryParse(parts[1], out int axis) && float.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float value))
+            {
+                // the axis names of the game's input settings
+                Input.SetAxis("joystick 1 axis " + axis, value);
+                Wait(FramesAfterPress);
                 return true;
             }
             if (parts.Length == 1 && TryKey(parts[0], out KeyCode key))

@@ -115,6 +115,26 @@ public class JSONObject
         return false;
     }
 
+    /// <summary>
+    /// Sets field to the named value when that is a string and returns true; otherwise (absent,
+    /// or of another type) sets field to fallback and returns false.
+    /// </summary>
+    public bool GetField(ref string field, string name, string fallback)
+    {
+        if (Value(name) is JsonValue value && value.GetValueKind() == JsonValueKind.String)
+        {
+            field = value.GetValue<string>();
+            return true;
+        }
+        field = fallback;
+        return false;
+    }
+
+    public void SetField(string name, string val)
+    {
+        Set(name, JsonValue.Create(val));
+    }
+
     public void SetField(string name, int val)
     {
         Set(name, JsonValue.Create(val));

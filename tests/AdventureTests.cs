@@ -1,72 +1,240 @@
+using System.Collections.Generic;
 using System.Reflection;
 using Gameplay;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Tests
 {
     public class AdventureTests
     {
-        private readonly ITestOutputHelper output;
-        public AdventureTests(ITestOutputHelper output) { this.output = output; }
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-        private static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o);
+        private static T Field<T>(s2df_main_cam main, string name) => (T)typeof(s2df_main_cam).GetField(name, Private).GetValue(main);
+
+        // title, main menu, Play Adventure, New Hero, Knight, a name of two letters, confirmed:
+        // a single new hero starts the tutorial stage of the first dungeon
+        private static void NewHero(GameFixture game)
+        {
+            game.ToTitle();
+            foreach (KeyCode key in new[] { KeyCode.X, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.Return })
+            {
+                game.Press(key);
+            }
+        }
+
+        private static void WalkUntilRoomChanges(GameFixture game, KeyCode key)
+        {
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            GameObject room = main.GetFloorObject();
+            for (int i = 0; i < 400 && main.GetFloorObject() == room; i++)
+            {
+                game.Hold(key, 1);
+            }
+        }
+
+        private static List<GameObject> Children(GameObject room, string tag)
+        {
+            List<GameObject> found = new List<GameObject>();
+            foreach (Transform child in room.transform)
+            {
+                if (child.tag == tag)
+                {
+                    found.Add(child.gameObject);
+                }
+            }
+            return found;
+        }
+
+        private static void EnterRoom(s2df_main_cam main, int x, int y)
+        {
+            typeof(s2df_main_cam).GetMethod("EnterRoom", Private).Invoke(main, new object[] { (float)x, (float)y, new Vector2(-1f, -1f) });
+        }
 
         [Fact]
-        public void Scratch()
+        public void ANewHeroWalksThroughADoorAndClearsTheRoomBehindIt()
         {
             using GameFixture game = new GameFixture();
-            game.ToTitle();
-            s2df_main_cam main = game.Get<s2df_main_cam>();
-            main.player_active[0] = true;
-            main.heroNames[0] = "tester";
-            main.SpawnPlayer(new System.Collections.Generic.List<int> { 0, 0 }, 0);
-            main.player_heroes[0].GetComponent<obj_unit>().unit_level = 5;
-            main.bbg(0);
-            main.bbh();
+            NewHero(game);
             game.Wait(5);
-            int[] states = Field<int[]>(main, "RoomStates");
-            for (int y = 4; y >= 0; y--) { string row = ""; for (int x = 0; x < 5; x++) row += states[y * 5 + x].ToString().PadLeft(3); output.WriteLine(row); }
-            foreach (var e in Engine.Errors) output.WriteLine("ERR " + e.Message);
-            output.WriteLine(game.Screen());
-            for (int k = 0; k < 6; k++) {
-                game.Hold(KeyCode.RightArrow, 30);
-                output.WriteLine("room " + Field<Vector2>(main, "CurrentRoom") + " hero " + main.player_heroes[0].transform.position + " phase " + Field<int>(main, "roomPhase"));
-            }
-            foreach (Transform t in Field<GameObject>(main, "CurrentRoomObject").transform) output.WriteLine(" child " + t.name + " " + t.tag + " " + t.position);
-            GameObject room = Field<GameObject>(main, "CurrentRoomObject");
-            foreach (Transform t in room.transform) if (t.tag == "enemy") output.WriteLine(" enemy lvl " + t.GetComponent<obj_unit>().unit_level + " hp " + t.GetComponent<obj_unit>().UNIT_HP);
-            foreach (Transform t in room.transform) if (t.tag == "room_changer") output.WriteLine(" bars " + t.GetComponent<RoomDoor>().bars.activeSelf);
-            var list = new System.Collections.Generic.List<GameObject>();
-            foreach (Transform t in room.transform) if (t.tag == "enemy") list.Add(t.gameObject);
-            foreach (var g in list) main.KillUnit(g);
-            output.WriteLine("check " + Field<bool>(main, "checkRoomClear") + " shiftY " + Field<float>(main, "PrevShiftY") + " enemies left " + list[0].transform.parent?.name + " errs " + Engine.Errors.Count);
-            main.UI_pause = main.UI_pause;
-            Engine.Step();
-            output.WriteLine("check " + Field<bool>(main, "checkRoomClear") + " errs " + Engine.Errors.Count);
-            game.Wait(3);
-            foreach (Transform t in room.transform) if (t.tag == "room_changer") output.WriteLine(" bars " + t.GetComponent<RoomDoor>().bars.activeSelf);
-            for (int f = 0; f < 8; f++) { game.Hold(KeyCode.UpArrow, 10); output.WriteLine(" up " + main.player_heroes[0].transform.position + " vel " + main.player_heroes[0].GetComponent<Rigidbody2D>().velocity + " ani " + main.player_heroes[0].GetComponent<AnimationController>().atAni + " room " + Field<Vector2>(main, "CurrentRoom")); }
-            output.WriteLine("room " + Field<Vector2>(main, "CurrentRoom") + " hero " + main.player_heroes[0].transform.position + " phase " + Field<int>(main, "roomPhase"));
-            foreach (var e in Engine.Errors) output.WriteLine("ERR " + e.Message);
-            output.WriteLine("pause " + main.UI_pause + " hero " + main.player_heroes[0].transform.position + " active " + main.player_heroes[0].activeSelf);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            Assert.False(main.UI_pause);
+            Assert.DoesNotContain("Loading", game.Screen());
+            Assert.True(main.isTutorial);
+            Assert.Equal(12, System.Array.FindAll(Field<int[]>(main, "RoomStates"), s => s != 0).Length);
+
+            // east into the first hint's room, then north into the first fight
+            WalkUntilRoomChanges(game, KeyCode.RightArrow);
+            game.Wait(2);
+            Assert.Contains("Hit me!", game.Screen());
+            game.Hold(KeyCode.RightArrow, 150);
+            WalkUntilRoomChanges(game, KeyCode.UpArrow);
+            GameObject room = main.GetFloorObject();
+            Assert.Equal(new Vector2(1f, 1f), Field<Vector2>(main, "CurrentRoom"));
+
+            game.Wait(30);
+            List<GameObject> enemies = Children(room, "enemy");
+            Assert.Equal(new[] { "Enemies/Ghost0", "Enemies/HeadlessTutNoShield" }, enemies.ConvertAll(e => e.name).ToArray());
+            List<GameObject> doors = Children(room, "room_changer");
+            Assert.All(doors, d => Assert.True(d.GetComponent<RoomDoor>().bars.activeSelf));
+
+            main.KillUnit(enemies[0]);
+            game.Wait(2);
+            Assert.All(doors, d => Assert.True(d.GetComponent<RoomDoor>().bars.activeSelf));
+            main.KillUnit(enemies[1]);
+            game.Wait(2);
+            Assert.All(doors, d => Assert.False(d.GetComponent<RoomDoor>().bars.activeSelf));
+            Assert.Empty(Engine.Errors);
         }
     
         [Fact]
-        public void Scratch2()
+        public void EveryRoomOfAStageLiesOnTheWayFromTheStartToTheBoss()
         {
             using GameFixture game = new GameFixture();
             game.ToTitle();
             s2df_main_cam main = game.Get<s2df_main_cam>();
-            foreach (KeyCode k in new[] { KeyCode.X, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.Return }) game.Press(k);
+            MethodInfo neighboursOf = typeof(s2df_main_cam).GetMethod("GetNeighbours", Private);
+            main.bbg(1);
+            for (int stage = 0; stage < 3; stage++)
+            {
+                main.atDungeonStage = stage;
+                main.bbh();
+                int[] states = Field<int[]>(main, "RoomStates");
+                int[] order = Field<int[]>(main, "RoomIndexes");
+                int rooms = 12 + 2 * stage;
+                // explored rooms: start 12, boss 13, one treasure room 14, the others 11, 15, 16
+                Assert.Equal(rooms, System.Array.FindAll(states, s => s != 0).Length);
+                Assert.Equal(12, states[order[0]]);
+                Assert.Equal(13, states[order[rooms - 1]]);
+                Assert.Single(states, s => s == 14);
+
+                // through the doors (the neighbours) every room is reached from the start
+                HashSet<int> reached = new HashSet<int> { order[0] };
+                Queue<int> next = new Queue<int>(reached);
+                int[] stepX = { 1, 0, -1, 0 };
+                int[] stepY = { 0, -1, 0, 1 };
+                while (next.Count > 0)
+                {
+                    int cell = next.Dequeue();
+                    bool[] neighbours = (bool[])neighboursOf.Invoke(main, new object[] { cell % 5, cell / 5 });
+                    for (int i = 0; i < 4; i++)
+                    {
+                        int other = (cell / 5 + stepY[i]) * 5 + cell % 5 + stepX[i];
+                        if (neighbours[i] && reached.Add(other))
+                        {
+                            next.Enqueue(other);
+                        }
+                    }
+                }
+                Assert.Equal(rooms, reached.Count);
+            }
+        }
+
+        [Fact]
+        public void TheRoomsHoldEnemiesOfTheStagesPoolAndTheBossRoomItsBoss()
+        {
+            using GameFixture game = new GameFixture();
+            game.ToTitle();
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            main.bbg(0);
+            main.bbh();
+            Assert.False(main.isTutorial);
+            Stage stage = game.Get<Gameplay.Version>().dungeons[0].Level[0];
+            int[] states = Field<int[]>(main, "RoomStates");
+            List<GameObject> rooms = Field<List<GameObject>>(main, "EnemyObjects");
+            int enemies = 0;
+            for (int i = 0; i < rooms.Count; i++)
+            {
+                if (states[i] == 0)
+                {
+                    continue;
+                }
+                List<string> names = Children(rooms[i], "enemy").ConvertAll(e => e.name);
+                if (states[i] == 13)
+                {
+                    Assert.Equal(new[] { "Enemies/_Boss_Headless1", "Enemies/Headless0", "Enemies/Headless0" }, names.ToArray());
+                    continue;
+                }
+                Assert.All(names, n => Assert.Contains(n.Substring("Enemies/".Length), stage.subTypes));
+                enemies += names.Count;
+            }
+            Assert.True(enemies > 0);
+        }
+
+        [Fact]
+        public void PitsAndDestructiblesBlockTheirTilesUntilTheyBreak()
+        {
+            using GameFixture game = new GameFixture();
+            game.ToTitle();
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            main.bbg(0);
+            main.bbh();
+            int z = main.GetFloorIndex();
+            int tile = 2 * main.tiles_width + 3;
+
+            main.map_tiles[z][tile] = 9;
+            Assert.False(main.IsThereATile(z, 3, 2, false, false));
+            Assert.True(main.IsThereATile(z, 3, 2, true, false));
+            Assert.False(main.IsThereATile(z, -1, 2, true, true));
+            Assert.False(main.IsThereATile(z, main.tiles_width, 2, true, true));
+
+            main.map_tiles[z][tile] = 20;
+            Assert.False(main.IsThereATile(z, 3, 2, true, false));
+            Assert.True(main.IsThereATile(z, 3, 2, false, true));
+            // a destructible standing there breaks, and its tile is floor again
+            Vector2 at = main.GetPosToTileCoord(new ScreenResolution(3, 2));
+            GameObject block = GameHelpers.SpawnPooled(main.GetFloorObject(), "Destrs/0_high_0", at.x, at.y);
+            main.KillUnit(block);
+            Assert.Equal(0, main.map_tiles[z][tile]);
+            Assert.True(main.IsThereATile(z, 3, 2, false, false));
+        }
+
+        [Fact]
+        public void TheFallenBossLeadsToTheNextStage()
+        {
+            using GameFixture game = new GameFixture();
+            NewHero(game);
+            game.Wait(5);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            // the tutorial's boss room lies at (3, 0)
+            EnterRoom(main, 3, 0);
+            game.Wait(5);
+            foreach (GameObject enemy in Children(main.GetFloorObject(), "enemy"))
+            {
+                main.KillUnit(enemy);
+            }
+            game.Wait(60);
+            Assert.False(main.UI_pause);
+            game.Wait(80);
+            Assert.Contains("Next Stage: 2", game.Screen());
+            Assert.Equal(1, main.atDungeonStage);
+            Assert.Equal(2, main.dungeon_level);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void TheLastStagesBossClearsTheDungeon()
+        {
+            using GameFixture game = new GameFixture();
+            NewHero(game);
+            game.Wait(5);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            main.atDungeonStage = 2;
+            main.bbh();
             game.Wait(5);
             int[] states = Field<int[]>(main, "RoomStates");
-            for (int y = 4; y >= 0; y--) { string row = ""; for (int x = 0; x < 5; x++) row += states[y * 5 + x].ToString().PadLeft(3); output.WriteLine(row); }
-            output.WriteLine("tut " + main.isTutorial + " pause " + main.UI_pause + " hero " + main.player_heroes[0].transform.position + " room " + Field<Vector2>(main, "CurrentRoom"));
-            for (int f = 0; f < 8; f++) { game.Hold(KeyCode.RightArrow, 20); output.WriteLine(" r " + main.player_heroes[0].transform.position + " room " + Field<Vector2>(main, "CurrentRoom") + " pause " + main.UI_pause + " inp " + main.playerInputPause[0]); }
-            output.WriteLine(game.Screen());
-            foreach (var e in Engine.Errors) output.WriteLine("ERR " + e.Message);
+            int boss = System.Array.IndexOf(states, 13);
+            EnterRoom(main, boss % 5, boss / 5);
+            game.Wait(5);
+            foreach (GameObject enemy in Children(main.GetFloorObject(), "enemy"))
+            {
+                main.KillUnit(enemy);
+            }
+            game.Wait(400);
+            Assert.Contains("Dungeon Cleared", game.Screen());
+            Assert.Contains("Select Dungeon", game.Screen());
+            Assert.Equal(1, main.player_heroes[0].GetComponent<obj_player>().lastAdventureDungeon);
+            Assert.Empty(Engine.Errors);
         }
     }
 }

@@ -16,6 +16,12 @@ namespace Gameplay
 
         // The units a shot has hit, with the time from which it may hit each again.
         private Dictionary<GameObject, float> hitAgainAt = new Dictionary<GameObject, float>();
+        private s2df_main_cam cam_main;
+
+        void Awake()
+        {
+            cam_main = Camera.main.GetComponent<s2df_main_cam>();
+        }
 
         void OnEnable()
         {
@@ -41,12 +47,11 @@ namespace Gameplay
             obj_unit unit = targetObj.GetComponent<obj_unit>();
             ActorBase target = targetObj.GetComponent<ActorBase>();
             if (!unit || !target || target.force == force || !unit.IsAlive()) { return; }
-            s2df_main_cam cam_main = Camera.main.GetComponent<s2df_main_cam>();
             if (cam_main.IsInputLocked()) { return; }
 
             if (tag == "powerup")
             {
-                PickUp(shot, targetObj, cam_main);
+                PickUp(shot, targetObj);
                 return;
             }
 
@@ -101,9 +106,9 @@ namespace Gameplay
 
         /// <summary>
         /// A powerup's damage is what it gives: gold for "pu_money", percent of the HP healed for
-        /// "pu_hp".
+        /// "pu_hp". "pu_angel" and "pu_demon" give every hero the angel's or demon's reward.
         /// </summary>
-        private void PickUp(obj_shot powerup, GameObject hero, s2df_main_cam cam_main)
+        private void PickUp(obj_shot powerup, GameObject hero)
         {
             obj_player player = hero.GetComponent<obj_player>();
             if (!player) { return; }
@@ -115,6 +120,17 @@ namespace Gameplay
             else if (name.StartsWith("Powerup/pu_hp"))
             {
                 hero.GetComponent<obj_unit>().HealPercent(powerup.damage);
+            }
+            else if (name.StartsWith("Powerup/pu_angel") || name.StartsWith("Powerup/pu_demon"))
+            {
+                // A freed angel or demon rewards every hero: the game pauses while they choose
+                // (GUI states 29 and 30).
+                int state = name.StartsWith("Powerup/pu_angel") ? 29 : 30;
+                cam_main.UI_pause = true;
+                for (int i = 0; i < cam_main.player_active.Length; i++)
+                {
+                    if (cam_main.bds(i)) { Camera.main.GetComponent<GUI>().ChangeState(i, state); }
+                }
             }
             cam_main.KillUnit(gameObject);
         }

@@ -112,18 +112,9 @@ namespace Gameplay
 
         public void OnBossRoomEntered()
         {
-            // The boss room is cleared. After the dungeon's last stage the hero keeps its best
-            // time and fewest hits there, and the next dungeon opens to it.
+            // The boss room is cleared as any room is; the dungeon's records are kept when the
+            // stage ends (s2df_main_cam.RecordDungeonResult).
             OnRoomEntered();
-            s2df_main_cam cam = Camera.main.GetComponent<s2df_main_cam>();
-            if (!Camera.main.GetComponent<Version>().IsLastStage()) { return; }
-            int d = cam.atDungeon;
-            while (bestDungeonTime.Count <= d) { bestDungeonTime.Add(0f); }
-            while (bestDungeonHit.Count <= d) { bestDungeonHit.Add(-1); }
-            if (bestDungeonTime[d] <= 0f || cam.dungeonTime < bestDungeonTime[d]) { bestDungeonTime[d] = cam.dungeonTime; }
-            int hits = cam.dungeonHits[PLAYER_number];
-            if (bestDungeonHit[d] < 0 || hits < bestDungeonHit[d]) { bestDungeonHit[d] = hits; }
-            if (lastAdventureDungeon < d + 1) { lastAdventureDungeon = d + 1; }
         }
 
         public void OnRoomEntered()
@@ -432,6 +423,7 @@ namespace Gameplay
             }
 
             // passives: every five points in a tree light its next passive
+            for (int c = 0; c < 3; c++) { unit.DisableCharge(c); }
             for (int t = 0; t < levelUpgrades.Length && t < GameHelpers.SkillTreeLinks.Length; t++)
             {
                 int lit = levelUpgrades[t] / GameHelpers.ElementSlotLimit;

@@ -1234,7 +1234,7 @@ namespace Gameplay
         private void PlaceObstacles(ref int[] tiles, int roomState)
         {
             // One to three blocks of up to 2 by 3 tiles fill free floor (0) only, so the cross,
-            // the centre and the doorways stay open. A block is a pit or a row of tall
+            // the centre and the doorways stay open. A block is all pit or all tall
             // destructibles; a boss room (3) gets no pits.
             int groups = Random.Range(1, 4);
             for (int g = 0; g < groups; g++)

@@ -1,0 +1,176 @@
+using System.Reflection;
+using Gameplay;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class CombatTests
+    {
+        /// <summary>A new knight made through the menus, standing in the tutorial's first room.</summary>
+        private static GameObject NewKnight(GameFixture game)
+        {
+            game.ToTitle();
+            foreach (string line in new[] { "X", "X", "wait 30", "X", "wait 30", "X", "X", "X", "X", "Return", "wait 120" })
+            {
+                game.Host.Run(line);
+            }
+            return game.Get<s2df_main_cam>().player_heroes[0];
+        }
+
+        /// <summary>An enemy of the first dungeon placed in the current room, its AI on or off.</summary>
+        private static obj_unit PlaceEnemy(GameFixture game, Vector3 at, bool ai)
+        {
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            GameObject room = (GameObject)typeof(s2df_main_cam).GetField("CurrentRoomObject", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+            GameObject enemy = GameHelpers.SpawnPooled(room, "Enemies/Headless0", at.x, at.y);
+            enemy.GetComponent<AI_unit>().AI_activated = ai;
+            obj_unit unit = enemy.GetComponent<obj_unit>();
+            unit.ActivateUnit();
+            enemy.GetComponent<AI_unit>().ResetAI();
+            return unit;
+        }
+
+        private static GameObject FindShot(GameFixture game, string name)
+        {
+            foreach (Transform shot in game.Get<s2df_main_cam>().parent_shots.transform)
+            {
+                if (shot.name == name && shot.gameObject.activeSelf) { return shot.gameObject; }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void HeroKillsAnEnemyWithItsMovesAndGainsExperience()
+        {
+            using GameFixture game = new GameFixture();
+            GameObject hero = NewKnight(game);
+            obj_player player = hero.GetComponent<obj_player>();
+            obj_unit enemy = PlaceEnemy(game, hero.transform.position + new Vector3(1.2f, 0f, 0f), false);
+            float full = enemy.UNIT_HP;
+
+            // The first attack's magnet hits with the attack's damage, scaled by the enemy's level.
+            game.Hold(KeyCode.X, 1);
+            game.Wait(20);
+            Assert.Equal(player.wm(-1) * enemy.level_dmg_taken, full - enemy.UNIT_HP, 3);
+
+            // The melee skill throws its shot.
+            game.Wait(40);
+            game.Press(KeyCode.Z);
+            Assert.NotNull(FindShot(game, "Shots/shot_sky_slash"));
+
+            for (int i = 0; i < 40 && enemy.IsAlive(); i++)
+            {
+                // The hits knock the enemy back; it is put in front of the hero again.
+                enemy.transform.position = hero.transform.position + new Vector3(1.2f, 0f, 0f);
+                game.Hold(KeyCode.X, 30);
+            }
+            Assert.False(enemy.IsAlive());
+            Assert.False(enemy.gameObject.activeInHierarchy);
+            Assert.Equal(10 * enemy.unit_level, player.curEXP);
+        }
+
+        [Fact]
+        public void EnemyAttacksHurtTheHeroUntilItsDeathEndsTheAdventure()
+        {
+            using GameFixture game = new GameFixture();
+            GameObject hero = NewKnight(game);
+            obj_unit unit = hero.GetComponent<obj_unit>();
+            obj_player player = hero.GetComponent<obj_player>();
+            player.curEXP = 30;
+            PlaceEnemy(game, hero.transform.position + new Vector3(1.5f, 0f, 0f), true);
+
+            float hp = unit.UNIT_HP;
+            for (int i = 0; i < 20 && unit.UNIT_HP >= hp; i++) { game.Wait(30); }
+            Assert.True(unit.UNIT_HP < hp);
+
+            unit.ChangeHpSimple(1f - unit.UNIT_HP, -1);
+            for (int i = 0; i < 40 && hero.activeSelf; i++) { game.Wait(30); }
+            Assert.False(hero.activeSelf);
+            Assert.Equal(1, player.numDeaths);
+            // a softcore hero loses the experience of its level
+            Assert.Equal(0, player.curEXP);
+            game.Wait(30);
+            Assert.Contains("Game Over", game.Screen());
+        }
+
+        [Fact]
+        public void ABlockBuffHalvesTheDamageUntilItRunsOut()
+        {
+            using GameFixture game = new GameFixture();
+            GameObject hero = NewKnight(game);
+            obj_unit enemy = PlaceEnemy(game, hero.transform.position + new Vector3(3f, 0f, 0f), false);
+            Vector3 scale = new Vector3(4f, 4f, 1f);
+
+            float before = enemy.UNIT_HP;
+            GameHelpers.SpawnAngledShot(hero, "shot_sky_slash", enemy.transform.position.x, enemy.transform.position.y, -1f, scale, 0, true);
+            game.Wait(3);
+            float plain = before - enemy.UNIT_HP;
+            Assert.True(plain > 0f);
+
+            GameHelpers.ApplyBuffEffect(enemy.gameObject, "buff_block", scale);
+            game.Wait(2);
+            Assert.True(enemy.HasBuff("buff_block"));
+            before = enemy.UNIT_HP;
+            GameHelpers.SpawnAngledShot(hero, "shot_sky_slash", enemy.transform.position.x, enemy.transform.position.y, -1f, scale, 0, true);
+            game.Wait(3);
+            Assert.Equal(plain * 0.5f, before - enemy.UNIT_HP, 3);
+
+            // buff_block lasts 0.7 s
+            game.Wait(45);
+            Assert.False(enemy.HasBuff("buff_block"));
+            before = enemy.UNIT_HP;
+            GameHelpers.SpawnAngledShot(hero, "shot_sky_slash", enemy.transform.position.x, enemy.transform.position.y, -1f, scale, 0, true);
+            game.Wait(3);
+            Assert.Equal(plain, before - enemy.UNIT_HP, 3);
+        }
+
+        [Fact]
+        public void ShotsSpareTheirOwnForceAndInvincibleMoves()
+        {
+            using GameFixture game = new GameFixture();
+            GameObject hero = NewKnight(game);
+            obj_unit unit = hero.GetComponent<obj_unit>();
+            obj_unit enemy = PlaceEnemy(game, hero.transform.position + new Vector3(3f, 0f, 0f), false);
+            Vector3 scale = new Vector3(4f, 4f, 1f);
+            float hp = unit.UNIT_HP;
+
+            // the hero's own shot passes through him
+            GameHelpers.SpawnAngledShot(hero, "shot_sky_slash", hero.transform.position.x, hero.transform.position.y, -1f, scale, 0, true);
+            game.Wait(3);
+            Assert.Equal(hp, unit.UNIT_HP);
+
+            // during the shield dash (an invincible move) an enemy shot does not hit
+            game.Press(KeyCode.V);
+            Assert.Equal("shield_dash", hero.GetComponent<AnimationController>().atAni);
+            Assert.True(hero.GetComponent<AnimationController>().isInvi);
+            GameHelpers.SpawnAngledShot(enemy.gameObject, "shot_sky_slash", hero.transform.position.x, hero.transform.position.y, -1f, scale, -1, false);
+            game.Wait(2);
+            Assert.Equal(hp, unit.UNIT_HP);
+
+            // standing, the next one does
+            game.Wait(60);
+            GameHelpers.SpawnAngledShot(enemy.gameObject, "shot_sky_slash", hero.transform.position.x, hero.transform.position.y, -1f, scale, -1, false);
+            game.Wait(3);
+            Assert.True(unit.UNIT_HP < hp);
+        }
+
+        [Fact]
+        public void EnoughExperienceRaisesTheHeroLevel()
+        {
+            using GameFixture game = new GameFixture();
+            GameObject hero = NewKnight(game);
+            obj_unit unit = hero.GetComponent<obj_unit>();
+            obj_player player = hero.GetComponent<obj_player>();
+            obj_unit enemy = PlaceEnemy(game, hero.transform.position + new Vector3(3f, 0f, 0f), false);
+            float damage = player.wm(-1);
+
+            // level 1 needs 50 experience; a level 6 enemy gives 60
+            enemy.unit_level = 6;
+            game.Get<s2df_main_cam>().RewardKill(enemy.gameObject);
+            Assert.Equal(2, unit.unit_level);
+            Assert.Equal(10, player.curEXP);
+            Assert.True(player.wm(-1) > damage);
+        }
+    }
+}
