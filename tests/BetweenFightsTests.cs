@@ -36,6 +36,27 @@ namespace Tests
             game.Wait(2);
         }
 
+        // the hero stands in the first room of The Crypt
+        private static void EnterDungeon(GameFixture game)
+        {
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            main.bbg(0);
+            main.bbh();
+            game.Wait(5);
+            Assert.False(main.UI_pause);
+        }
+
+        // the hero breaks the big treasure in its room: two items and gold (the third offer)
+        private static List<Item> BreakTreasure(GameFixture game)
+        {
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            EnterDungeon(game);
+            GameObject treasure = GameHelpers.SpawnPooled(main.GetFloorObject(), "Destrs/0_giant", 5f, 5f);
+            main.KillUnit(treasure);
+            game.Wait(2);
+            return main.newItemSelection[0];
+        }
+
         [Fact]
         public void AnItemFromTheInventoryIsEquippedAndChangesTheCharacterScreen()
         {
@@ -96,17 +117,6 @@ namespace Tests
             game.Press(KeyCode.X);
             Assert.Equal(20, hero.levelUpgrades[0]);
             Assert.DoesNotContain("Stat Points", game.Screen());
-        }
-
-        // the hero breaks the big treasure in its room: two items and gold (the third offer)
-        private static List<Item> BreakTreasure(GameFixture game)
-        {
-            s2df_main_cam main = game.Get<s2df_main_cam>();
-            EnterDungeon(game);
-            GameObject treasure = GameHelpers.SpawnPooled(main.GetFloorObject(), "Destrs/0_giant", 5f, 5f);
-            main.KillUnit(treasure);
-            game.Wait(2);
-            return main.newItemSelection[0];
         }
 
         [Fact]
@@ -203,16 +213,6 @@ namespace Tests
             Assert.Equal(1, hero.tricksterBonus[0]);
             Assert.Contains("[Purchased]", game.Screen());
             Assert.Equal(1, SaveStorage.LoadHero("Tester").tricksterBonus[0]);
-        }
-
-        // the hero stands in the first room of The Crypt
-        private static void EnterDungeon(GameFixture game)
-        {
-            s2df_main_cam main = game.Get<s2df_main_cam>();
-            main.bbg(0);
-            main.bbh();
-            game.Wait(5);
-            Assert.False(main.UI_pause);
         }
 
         [Fact]

@@ -4,7 +4,7 @@ namespace Gameplay
 {
     /// <summary>
     /// Plays a unit's moves: an entry of CombatTables.AttackStates runs frame by frame through
-    /// the unit's Ani of the same name (anis, set in the inspector), fires its FrameEvents on
+    /// the unit's Ani that it names (anis, set in the inspector), fires its FrameEvents on
     /// their frames, pushes the unit by its MotionData and hands allowMove/allowSkills and the
     /// flags to obj_unit and the AI. Between moves the unit idles in idleAni.
     /// </summary>
@@ -83,9 +83,9 @@ namespace Gameplay
             // Frames last frameDuration divided by the move's speed. Every frame passed fires its
             // events, so a long step skips none.
             frameTimer += Time.deltaTime * (state != null ? state.speed : 1f);
-            while (ani != null && frameTimer >= ani.frameDuration)
+            while (ani != null && frameTimer >= frameDuration(ani))
             {
-                frameTimer -= ani.frameDuration;
+                frameTimer -= frameDuration(ani);
                 nextFrame();
             }
         }
@@ -123,10 +123,7 @@ namespace Gameplay
             if (state != null && state.nextAni.Length > 0) { next = state.nextAni; }
             else if (state != null && ani.nextAni != null && ani.nextAni.Length > 0) { next = ani.nextAni; }
             stopMotion();
-            if (isFlinch)
-            {
-                isFlinch = false;
-            }
+            isFlinch = false;
             if (next.Length == 0 || next == idleAni || !playAnim(next))
             {
                 playIdle();
@@ -165,6 +162,8 @@ namespace Gameplay
                 isGrounded = state.isGrounded;
                 isEndu = state.isEndu;
                 isInvi = state.isInvi;
+                // A hit reaction is flagged again by enableFlinchFlip.
+                isFlinch = false;
                 startFrames();
                 return true;
             }
@@ -274,6 +273,12 @@ namespace Gameplay
             return null;
         }
 
+        // As the Ani constructor has it, a duration of 0 or less is 0.1.
+        private float frameDuration(Ani a)
+        {
+            return a.frameDuration > 0 ? a.frameDuration : 0.1f;
+        }
+
         private int frameCount(Ani a)
         {
             if (a.frames == null || a.frames.Length == 0) { return 1; }
@@ -320,7 +325,7 @@ namespace Gameplay
             Vector3 pos = transform.position;
             float dir = transform.localScale.x < 0 ? -1f : 1f;
             // Seconds per frame of this move, which GameHelpers compares with the 0.1 of an Ani.
-            float frameTime = ani.frameDuration / state.speed;
+            float frameTime = frameDuration(ani) / state.speed;
             if (ev.brk == "sound")
             {
                 cam_main.audioController.GetComponent<Audio>().PlaySound(ev.value);
