@@ -7,113 +7,96 @@ namespace Tests
 {
     public class VersusTests
     {
-        // From the title to the team settings of the chosen mode (0 death match, 1 one vs one).
-        private static void ToTeamSettings(GameFixture game, int mode)
+        // Keys that run one after the other; X confirms in the menus.
+        private static void Keys(GameFixture game, params KeyCode[] keys)
         {
-            game.ToTitle();
-            game.Press(KeyCode.Return);
-            game.Press(KeyCode.DownArrow);
-            game.Press(KeyCode.Return);
-            for (int i = 0; i < mode; i++)
+            foreach (KeyCode key in keys)
             {
-                game.Press(KeyCode.DownArrow);
+                game.Press(key);
             }
-            game.Press(KeyCode.Return);
         }
 
-        // Sets the force on the given line (1 = Blue) to a player (0-3) or the bot (4), and goes
-        // back to the Okay line.
-        private static void SetForce(GameFixture game, int line, int member)
+        // From the title to the team settings of 1 vs 1, with the cursor on Okay.
+        private static void ToTeamSettings(GameFixture game)
         {
-            for (int i = 0; i < line; i++)
-            {
-                game.Press(KeyCode.DownArrow);
-            }
-            for (int i = 0; i < 4; i++)
-            {
-                game.Press(KeyCode.LeftArrow);
-            }
-            for (int i = 0; i < member; i++)
-            {
-                game.Press(KeyCode.RightArrow);
-            }
-            game.Press(KeyCode.Return);
-            for (int i = 0; i < line; i++)
-            {
-                game.Press(KeyCode.UpArrow);
-            }
+            game.ToTitle();
+            Keys(game, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.DownArrow, KeyCode.X);
         }
 
         [Fact]
         public void OnePlayerBeatsABotAndSeesTheMatchOver()
         {
             using GameFixture game = new GameFixture();
-            ToTeamSettings(game, 1);
+            ToTeamSettings(game);
             Assert.Contains("Red: Player 2", game.Screen());
-            SetForce(game, 2, 4);
-            Assert.Contains("Red: Bot", game.Screen());
-            game.Press(KeyCode.Return);
+            // Red is played by a bot; then Okay and the first champion.
+            Keys(game, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.X, KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.X);
             Assert.Contains("Which champion", game.Screen());
-            game.Press(KeyCode.Return);
-            game.Wait(5);
+            game.Press(KeyCode.X);
 
             s2df_main_cam main = game.Get<s2df_main_cam>();
-            PVP pvp = game.Get<PVP>();
             Assert.True(main.modePVP);
             Assert.False(main.UI_pause);
+            Assert.Equal("Blue 0   Red 0", game.Screen());
             obj_unit hero = main.player_heroes[0].GetComponent<obj_unit>();
-            obj_unit bot = null;
-            foreach (obj_unit unit in Object.FindObjectsOfType<obj_unit>())
-            {
-                if (unit.GetComponent<AI_unit>().AI_activated) bot = unit;
-            }
+            obj_unit bot = main.GetFloorObject().GetComponentInChildren<obj_player>().GetComponent<obj_unit>();
+            Assert.True(bot.GetComponent<AI_unit>().AI_activated);
             Assert.Equal(0, hero.GetComponent<ActorBase>().force);
             Assert.Equal(1, bot.GetComponent<ActorBase>().force);
-            Assert.Contains("Blue 0", game.Screen());
 
-            // The fight is sped up: the bot is nearly beaten when the hero's attacks start.
-            bot.ChangeHp(1f - bot.UNIT_HP, 0, 0f);
-            for (int i = 0; i < 60 && !main.UI_pause; i++)
+            // The fight is sped up: the bot is nearly beaten when the hero walks up and attacks.
+            bot.ChangeHp(5f - bot.UNIT_HP, -1, 0f);
+            for (int i = 0; i < 20 && bot.gameObject.activeSelf; i++)
             {
+                hero.transform.position = bot.transform.position + new Vector3(hero.IsFacingRight() ? -0.7f : 0.7f, 0f, 0f);
                 game.Hold(KeyCode.X, 2);
                 game.Wait(10);
             }
+            game.Wait(2);
 
             Assert.False(bot.gameObject.activeSelf);
-            Assert.Equal(0, pvp.lastWinner);
+            Assert.True(main.UI_pause);
+            Assert.Equal(0, game.Get<PVP>().lastWinner);
             string screen = game.Screen();
             Assert.Contains("- Match Over -", screen);
             Assert.Contains("Blue\nwon the match.", screen);
-            Assert.Contains("Blue 1", screen);
+            Assert.Contains("Blue 1   Red 0", screen);
             game.Wait(2);
             Assert.Equal(1, SteamStandIn.Stats["STAT_MATCHES"]);
 
-            // Play Again starts the next match with the same champion, healed.
-            game.Press(KeyCode.Return);
+            // Play Again: the same champion fights a new bot, with its health back.
+            game.Press(KeyCode.X);
             Assert.False(main.UI_pause);
             Assert.True(hero.gameObject.activeSelf);
             Assert.Equal(hero.max_HP, hero.UNIT_HP);
+            Assert.Equal("Blue 1   Red 0", game.Screen());
         }
 
         [Fact]
-        public void TheMainPlayerMustControlOneForceAndNoPlayerTwo()
+        public void TheMainPlayerControlsOneForceAndNoPlayerTwo()
         {
             using GameFixture game = new GameFixture();
-            ToTeamSettings(game, 1);
+            ToTeamSettings(game);
 
-            SetForce(game, 1, 4);
-            SetForce(game, 2, 4);
-            game.Press(KeyCode.Return);
+            // both forces bots
+            Keys(game, KeyCode.DownArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.X);
+            Keys(game, KeyCode.DownArrow, KeyCode.X);
+            Assert.Contains("Blue: Bot", game.Screen());
+            Assert.Contains("Red: Bot", game.Screen());
+            Keys(game, KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.X);
             Assert.Contains("Invalid Forces!", game.Screen());
 
-            SetForce(game, 1, 0);
-            SetForce(game, 2, 0);
-            game.Press(KeyCode.Return);
+            // player 1 on both forces
+            Keys(game, KeyCode.DownArrow, KeyCode.X, KeyCode.DownArrow, KeyCode.X);
+            Assert.Contains("Blue: Player 1", game.Screen());
+            Assert.Contains("Red: Player 1", game.Screen());
+            Keys(game, KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.X);
             Assert.Contains("Invalid Forces!", game.Screen());
 
-            // Player 1 against a bot is a valid setting.
-            SetForce(game, 2, 4);
-            game.Press(KeyCode.Return);
+            // player 1 against a bot
+            Keys(game, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.X);
+            Assert.Contains("Red: Bot", game.Screen());
+            Keys(game, KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.X);
             Assert.Contains("Which champion", game.Screen());
         }
     }

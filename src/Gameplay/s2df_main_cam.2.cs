@@ -1478,6 +1478,8 @@ namespace Gameplay
 			pvpBG.SetActive (true);
 			pvpText.SetActive (true);
 			pvpController.StartMatch (CurrentRoomObject, GetRoomOrigin ());
+			// The bots look for their enemies once all champions stand in the arena.
+			TickAllAi ();
 			UI_pause = false;
 		}
 
