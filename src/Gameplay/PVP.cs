@@ -92,7 +92,6 @@ namespace Gameplay
         {
             forceTag = new string[] { "<color=#1a4dccff>", "<color=#cc1a1aff>", "<color=#1a991aff>", "<color=#b3991aff>" };
             this.forceControl = new int[] { -1, -1, -1, -1 };
-            this.lastWinner = 0;
         }
 
         /// <summary>
