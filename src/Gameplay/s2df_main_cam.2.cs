@@ -1637,6 +1637,10 @@ namespace Gameplay
 				if (obj_p.lastAdventureDungeon <= atDungeon) {
 					obj_p.lastAdventureDungeon = atDungeon + 1;
 				}
+				// A hardcore hero that clears the last dungeon has completed its run.
+				if (obj_p.isHardcore && atDungeon >= progress.dungeons.Length - 2) {
+					UnlockHardcoreAchievement (true);
+				}
 			}
 		}
 
