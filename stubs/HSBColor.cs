@@ -44,9 +44,4 @@ public struct HSBColor
             default: return new Color(bright, p, q, hsb.a);
         }
     }
-
-    public Color ToColor()
-    {
-        return ToColor(this);
-    }
 }

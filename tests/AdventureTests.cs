@@ -86,7 +86,7 @@ namespace Tests
             Assert.All(doors, d => Assert.False(d.GetComponent<RoomDoor>().bars.activeSelf));
             Assert.Empty(Engine.Errors);
         }
-    
+
         [Fact]
         public void EveryRoomOfAStageLiesOnTheWayFromTheStartToTheBoss()
         {

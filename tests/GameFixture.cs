@@ -68,9 +68,6 @@ namespace Tests
         /// <summary>A component of the main camera, e.g. Get&lt;Gameplay.GUI&gt;().</summary>
         public T Get<T>() where T : Component => Host.Get<T>();
 
-        /// <summary>The first component of that type in the scene, on any object.</summary>
-        public static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>(true);
-
         /// <summary>A file under the data folder, e.g. "options/options.json".</summary>
         public static string DataFile(string relativePath) => Path.Combine(DataDir, relativePath);
 

@@ -90,7 +90,6 @@ namespace Tests
             // the start saves the clamped values back
             Assert.Contains("\"soundVol\": 4", File.ReadAllText(GameFixture.DataFile("options/options.json")));
         }
-    
 
         [Fact]
         public void KeyboardTypeKeyTogglesInPlayButNotInMenus()

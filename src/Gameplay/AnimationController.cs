@@ -328,7 +328,7 @@ namespace Gameplay
             float frameTime = frameDuration(ani) / state.speed;
             if (ev.brk == "sound")
             {
-                cam_main.audioController.GetComponent<Audio>().PlaySound(ev.value);
+                cam_main.bcp(ev.value);
             }
             else if (ev.brk == "magnet")
             {

@@ -13,11 +13,5 @@ namespace Gameplay
             this.cev = page;
             this.cew = column;
         }
-
-        public int selectedIndex
-        {
-            get { return cev; }
-            set { cev = value; }
-        }
     }
 }

@@ -4,7 +4,7 @@ namespace Gameplay
 {
     /// <summary>
     /// One entry of Version.dungeons: its name and description, its stages, its three colours,
-    /// the level it unlocks at, its tilesets and its light.
+    /// its enemy levels, its tilesets and its light.
     /// </summary>
     public class Dungeon
     {
@@ -16,9 +16,9 @@ namespace Gameplay
         public Color colorA;
         public Color colorB;
         public Color colorC;
-        // The hero level that unlocks the dungeon.
+        // The enemy level of the first stage.
         public int bxu;
-        // How many levels each further stage asks for.
+        // How many levels the enemies rise with each further stage.
         public int bxv;
         // The wall tileset (Tileset.tileset).
         public int bxw;
@@ -44,12 +44,6 @@ namespace Gameplay
             this.lightRange = lightRange;
             this.lightIntensity = lightIntensity;
             this.music = music;
-        }
-
-        // The stages, as the dungeon list counts them.
-        public Stage[] bxq
-        {
-            get { return Level; }
         }
     }
 }

@@ -3546,7 +3546,7 @@ namespace Gameplay
                 if (lastDungeon < this.v.dungeons.Length)
                 {
                     int minLevel = this.v.dungeons[dungeon].bxu;
-                    int stages = this.v.dungeons[dungeon].bxq.Length;
+                    int stages = this.v.dungeons[dungeon].Level.Length;
                     // The enemy level rises by a fixed step per stage after the first. For
                     // example, level 10 with step 3 and 4 stages gives 10 -> 19.
                     int maxLevel = minLevel + this.v.dungeons[dungeon].bxv * (stages - 1);
@@ -4047,7 +4047,7 @@ namespace Gameplay
             }
             else
             {
-                content = content + "\nFullscreen: [ [[No]] ]\nResolution: [ [[" + this.sideScroller.optionsAllowedRes[this.sideScroller.optionsRes].cew + "p]] ]\n";
+                content = content + "\nFullscreen: [ [[No]] ]\nResolution: [ [[" + this.sideScroller.optionsAllowedRes[this.sideScroller.optionsRes].y + "p]] ]\n";
             }
 
             content += "\n[ [[Apply Changes]] ]\n";

@@ -565,7 +565,7 @@ namespace Gameplay
 			AnimationController animationController = target.GetComponent<AnimationController>();
 			obj_unit unit = target.GetComponent<obj_unit>();
 			// A unit counts as invisible when either the animation state or a buff flag says so.
-			return (animationController && animationController.isInvi) || (unit && unit.buffBonus.bsq);
+			return (animationController && animationController.isInvi) || (unit && unit.buffBonus.isAtk);
 		}
 
 		public static bool IsEndured(GameObject target)
@@ -574,7 +574,7 @@ namespace Gameplay
 			obj_unit unit = target.GetComponent<obj_unit>();
 			obj_player player = target.GetComponent<obj_player>();
 			// Any one of these four sources makes the target count as endured.
-			return (animationController && animationController.isEndu) || (unit && unit.buffBonus.bsp) || (unit && unit.ep_tutorial_qm) || (player && player.statEnduFromBonusEffect);
+			return (animationController && animationController.isEndu) || (unit && unit.buffBonus.isDef) || (unit && unit.ep_tutorial_qm) || (player && player.statEnduFromBonusEffect);
 		}
 
 		/// <summary>
@@ -651,7 +651,7 @@ namespace Gameplay
 			{
 				return;
 			}
-			GameObject gameObject = GameHelpers.SpawnPooled(target, "Buffs/" + CombatTables.BuffStates[buffName].bsn, target.transform.position.x, target.transform.position.y);
+			GameObject gameObject = GameHelpers.SpawnPooled(target, "Buffs/" + CombatTables.BuffStates[buffName].name, target.transform.position.x, target.transform.position.y);
 			gameObject.transform.localScale = scale;
 			SpriteRenderer spriteRenderer = gameObject.GetComponent<SpriteRenderer>();
 			ActorBase buffActor = gameObject.GetComponent<ActorBase>();
@@ -669,7 +669,7 @@ namespace Gameplay
 
 		public static BuffData CloneBuff(BuffData buff)
 		{
-			return new BuffData(buff.bsn, buff.bso, buff.bsp, buff.bsq, buff.bsr);
+			return new BuffData(buff.name, buff.dur, buff.isDef, buff.isAtk, buff.perAtk);
 		}
 
 		public static float ApplyDecay(float value, float amount)
@@ -750,7 +750,7 @@ namespace Gameplay
 			{
 				damage *= unit.level_dmg_taken;
 			}
-			damage *= unit.buffBonus.bsr;
+			damage *= unit.buffBonus.perAtk;
 			if (player)
 			{
 				if (player.statGC > 0f && UnityEngine.Random.Range(0f, 100f) <= player.statGC)

@@ -143,7 +143,6 @@ namespace Gameplay
 
             GameObject champion = this.SpawnChampion(slot, this.sideScroller.parent_players);
             champion.GetComponent<obj_player>().PLAYER_number = playerIndex;
-            champion.GetComponent<obj_player>().guiSlotPVP = playerIndex;
             champion.GetComponent<AI_unit>().AI_activated = false;
             // The champion waits hidden until the match starts.
             champion.SetActive(false);
@@ -183,7 +182,6 @@ namespace Gameplay
 
                     champion = this.SpawnChampion(this.RandomChampion(), arena);
                     champion.GetComponent<obj_player>().PLAYER_number = botNumber;
-                    champion.GetComponent<obj_player>().guiSlotPVP = botNumber;
                     champion.GetComponent<AI_unit>().AI_activated = true;
                     botNumber++;
                 }

@@ -2,7 +2,7 @@ namespace Gameplay
 {
     /// <summary>
     /// A pair of ints: a tile coordinate for the AI's path finding, or a screen size in the
-    /// options (cev is the width, cew the height). x1/cev and y1/cew name the same two values.
+    /// options (x is the width, y the height).
     /// </summary>
     public struct ScreenResolution
     {
@@ -13,30 +13,6 @@ namespace Gameplay
         {
             this.x = x;
             this.y = y;
-        }
-
-        public int x1
-        {
-            get { return x; }
-            set { x = value; }
-        }
-
-        public int y1
-        {
-            get { return y; }
-            set { y = value; }
-        }
-
-        public int cev
-        {
-            get { return x; }
-            set { x = value; }
-        }
-
-        public int cew
-        {
-            get { return y; }
-            set { y = value; }
         }
 
         public static bool IsEqual(ScreenResolution a, ScreenResolution b)

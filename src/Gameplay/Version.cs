@@ -343,7 +343,7 @@ namespace Gameplay
 		{
 			if (sci.GetSelectedLinkIndex(x) == 0)
 			{
-				int ct = sci.atContent[x].selectedIndex;
+				int ct = sci.atContent[x].cev;
 
 				// A required value of -1 passes whenever gameValues[0] is -1 or more. An index
 				// past the unlock list skips the check entirely.

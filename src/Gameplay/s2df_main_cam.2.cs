@@ -80,7 +80,7 @@ namespace Gameplay
 				obj_player obj_p = player_heroes[pl].GetComponent<obj_player>();
 
 				// Negative stored dungeons are treated as 0, and the result is clamped to the last
-				// levelGenData entry.
+				// dungeons entry.
 				if ((obj_p) && (obj_p.lastAdventureDungeon > ad_d)) {
 					ad_d = obj_p.lastAdventureDungeon;
 				}
@@ -777,13 +777,13 @@ namespace Gameplay
 				return;
 			}
 			// Positions outside the tile grid are walls and are left unchanged.
-			if (pa.y1 < 0 || pa.y1 >= tiles_height) {
+			if (pa.y < 0 || pa.y >= tiles_height) {
                 return; // wall tiles
             }
-			if (pa.x1 < 0 || pa.x1 >= tiles_width) {
+			if (pa.x < 0 || pa.x >= tiles_width) {
                 return; // wall tiles
             }
-            int mapIndex = tiles_width * pa.y1 + pa.x1;
+            int mapIndex = tiles_width * pa.y + pa.x;
 			if (mapIndex < 0 || mapIndex >= map_tiles[pl_id].Length) {
 				return; // size error
 			}
@@ -1442,9 +1442,8 @@ namespace Gameplay
 
 		public void bbi()
 		{
-			// All heroes are ready for the next stage (atDungeonStage): its enemies stand one level
-			// step per stage above the dungeon's first level, and it is built as the first one is.
-			dungeon_level = progress.dungeons [atDungeon].bxu + dungeon_level_step * atDungeonStage;
+			// All heroes are ready for the next stage (atDungeonStage, whose enemy level bch has
+			// set): it is built as the first one is.
 			bbh ();
 		}
 

@@ -967,7 +967,7 @@ namespace Gameplay
                 {
                     optionsRes = optionsAllowedRes.Count - 1;
                 }
-                Screen.SetResolution(optionsAllowedRes[optionsRes].cev, optionsAllowedRes[optionsRes].cew, false);
+                Screen.SetResolution(optionsAllowedRes[optionsRes].x, optionsAllowedRes[optionsRes].y, false);
             }
             if (save)
             {

@@ -19,12 +19,6 @@ namespace Steamworks
             return callback;
         }
 
-        /// <summary>Stops this handler from receiving further callbacks.</summary>
-        public void Unregister()
-        {
-            SteamStandIn.Unregister(this);
-        }
-
         internal void Dispatch(T param)
         {
             handler?.Invoke(param);

@@ -69,17 +69,6 @@ namespace Steamworks
             return true;
         }
 
-        public static bool GetAchievement(string pchName, out bool pbAchieved)
-        {
-            pbAchieved = false;
-            if (!SteamStandIn.Ready || pchName == null)
-            {
-                return false;
-            }
-            pbAchieved = SteamStandIn.currentAchievements.Contains(pchName);
-            return true;
-        }
-
         public static bool SetAchievement(string pchName)
         {
             if (!SteamStandIn.Ready || pchName == null)

@@ -35,14 +35,8 @@ namespace Steamworks
         /// <summary>Stats as last stored by a successful StoreStats (or set by SetStoredStat).</summary>
         public static IReadOnlyDictionary<string, int> Stats { get; } = new ReadOnlyDictionary<string, int>(storedStats);
 
-        /// <summary>Achievements as last stored by a successful StoreStats (or set by SetStoredAchievement).</summary>
+        /// <summary>Achievements as last stored by a successful StoreStats.</summary>
         public static IReadOnlySet<string> Achievements { get; } = new ReadOnlySet<string>(storedAchievements);
-
-        /// <summary>True once SteamAPI.Init ran and no Shutdown since.</summary>
-        public static bool IsInitialized => initialized;
-
-        /// <summary>Number of callbacks waiting for the next SteamAPI.RunCallbacks.</summary>
-        public static int PendingCallbacks => pending.Count;
 
         /// <summary>Back to a fresh start: not initialized, nothing stored, no handlers, no queued callbacks.</summary>
         public static void Reset()
@@ -66,12 +60,6 @@ namespace Steamworks
             storedStats[name] = value;
         }
 
-        /// <summary>Arranges a stored achievement, as if an earlier session had unlocked it.</summary>
-        public static void SetStoredAchievement(string name)
-        {
-            storedAchievements.Add(name);
-        }
-
         internal static bool Ready => initialized && statsReceived;
 
         internal static ulong GameId => (ulong)new CGameID(new AppId_t(AppId));
@@ -79,11 +67,6 @@ namespace Steamworks
         internal static void Register(object callback)
         {
             callbacks.Add(callback);
-        }
-
-        internal static void Unregister(object callback)
-        {
-            callbacks.Remove(callback);
         }
 
         internal static void Dispatch<T>(T value) where T : struct

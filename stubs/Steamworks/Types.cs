@@ -3,13 +3,8 @@ namespace Steamworks
 {
     public enum EResult
     {
-        k_EResultNone = 0,
         k_EResultOK = 1,
-        k_EResultFail = 2,
-        k_EResultNoConnection = 3,
         k_EResultInvalidParam = 8,
-        k_EResultBusy = 10,
-        k_EResultTimeout = 16,
     }
 
     public struct AppId_t
@@ -20,10 +15,6 @@ namespace Steamworks
         {
             m_AppId = value;
         }
-
-        public static explicit operator uint(AppId_t id) => id.m_AppId;
-
-        public static explicit operator AppId_t(uint value) => new AppId_t(value);
 
         public override string ToString() => m_AppId.ToString();
     }

@@ -55,49 +55,12 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public Component GetComponent(string type) => gameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public Component[] GetComponents(Type type) => gameObject.GetComponents(type);
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>() => gameObject.GetComponentsInParent<T>();
-        public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName) => gameObject.BroadcastMessage(methodName);
-        public void BroadcastMessage(string methodName, object parameter) => gameObject.BroadcastMessage(methodName, parameter);
     }
 
     public class Behaviour : Component
     {
         internal bool enabledValue = true;
-
-        /// <summary>Turning a script on or off on an active object calls its OnEnable or OnDisable.</summary>
-        public bool enabled
-        {
-            get => enabledValue;
-            set
-            {
-                if (enabledValue == value)
-                {
-                    return;
-                }
-                enabledValue = value;
-                if (this is MonoBehaviour behaviour && go != null && go.inScene)
-                {
-                    Engine.Sync(behaviour);
-                }
-            }
-        }
-
-        public bool isActiveAndEnabled => enabledValue && go != null && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -107,8 +70,6 @@ namespace UnityEngine
         internal bool started;
         internal readonly List<Coroutine> routines = new List<Coroutine>();
         internal ScriptMethods methods;
-
-        public bool useGUILayout { get; set; } = true;
 
         public static void print(object message)
         {
@@ -129,28 +90,7 @@ namespace UnityEngine
                 Engine.ReportError(new UnityException("Coroutine couldn't be started because the the game object '" + name + "' is inactive!"));
                 return null;
             }
-            return Scheduler.Start(this, routine, null, false);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            object result = Engine.CallByName(this, methodName, value, true);
-            if (!(result is IEnumerator routine))
-            {
-                Engine.ReportError(new UnityException("Coroutine '" + methodName + "' couldn't be started!"));
-                return null;
-            }
-            if (go == null || !go.activeInHierarchy)
-            {
-                Engine.ReportError(new UnityException("Coroutine couldn't be started because the the game object '" + name + "' is inactive!"));
-                return null;
-            }
-            return Scheduler.Start(this, routine, methodName, false);
+            return Scheduler.Start(this, routine);
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -165,73 +105,12 @@ namespace UnityEngine
         {
             foreach (Coroutine coroutine in routines)
             {
-                if (!coroutine.isInvoke && ReferenceEquals(coroutine.root, routine))
+                if (ReferenceEquals(coroutine.root, routine))
                 {
                     coroutine.Stop();
                 }
             }
         }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine coroutine in routines)
-            {
-                if (!coroutine.isInvoke && coroutine.methodName == methodName)
-                {
-                    coroutine.Stop();
-                }
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            Scheduler.StopAll(this, false);
-        }
-
-        // ---- Invoke ----
-
-        /// <summary>Calls the method by name after the delay (scaled time); still runs while disabled.</summary>
-        public void Invoke(string methodName, float time)
-        {
-            Scheduler.Start(this, Scheduler.InvokeRoutine(this, methodName, time, -1f), methodName, true);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Scheduler.Start(this, Scheduler.InvokeRoutine(this, methodName, time, repeatRate), methodName, true);
-        }
-
-        public void CancelInvoke()
-        {
-            Scheduler.StopAll(this, true);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            foreach (Coroutine coroutine in routines)
-            {
-                if (coroutine.isInvoke && coroutine.methodName == methodName)
-                {
-                    coroutine.Stop();
-                }
-            }
-        }
-
-        public bool IsInvoking()
-        {
-            return routines.Exists(c => c.isInvoke && !c.done);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return routines.Exists(c => c.isInvoke && !c.done && c.methodName == methodName);
-        }
-    }
-
-    public enum Space
-    {
-        World = 0,
-        Self = 1
     }
 
     /// <summary>
@@ -249,8 +128,6 @@ namespace UnityEngine
         internal Transform()
         {
         }
-
-        public bool hasChanged { get; set; } = true;
 
         public Vector3 localPosition
         {
@@ -296,10 +173,6 @@ namespace UnityEngine
             set => localRotationValue = Quaternion.Euler(value);
         }
 
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
-
         public Vector3 TransformPoint(Vector3 point)
         {
             return position + rotation * Vector3.Scale(lossyScale, point);
@@ -312,53 +185,7 @@ namespace UnityEngine
             return new Vector3(SafeDivide(local.x, scale.x), SafeDivide(local.y, scale.y), SafeDivide(local.z, scale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
         private static float SafeDivide(float value, float divisor) => divisor == 0f ? 0f : value / divisor;
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            Rotate(eulers, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion delta = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                localRotationValue = localRotationValue * delta;
-            }
-            else
-            {
-                rotation = delta * rotation;
-            }
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        }
 
         // ---- Hierarchy ----
 
@@ -369,25 +196,7 @@ namespace UnityEngine
             set => SetParent(value, true);
         }
 
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.parentTransform != null)
-                {
-                    t = t.parentTransform;
-                }
-                return t;
-            }
-        }
-
         public int childCount => children.Count;
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
@@ -469,16 +278,6 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform FindChild(string n) => Find(n);
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
         public bool IsChildOf(Transform parent)
         {
             for (Transform t = this; t != null; t = t.parentTransform)
@@ -490,25 +289,6 @@ namespace UnityEngine
             }
             return false;
         }
-
-        public int GetSiblingIndex()
-        {
-            return parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null)
-            {
-                return;
-            }
-            List<Transform> siblings = parentTransform.children;
-            siblings.Remove(this);
-            siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
-        }
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         /// <summary>Enumerates the direct children (a snapshot, so the loop may reparent or destroy them).</summary>
         public IEnumerator GetEnumerator()

@@ -20,97 +20,10 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Treated as "next frame".</summary>
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    /// <summary>Treated as "next frame".</summary>
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    /// <summary>Asked once a frame; the coroutine waits while keepWaiting is true.</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current => null;
-
-        public bool MoveNext() => keepWaiting;
-
-        public virtual void Reset()
-        {
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => predicate();
-    }
-
-    /// <summary>Waits in unscaled (simulated) time.</summary>
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private double until = -1.0;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (until < 0.0)
-                {
-                    until = Time.unscaledTimeD + waitTime;
-                }
-                if (Time.unscaledTimeD + 1e-5 >= until)
-                {
-                    until = -1.0;
-                    return false;
-                }
-                return true;
-            }
-        }
-    }
-
     /// <summary>Always finished: nothing loads in the background here.</summary>
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone => true;
-        public float progress => 1f;
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
-
-        public event Action<AsyncOperation> completed
-        {
-            add => value?.Invoke(this);
-            remove { }
-        }
     }
 
     /// <summary>A running coroutine, as returned by StartCoroutine; yield it to wait for its end.</summary>
@@ -118,8 +31,6 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator root;
-        internal readonly string methodName;
-        internal readonly bool isInvoke;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal int resumeFrame;
@@ -127,12 +38,10 @@ namespace UnityEngine
         internal Coroutine waitingFor;
         internal List<Coroutine> waiters;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName, bool isInvoke)
+        internal Coroutine(MonoBehaviour owner, IEnumerator root)
         {
             this.owner = owner;
             this.root = root;
-            this.methodName = methodName;
-            this.isInvoke = isInvoke;
             stack.Push(root);
         }
 
@@ -151,9 +60,9 @@ namespace UnityEngine
     {
         private static readonly List<Coroutine> running = new List<Coroutine>();
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName, bool isInvoke)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var coroutine = new Coroutine(owner, routine, methodName, isInvoke);
+            var coroutine = new Coroutine(owner, routine);
             owner.routines.RemoveAll(c => c.done);
             owner.routines.Add(coroutine);
             running.Add(coroutine);
@@ -161,15 +70,12 @@ namespace UnityEngine
             return coroutine;
         }
 
-        /// <summary>Stops the coroutines (invokes false) or the invokes (invokes true) of a behaviour.</summary>
-        internal static void StopAll(MonoBehaviour owner, bool invokes)
+        /// <summary>Stops the coroutines of a behaviour.</summary>
+        internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine coroutine in owner.routines)
             {
-                if (coroutine.isInvoke == invokes)
-                {
-                    coroutine.Stop();
-                }
+                coroutine.Stop();
             }
         }
 
@@ -291,20 +197,6 @@ namespace UnityEngine
                 }
             }
             coroutine.waiters = null;
-        }
-
-        internal static IEnumerator InvokeRoutine(MonoBehaviour owner, string methodName, float time, float repeatRate)
-        {
-            yield return time > 0f ? new WaitForSeconds(time) : null;
-            while (true)
-            {
-                Engine.CallByName(owner, methodName, null, true);
-                if (repeatRate <= 0f)
-                {
-                    yield break;
-                }
-                yield return new WaitForSeconds(repeatRate);
-            }
         }
     }
 }

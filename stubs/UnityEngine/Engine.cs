@@ -21,16 +21,12 @@ namespace UnityEngine
         private static readonly HashSet<string> printedErrors = new HashSet<string>();
         private static bool dirty;
         private static bool stepping;
-        private static bool quitNotified;
 
         /// <summary>Every exception thrown by a script call (and every error Unity would log), in order.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
         /// <summary>The paths passed to ScreenCapture.CaptureScreenshot (nothing is written).</summary>
         public static readonly List<string> Screenshots = new List<string>();
-
-        /// <summary>Where Resources.Load reads its JSON; null means AppContext.BaseDirectory/Resources. Reset keeps it.</summary>
-        public static string ResourcesDirectory { get; set; }
 
         /// <summary>True once the game called Application.Quit.</summary>
         public static bool QuitRequested => Application.quitRequested;
@@ -47,8 +43,8 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame: input edges, Time, Start for new behaviours, Update, coroutines, LateUpdate,
-        /// FixedUpdate and the physics step (movement, then trigger enter/stay/exit), then the
-        /// pending destroys, then Time.frameCount++.
+        /// the physics step (movement, then trigger enter/stay/exit), then the pending destroys,
+        /// then Time.frameCount++.
         /// </summary>
         public static void Step(float dt = 1f / 60f)
         {
@@ -73,17 +69,15 @@ namespace UnityEngine
                         object result = Call(behaviour, Methods(behaviour).Start, null);
                         if (result is IEnumerator routine && behaviour.go.activeInHierarchy)
                         {
-                            Scheduler.Start(behaviour, routine, "Start", false);
+                            Scheduler.Start(behaviour, routine);
                         }
                     }
                 }
                 RunPhase(snapshot, m => m.Update);
                 Scheduler.Advance();
                 RunPhase(snapshot, m => m.LateUpdate);
-                RunPhase(snapshot, m => m.FixedUpdate);
                 Physics2D.Simulate(Time.deltaTime);
                 ProcessDestroys();
-                NotifyQuit();
                 Time.frameCount++;
                 Compact();
             }
@@ -93,18 +87,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs the given number of frames.</summary>
-        public static void Run(int frames, float dt = 1f / 60f)
-        {
-            for (int i = 0; i < frames; i++)
-            {
-                Step(dt);
-            }
-        }
-
         /// <summary>
         /// Forgets the whole scene (no callbacks), pending destroys, coroutines, input, Time, the
-        /// physics settings, the prefab cache, PlayerPrefs, the quit flag and Errors.
+        /// physics settings, the prefab cache, the quit flag and Errors.
         /// </summary>
         public static void Reset()
         {
@@ -125,11 +110,9 @@ namespace UnityEngine
             Resources.ResetState();
             Application.ResetState();
             Screen.ResetState();
-            PlayerPrefs.DeleteAll();
             Errors.Clear();
             printedErrors.Clear();
             Screenshots.Clear();
-            quitNotified = false;
             dirty = false;
             stepping = false;
         }
@@ -208,7 +191,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Awake the first time the object is active; OnEnable/OnDisable when "active and enabled"
-        /// changes; coroutines stop while the object is inactive (invokes go on).
+        /// changes; coroutines stop while the object is inactive.
         /// </summary>
         internal static void Sync(MonoBehaviour behaviour)
         {
@@ -240,7 +223,7 @@ namespace UnityEngine
             }
             if (!gameObject.activeInHierarchy)
             {
-                Scheduler.StopAll(behaviour, false);
+                Scheduler.StopAll(behaviour);
             }
         }
 
@@ -290,20 +273,15 @@ namespace UnityEngine
                 }
                 foreach (Object target in due)
                 {
-                    DestroyNow(target, false);
+                    DestroyNow(target);
                 }
             }
         }
 
-        internal static void DestroyNow(Object target, bool allowAssets)
+        internal static void DestroyNow(Object target)
         {
             if (!Object.IsAlive(target) || target.dying)
             {
-                return;
-            }
-            if (target.isAsset && !allowAssets)
-            {
-                ReportError(new UnityException("Destroying assets is not permitted to avoid data loss."));
                 return;
             }
             switch (target)
@@ -512,21 +490,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls a method with no parameter or one (given value) by name, as Invoke/SendMessage do.</summary>
-        internal static object CallByName(MonoBehaviour behaviour, string methodName, object value, bool report)
-        {
-            MethodInfo method = FindNamed(behaviour.GetType(), methodName);
-            if (method == null)
-            {
-                if (report)
-                {
-                    ReportError(new UnityException("Trying to Invoke method: " + behaviour.GetType().Name + "." + methodName + " couldn't be called."));
-                }
-                return null;
-            }
-            return Call(behaviour, method, Arguments(method, value));
-        }
-
         internal static bool SendMessage(GameObject gameObject, string methodName, object value)
         {
             bool received = false;
@@ -590,22 +553,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        private static void NotifyQuit()
-        {
-            if (!Application.quitRequested || quitNotified)
-            {
-                return;
-            }
-            quitNotified = true;
-            foreach (MonoBehaviour behaviour in behaviours.ToArray())
-            {
-                if (!behaviour.destroyed && behaviour.awoken)
-                {
-                    Call(behaviour, Methods(behaviour).OnApplicationQuit, null);
-                }
-            }
-        }
     }
 
     /// <summary>The Unity messages of one script type, found by name whatever their access, base classes included.</summary>
@@ -616,10 +563,8 @@ namespace UnityEngine
         public readonly MethodInfo Start;
         public readonly MethodInfo Update;
         public readonly MethodInfo LateUpdate;
-        public readonly MethodInfo FixedUpdate;
         public readonly MethodInfo OnDisable;
         public readonly MethodInfo OnDestroy;
-        public readonly MethodInfo OnApplicationQuit;
         public readonly MethodInfo OnTriggerEnter2D;
         public readonly MethodInfo OnTriggerStay2D;
         public readonly MethodInfo OnTriggerExit2D;
@@ -631,10 +576,8 @@ namespace UnityEngine
             Start = Find(type, "Start", null, false);
             Update = Find(type, "Update", null, false);
             LateUpdate = Find(type, "LateUpdate", null, false);
-            FixedUpdate = Find(type, "FixedUpdate", null, false);
             OnDisable = Find(type, "OnDisable", null, false);
             OnDestroy = Find(type, "OnDestroy", null, false);
-            OnApplicationQuit = Find(type, "OnApplicationQuit", null, false);
             OnTriggerEnter2D = Find(type, "OnTriggerEnter2D", typeof(Collider2D), true);
             OnTriggerStay2D = Find(type, "OnTriggerStay2D", typeof(Collider2D), true);
             OnTriggerExit2D = Find(type, "OnTriggerExit2D", typeof(Collider2D), true);
@@ -678,58 +621,23 @@ namespace UnityEngine
 
     public static class Time
     {
-        private static float scale = 1f;
         internal static double timeD;
-        internal static double unscaledTimeD;
 
-        /// <summary>The scaled length of the current frame.</summary>
+        /// <summary>The length of the current frame.</summary>
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float time => (float)timeD;
-        public static float unscaledTime => (float)unscaledTimeD;
-        public static float timeSinceLevelLoad => (float)timeD;
-        public static float fixedTime => (float)timeD;
-
-        /// <summary>Simulated: the sum of the unscaled frame lengths, not the wall clock.</summary>
-        public static float realtimeSinceStartup => (float)unscaledTimeD;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; internal set; }
-        public static bool inFixedTimeStep => false;
-
-        public static float timeScale
-        {
-            get => scale;
-            set
-            {
-                if (value < 0f || value > 100f)
-                {
-                    Engine.ReportError(new UnityException("Time.timeScale is out of range. Needs to be between 0 and 100."));
-                    return;
-                }
-                scale = value;
-            }
-        }
 
         internal static void BeginFrame(float dt)
         {
-            unscaledDeltaTime = dt;
-            deltaTime = dt * scale;
+            deltaTime = dt;
             timeD += deltaTime;
-            unscaledTimeD += dt;
         }
 
         internal static void ResetState()
         {
-            scale = 1f;
             timeD = 0.0;
-            unscaledTimeD = 0.0;
             deltaTime = 0f;
-            unscaledDeltaTime = 0f;
-            fixedDeltaTime = 0.02f;
-            maximumDeltaTime = 0.3333333f;
             frameCount = 0;
         }
     }

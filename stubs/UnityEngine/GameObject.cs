@@ -23,14 +23,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type type in components)
-            {
-                AddComponent(type);
-            }
-        }
-
         internal GameObject(string name, bool addToScene)
         {
             this.name = name;
@@ -50,8 +42,6 @@ namespace UnityEngine
                 return tr;
             }
         }
-
-        public GameObject gameObject => this;
 
         public string tag
         {
@@ -93,8 +83,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get; set; }
-
         public void SetActive(bool value)
         {
             ThrowIfDestroyed();
@@ -108,8 +96,6 @@ namespace UnityEngine
                 Engine.RefreshTree(this);
             }
         }
-
-        public bool CompareTag(string tag) => tagValue == tag;
 
         internal void ThrowIfDestroyed()
         {
@@ -143,16 +129,6 @@ namespace UnityEngine
             {
                 Engine.ReportError(new UnityException("Cannot add component of type '" + componentType.Name + "' to '" + name + "'."));
                 return null;
-            }
-            foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                {
-                    if (required != null && !required.IsAbstract && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
-                }
             }
             var component = (Component)Activator.CreateInstance(componentType, true);
             Attach(component);
@@ -193,25 +169,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            ThrowIfDestroyed();
-            foreach (Component component in components)
-            {
-                if (component.GetType().Name == type && !component.destroyed)
-                {
-                    return component;
-                }
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             ThrowIfDestroyed();
@@ -221,20 +178,6 @@ namespace UnityEngine
                 if (component is T found && !component.destroyed)
                 {
                     result.Add(found);
-                }
-            }
-            return result.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            ThrowIfDestroyed();
-            var result = new List<Component>();
-            foreach (Component component in components)
-            {
-                if (type.IsInstanceOfType(component) && !component.destroyed)
-                {
-                    result.Add(component);
                 }
             }
             return result.ToArray();
@@ -276,11 +219,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             ThrowIfDestroyed();
@@ -308,42 +246,7 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            ThrowIfDestroyed();
-            for (Transform t = tr; t != null; t = t.parentTransform)
-            {
-                T found = t.go.GetComponent<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default;
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            ThrowIfDestroyed();
-            var result = new List<T>();
-            for (Transform t = tr; t != null; t = t.parentTransform)
-            {
-                result.AddRange(t.go.GetComponents<T>());
-            }
-            return result.ToArray();
-        }
-
         // ---- Messages ----
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {
@@ -358,106 +261,6 @@ namespace UnityEngine
             {
                 Engine.ReportError(new UnityException("SendMessage " + methodName + " has no receiver!"));
             }
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            ThrowIfDestroyed();
-            bool received = Broadcast(this, methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Engine.ReportError(new UnityException("BroadcastMessage " + methodName + " has no receiver!"));
-            }
-        }
-
-        private static bool Broadcast(GameObject gameObject, string methodName, object parameter)
-        {
-            if (!gameObject.activeInHierarchy)
-            {
-                return false;
-            }
-            bool received = Engine.SendMessage(gameObject, methodName, parameter);
-            foreach (Transform child in gameObject.tr.children.ToArray())
-            {
-                received |= Broadcast(child.go, methodName, parameter);
-            }
-            return received;
-        }
-
-        // ---- Scene lookups ----
-
-        /// <summary>An active scene object by name, or by a path such as "parent/child" ("/root/child" from a root).</summary>
-        public static GameObject Find(string name)
-        {
-            if (name == null)
-            {
-                return null;
-            }
-            bool fromRoot = name.StartsWith("/", StringComparison.Ordinal);
-            string[] parts = name.Trim('/').Split('/');
-            foreach (GameObject candidate in Engine.objects)
-            {
-                if (candidate.destroyed || candidate.name != parts[parts.Length - 1] || !candidate.activeInHierarchy)
-                {
-                    continue;
-                }
-                if (MatchesPath(candidate, parts, fromRoot))
-                {
-                    return candidate;
-                }
-            }
-            return null;
-        }
-
-        private static bool MatchesPath(GameObject candidate, string[] parts, bool fromRoot)
-        {
-            Transform t = candidate.tr;
-            for (int i = parts.Length - 1; i >= 0; i--)
-            {
-                if (t == null || t.go.name != parts[i])
-                {
-                    return false;
-                }
-                t = t.parentTransform;
-            }
-            return !fromRoot || t == null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject candidate in Engine.objects)
-            {
-                if (!candidate.destroyed && candidate.tagValue == tag && candidate.activeInHierarchy)
-                {
-                    return candidate;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var result = new List<GameObject>();
-            foreach (GameObject candidate in Engine.objects)
-            {
-                if (!candidate.destroyed && candidate.tagValue == tag && candidate.activeInHierarchy)
-                {
-                    result.Add(candidate);
-                }
-            }
-            return result.ToArray();
         }
     }
 

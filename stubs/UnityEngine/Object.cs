@@ -111,74 +111,11 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            DestroyImmediate(obj, false);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (!IsAlive(obj))
-            {
-                return;
-            }
-            Engine.DestroyNow(obj, allowDestroyingAssets);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
         // ---- Instantiate ----
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, null, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Instantiate(original, null, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, true, position, rotation);
-        }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Instantiate(original, null, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, true, position, rotation);
+            return (T)Cloner.Instantiate(original);
         }
 
         // ---- Find ----
@@ -187,11 +124,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T), includeInactive);
         }
 
         public static Object FindObjectOfType(Type type)
@@ -207,29 +139,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return FindObjectsOfType<T>(false);
-        }
-
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
-        {
-            var result = new List<T>();
-            foreach (Object found in Engine.FindObjects(typeof(T), includeInactive))
-            {
-                result.Add((T)found);
-            }
-            return result.ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Engine.FindObjects(type, false)).ToArray();
-        }
-
-        public static T FindFirstObjectByType<T>() where T : Object => FindObjectOfType<T>();
-        public static T FindAnyObjectByType<T>() where T : Object => FindObjectOfType<T>();
     }
 
     /// <summary>
@@ -246,7 +155,8 @@ namespace UnityEngine
         private static readonly Dictionary<Type, bool> serializableCache = new Dictionary<Type, bool>();
         private static readonly Assembly engineAssembly = typeof(Object).Assembly;
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        /// <summary>A copy at the original's world position and rotation, as a new root of the scene.</summary>
+        internal static Object Instantiate(Object original)
         {
             if (!Object.IsAlive(original))
             {
@@ -271,31 +181,10 @@ namespace UnityEngine
             }
             root.name = sourceObject.name + "(Clone)";
 
-            Transform rootTransform = root.tr;
             Transform sourceTransform = sourceObject.tr;
-            if (position.HasValue)
-            {
-                rootTransform.SetParentRaw(parent);
-                rootTransform.position = position.Value;
-                rootTransform.rotation = rotation ?? Quaternion.identity;
-            }
-            else if (parent != null && !worldSpace)
-            {
-                rootTransform.SetParentRaw(parent);
-            }
-            else
-            {
-                Vector3 worldPosition = sourceTransform.position;
-                Quaternion worldRotation = sourceTransform.rotation;
-                rootTransform.SetParentRaw(parent);
-                rootTransform.position = worldPosition;
-                rootTransform.rotation = worldRotation;
-            }
-
-            if (parent == null || !parent.go.isAsset)
-            {
-                Engine.EnterScene(root);
-            }
+            root.tr.position = sourceTransform.position;
+            root.tr.rotation = sourceTransform.rotation;
+            Engine.EnterScene(root);
             return map[original];
         }
 

@@ -9,22 +9,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public class TextAsset : Object
-    {
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            this.text = text;
-        }
-
-        public string text { get; private set; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
-        public override string ToString() => text;
-    }
-
     /// <summary>
     /// Prefabs come from Resources/&lt;path&gt;.json (else Resources/&lt;folder&gt;/_default.json, named after
     /// the requested file), built once per path and kept out of the scene until instantiated:
@@ -44,12 +28,7 @@ namespace UnityEngine
             CommentHandling = JsonCommentHandling.Skip
         };
 
-        internal static string Root => Engine.ResourcesDirectory ?? Path.Combine(AppContext.BaseDirectory, "Resources");
-
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
+        internal static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static T Load<T>(string path) where T : Object
         {
@@ -73,38 +52,7 @@ namespace UnityEngine
                 }
                 return prefab.GetComponent(type);
             }
-            if (type == typeof(TextAsset))
-            {
-                return LoadText(path);
-            }
             return Placeholder(path, type);
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var result = new List<T>();
-            string folder = Path.Combine(Root, path.Replace('\\', '/').Trim('/'));
-            if (Directory.Exists(folder))
-            {
-                foreach (string file in Directory.GetFiles(folder, "*.json"))
-                {
-                    string fileName = Path.GetFileNameWithoutExtension(file);
-                    if (fileName != "_default" && Load(path.Trim('/') + "/" + fileName, typeof(T)) is T found)
-                    {
-                        result.Add(found);
-                    }
-                }
-            }
-            return result.ToArray();
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            return new AsyncOperation();
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
 
         internal static void ResetState()
@@ -165,19 +113,6 @@ namespace UnityEngine
                 current = match;
             }
             return File.Exists(current) ? current : null;
-        }
-
-        private static TextAsset LoadText(string path)
-        {
-            foreach (string extension in new[] { ".txt", ".json", ".bytes", ".csv", ".xml" })
-            {
-                string file = FindFile(path, extension, false);
-                if (file != null)
-                {
-                    return new TextAsset(File.ReadAllText(file)) { name = LastPart(path), isAsset = true };
-                }
-            }
-            return null;
         }
 
         private static string LastPart(string path)
@@ -465,7 +400,7 @@ namespace UnityEngine
                 }
                 return System.Convert.ChangeType(value.GetDouble(), type, CultureInfo.InvariantCulture);
             }
-            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color) || type == typeof(Color32) || type == typeof(Quaternion) || type == typeof(Rect))
+            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color) || type == typeof(Quaternion))
             {
                 return ConvertStruct(value, type);
             }
@@ -510,7 +445,7 @@ namespace UnityEngine
         private static object ConvertStruct(JsonElement value, Type type)
         {
             var n = new List<float>();
-            if (value.ValueKind == JsonValueKind.String && (type == typeof(Color) || type == typeof(Color32)))
+            if (value.ValueKind == JsonValueKind.String && type == typeof(Color))
             {
                 string hex = value.GetString().TrimStart('#');
                 for (int i = 0; i + 1 < hex.Length; i += 2)
@@ -555,12 +490,7 @@ namespace UnityEngine
             {
                 return n.Count == 4 ? new Quaternion(n[0], n[1], n[2], n[3]) : Quaternion.Euler(At(0, 0f), At(1, 0f), At(2, 0f));
             }
-            if (type == typeof(Rect))
-            {
-                return new Rect(At(0, 0f), At(1, 0f), At(2, 0f), At(3, 0f));
-            }
-            var color = new Color(At(0, 0f), At(1, 0f), At(2, 0f), At(3, 1f));
-            return type == typeof(Color32) ? (object)(Color32)color : color;
+            return new Color(At(0, 0f), At(1, 0f), At(2, 0f), At(3, 1f));
         }
 
         /// <summary>
