@@ -102,7 +102,7 @@ namespace Tests
                 int[] states = Field<int[]>(main, "RoomStates");
                 int[] order = Field<int[]>(main, "RoomIndexes");
                 int rooms = 12 + 2 * stage;
-                // explored rooms: start 12, boss 13, one treasure room 14, the others 11, 15, 16
+                // explored rooms: start 12, boss 13, one treasure room 14, the others 11, 15 (statue), 16
                 Assert.Equal(rooms, System.Array.FindAll(states, s => s != 0).Length);
                 Assert.Equal(12, states[order[0]]);
                 Assert.Equal(13, states[order[rooms - 1]]);
@@ -127,6 +127,30 @@ namespace Tests
                     }
                 }
                 Assert.Equal(rooms, reached.Count);
+            }
+        }
+
+        [Fact]
+        public void WithTheHaloEveryStageHoldsOneStatueToFree()
+        {
+            using GameFixture game = new GameFixture();
+            NewHero(game);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            main.player_heroes[0].GetComponent<obj_player>().tricksterBonus[2] = 1;
+            main.bbg(1);
+            for (int stage = 0; stage < 3; stage++)
+            {
+                main.atDungeonStage = stage;
+                main.bbh();
+                int[] states = Field<int[]>(main, "RoomStates");
+                int statueRoom = System.Array.IndexOf(states, 15);
+                Assert.Single(states, s => s == 15);
+                List<string> names = new List<string>();
+                foreach (Transform child in Field<List<GameObject>>(main, "EnemyObjects")[statueRoom].transform)
+                {
+                    names.Add(child.name);
+                }
+                Assert.Single(names, n => n == "Destrs/0_statue_angel" || n == "Destrs/0_statue_demon");
             }
         }
 

@@ -1043,8 +1043,10 @@ namespace Gameplay
                 // before it, or out of an earlier one where that is boxed in, so the boss room at
                 // the end of the walk lies far from the start. One room on the way holds a
                 // treasure (4); the others hold enemies, with a chest in rooms 6 and maybe in 1.
+                // Every third stage or so, and every stage with the halo (HasTricksterBonusTwo),
+                // one of them also holds a statue with an angel or demon to free (5).
                 roomCount = 12 + 2 * atDungeonStage;
-                int[] kinds = { 1, 1, 5, 6 };
+                int[] kinds = { 1, 1, 1, 6 };
                 int[] stepX = { 1, 0, -1, 0 };
                 int[] stepY = { 0, -1, 0, 1 };
                 RoomIndexes[0] = GetRoomIndex(MapWidth / 2, MapHeight / 2);
@@ -1073,6 +1075,15 @@ namespace Gameplay
                     RoomLayouts[next] = k;
                 }
                 RoomStates[RoomIndexes[Random.Range(1, roomCount - 1)]] = 4;
+                if (HasTricksterBonusTwo() || Random.Range(0, 3) == 0)
+                {
+                    int statueRoom = RoomIndexes[Random.Range(1, roomCount - 1)];
+                    while (RoomStates[statueRoom] == 4)
+                    {
+                        statueRoom = RoomIndexes[Random.Range(1, roomCount - 1)];
+                    }
+                    RoomStates[statueRoom] = 5;
+                }
             }
             RoomStates[RoomIndexes[roomCount - 1]] = 3;
             RoomStates[RoomIndexes[0]] = 2;
@@ -1209,12 +1220,17 @@ namespace Gameplay
 
         private void PlaceItems(ref int[] tiles, int roomState, int enemyCount)
         {
-            // A treasure room (4) gets its big treasure in the centre. Other rooms get up to two
-            // pots and crates on free floor, one more where one enemy or none waits.
+            // A treasure room (4) gets its big treasure in the centre, a statue room (5) its statue.
+            // Other rooms get up to two pots and crates on free floor, one more where one enemy or
+            // none waits.
             if (roomState == 4)
             {
                 tiles[(tiles_height / 2) * tiles_width + tiles_width / 2] = 23;
                 return;
+            }
+            if (roomState == 5)
+            {
+                tiles[(tiles_height / 2) * tiles_width + tiles_width / 2] = 24;
             }
             int count = Random.Range(0, 3);
             if (enemyCount <= 1)
@@ -1284,7 +1300,7 @@ namespace Gameplay
         /// Turns the codes that ExploreRoom and the Place methods wrote into the room's objects.
         /// The codes of map_tiles: 0 floor, 1 floor of the room's cross, 2 floor kept clear, 8 an
         /// enemy's start, 9 a pit, and 20 and up a destructible standing on the floor (20 a tall
-        /// one, 21 a pot or crate, 22 a chest, 23 the big treasure); ClearTileBlock takes 20 off
+        /// one, 21 a pot or crate, 22 a chest, 23 the big treasure, 24 a statue); ClearTileBlock takes 20 off
         /// when it breaks. A boss room's boss and its companions stand in the centre.
         /// </summary>
         private void SpawnRoomTiles(ref int[] tiles, int x, int y, int roomIndex, int roomState)
@@ -1325,6 +1341,10 @@ namespace Gameplay
                             destr = "Destrs/0_giant";
                             GameObject floor = GameHelpers.SpawnPooled(fix_objs, "floor_treasure", origin.x + j, origin.y + i);
                             PickupObjects.Add(floor);
+                        }
+                        else if (tile == 24)
+                        {
+                            destr = Random.Range(0, 2) == 0 ? "Destrs/0_statue_angel" : "Destrs/0_statue_demon";
                         }
                         GameObject prop = GameHelpers.SpawnPooled(room, destr, origin.x + j, origin.y + i);
                         BuffedObjects.Add(prop);
