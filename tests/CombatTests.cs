@@ -78,6 +78,7 @@ namespace Tests
             obj_unit unit = hero.GetComponent<obj_unit>();
             obj_player player = hero.GetComponent<obj_player>();
             player.curEXP = 30;
+            player.blessingDevil[0] = 1;
             PlaceEnemy(game, hero.transform.position + new Vector3(1.5f, 0f, 0f), true);
 
             float hp = unit.UNIT_HP;
@@ -88,8 +89,9 @@ namespace Tests
             for (int i = 0; i < 40 && hero.activeSelf; i++) { game.Wait(30); }
             Assert.False(hero.activeSelf);
             Assert.Equal(1, player.numDeaths);
-            // a softcore hero loses the experience of its level
+            // a softcore hero loses the experience of its level and its demon blessings
             Assert.Equal(0, player.curEXP);
+            Assert.All(player.blessingDevil, b => Assert.Equal(0, b));
             game.Wait(30);
             Assert.Contains("Game Over", game.Screen());
         }

@@ -1255,9 +1255,12 @@ namespace Gameplay
 				return;
 			}
 			obj_p.numDeaths++;
-			// A softcore hero loses the experience of its level ("Lose EXP on death").
+			// A softcore hero loses the experience of its level ("Lose EXP on death") and its demon
+			// blessings ("Removed on Death!").
 			if (!obj_p.isHardcore) {
 				obj_p.curEXP = 0;
+				System.Array.Clear (obj_p.blessingDevil, 0, obj_p.blessingDevil.Length);
+				obj_p.xb ();
 			}
 			guiController.ShowDeadHud (pl, !obj_p.isHardcore);
 			// The dying hero is hidden only after this call.
