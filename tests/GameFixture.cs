@@ -16,15 +16,15 @@ namespace Tests
     /// </summary>
     public class GameFixture : IDisposable
     {
-        /// <summary>The data folder (PIXELIA_DATA) of the whole test run.</summary>
-        public static readonly string DataDir = Path.Combine(Path.GetTempPath(), "pixelia-tests-" + Environment.ProcessId);
+        /// <summary>The data folder (GAME_DATA) of the whole test run.</summary>
+        public static readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
         // SaveStorage reads persistentDataPath into static fields once per process, so the folder
         // is set before any test touches the game.
         [ModuleInitializer]
         internal static void SetDataFolder()
         {
-            Environment.SetEnvironmentVariable("PIXELIA_DATA", DataDir);
+            Environment.SetEnvironmentVariable("GAME_DATA", DataDir);
         }
 
         public GameFixture()

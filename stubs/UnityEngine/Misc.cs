@@ -18,12 +18,12 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
-        /// <summary>$PIXELIA_DATA if set (read on every access), else a "pixelia" folder in the user's data folder; created if missing.</summary>
+        /// <summary>$GAME_DATA if set (read on every access), else a "game-data" folder in the user's data folder; created if missing.</summary>
         public static string persistentDataPath
         {
             get
             {
-                string path = Environment.GetEnvironmentVariable("PIXELIA_DATA");
+                string path = Environment.GetEnvironmentVariable("GAME_DATA");
                 if (string.IsNullOrEmpty(path))
                 {
                     string baseFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
@@ -31,7 +31,7 @@ namespace UnityEngine
                     {
                         baseFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share");
                     }
-                    path = Path.Combine(baseFolder, "pixelia");
+                    path = Path.Combine(baseFolder, "game-data");
                 }
                 Directory.CreateDirectory(path);
                 return path;
