@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
@@ -16,6 +17,9 @@ namespace UnityEngine
     ///  "components":[{"type":"Full.TypeName","enabled":true,"fields":{"field":value}}],"children":[...]}.
     /// Any other asset type (Sprite, Material, AudioClip, ...) gives a blank placeholder named after
     /// the path's last part, the same instance for the same path and type.
+    /// A prefab variant names its base ("base": "Folder/name") and holds only what differs: its values
+    /// replace the base's, the n-th component of a type merges its fields into the base's n-th of
+    /// that type (or is added), and a child merges into the base's child of the same name.
     /// </summary>
     public static class Resources
     {
@@ -158,7 +162,7 @@ namespace UnityEngine
                 && !LastPart(path).Equals("_default", StringComparison.OrdinalIgnoreCase);
             try
             {
-                using JsonDocument document = JsonDocument.Parse(File.ReadAllText(file), jsonOptions);
+                using JsonDocument document = JsonDocument.Parse(ReadPrefab(file, 0).ToJsonString());
                 var pending = new List<(object target, JsonElement fields)>();
                 JsonElement root = document.RootElement;
                 string name = !isDefault && root.TryGetProperty("name", out JsonElement given) && given.ValueKind == JsonValueKind.String
@@ -179,6 +183,68 @@ namespace UnityEngine
                 Engine.ReportError(new InvalidDataException("Resources: cannot read '" + file + "': " + error.Message, error));
                 prefabs[key] = null;
                 return null;
+            }
+        }
+
+        /// <summary>A prefab's JSON with its base prefabs merged under it.</summary>
+        private static JsonObject ReadPrefab(string file, int depth)
+        {
+            JsonObject prefab = JsonNode.Parse(File.ReadAllText(file), null, jsonOptions).AsObject();
+            if (!prefab.TryGetPropertyValue("base", out JsonNode basePath))
+            {
+                return prefab;
+            }
+            string path = basePath.GetValue<string>().Replace('\\', '/').Trim('/');
+            string baseFile = FindFile(path, ".json", false);
+            if (baseFile == null || depth > 16)
+            {
+                throw new InvalidDataException("no base prefab '" + path + "'");
+            }
+            JsonObject merged = ReadPrefab(baseFile, depth + 1);
+            merged.Remove("name");
+            prefab.Remove("base");
+            Merge(merged, prefab);
+            return merged;
+        }
+
+        private static void Merge(JsonObject target, JsonObject variant)
+        {
+            foreach (KeyValuePair<string, JsonNode> entry in variant)
+            {
+                string key = entry.Key == "components" ? "type" : entry.Key == "children" ? "name" : null;
+                if (key != null && target[entry.Key] is JsonArray list)
+                {
+                    var used = new HashSet<JsonNode>();
+                    foreach (JsonNode item in entry.Value.AsArray())
+                    {
+                        JsonNode match = null;
+                        foreach (JsonNode candidate in list)
+                        {
+                            if (match == null && !used.Contains(candidate) && candidate[key]?.GetValue<string>() == item[key]?.GetValue<string>())
+                            {
+                                match = candidate;
+                            }
+                        }
+                        if (match == null)
+                        {
+                            match = item.DeepClone();
+                            list.Add(match);
+                        }
+                        else
+                        {
+                            Merge(match.AsObject(), item.AsObject());
+                        }
+                        used.Add(match);
+                    }
+                }
+                else if (target[entry.Key] is JsonObject inner && entry.Value is JsonObject changes)
+                {
+                    Merge(inner, changes);
+                }
+                else
+                {
+                    target[entry.Key] = entry.Value?.DeepClone();
+                }
             }
         }
 
