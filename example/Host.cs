@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -112,27 +114,31 @@ namespace Example
         }
 
         /// <summary>
-        /// The text of every TextMesh active in the hierarchy, rich-text tags stripped, top to
-        /// bottom (world y descending, then x), blank lines around each text dropped.
+        /// The text of every TextMesh and UI Text active in the hierarchy, the selected menu link
+        /// marked as &gt;link&lt;, rich-text tags stripped, top to bottom (world y descending, then
+        /// x), blank lines around each text dropped.
         /// </summary>
         public string Screen()
         {
-            var meshes = new List<(float y, float x, string text)>();
+            // the GUI's own tags around the selected link (GUI.BuildDisplayText)
+            string selected = Regex.Escape(GuiTag("highlightColor")) + "(.*?)" + Regex.Escape(GuiTag("linkEndColor"));
+            var texts = new List<(float y, float x, string text)>();
             foreach (GameObject go in Engine.Objects)
             {
                 TextMesh mesh = go.GetComponent<TextMesh>();
-                if (mesh == null || !go.activeInHierarchy)
+                Text label = go.GetComponent<Text>();
+                if ((mesh == null && label == null) || !go.activeInHierarchy)
                 {
                     continue;
                 }
-                string text = Plain(mesh.text);
+                string text = Plain(Regex.Replace((mesh != null ? mesh.text : label.text) ?? "", selected, ">$1<", RegexOptions.Singleline));
                 if (text.Length > 0)
                 {
                     Vector3 position = go.transform.position;
-                    meshes.Add((position.y, position.x, text));
+                    texts.Add((position.y, position.x, text));
                 }
             }
-            return string.Join("\n", meshes.OrderByDescending(m => m.y).ThenBy(m => m.x).Select(m => m.text));
+            return string.Join("\n", texts.OrderByDescending(m => m.y).ThenBy(m => m.x).Select(m => m.text));
         }
 
         /// <summary>A text without rich-text tags, trailing spaces and surrounding blank lines.</summary>
@@ -140,6 +146,11 @@ namespace Example
         {
             string[] lines = RichTextTag.Replace(text ?? "", "").Replace("\r", "").Split('\n');
             return string.Join("\n", lines.Select(l => l.TrimEnd())).Trim('\n');
+        }
+
+        private string GuiTag(string field)
+        {
+            return (string)typeof(Gameplay.GUI).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Get<Gameplay.GUI>());
         }
 
         private static bool TryKey(string name, out KeyCode key)

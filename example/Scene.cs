@@ -102,7 +102,7 @@ namespace Example
                 gui.ingameExpBG[i] = Picture(gui.parentFixed, "ingameExpBG" + i);
                 gui.ingameExpBG[i].transform.localScale = new Vector3(3.4f, 1f, 1f);
                 gui.ingameExpBar[i] = Picture(gui.parentFixed, "ingameExpBar" + i);
-                gui.ingamePlayerInfo[i] = PlayerInfo(gui.parentFixed, i);
+                gui.ingamePlayerInfo[i] = PlayerInfo(gui.parentFixed, i, x);
                 gui.backgroundImage[i] = Picture(gui.parentGUI, "backgroundImage" + i);
                 gui.backgroundImageBorder[i] = Picture(gui.parentGUI, "backgroundImageBorder" + i);
                 gui.backgroundFrame[i] = Picture(gui.parentGUI, "backgroundFrame" + i);
@@ -162,15 +162,20 @@ namespace Example
             go.transform.position = new Vector3(x, y, 0f);
         }
 
-        private static IngamePlayerInfo PlayerInfo(GameObject parent, int player)
+        private static IngamePlayerInfo PlayerInfo(GameObject parent, int player, float x)
         {
             GameObject go = Child(parent, "ingamePlayerInfo" + player);
             IngamePlayerInfo info = go.AddComponent<IngamePlayerInfo>();
+            int row = 0;
             foreach (FieldInfo field in typeof(IngamePlayerInfo).GetFields())
             {
                 if (field.FieldType == typeof(Text))
                 {
-                    field.SetValue(info, Child(go, field.Name).AddComponent<Text>());
+                    GameObject text = Child(go, field.Name);
+                    field.SetValue(info, text.AddComponent<Text>());
+                    // the example's own layout: under the frame, a row for each stat (the fields'
+                    // order, labels then values), the value right of its label
+                    text.transform.position = new Vector3(field.Name.StartsWith("value") ? x + 2f : x, -0.5f * (row++ % 5), 0f);
                 }
             }
             return info;

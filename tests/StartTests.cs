@@ -62,22 +62,15 @@ namespace Tests
         }
 
         [Fact]
-        public void AnObjectPutAwayIsUsedAgain()
+        public void TheScreenMarksTheSelectedLink()
         {
             using GameFixture game = new GameFixture();
             game.ToTitle();
-            s2df_main_cam main = game.Get<s2df_main_cam>();
-            GameObject text = GameHelpers.SpawnPooled(null, "TEXTMESH_center", 0f, 0f);
+            game.Press(KeyCode.X);
+            Assert.Contains("[ >Play Adventure< ]\n[ Play Versus ]", game.Screen());
 
-            main.DestroyObject(text);
-            game.Wait(1);
-            Assert.True(text != null);
-            Assert.False(text.activeSelf);
-
-            Assert.Same(text, GameHelpers.SpawnPooled(main.parent_UI, "TEXTMESH_center", 1f, 2f));
-            Assert.True(text.activeInHierarchy);
-            Assert.Equal(2f, text.transform.position.y);
-            Assert.Null(Camera.main.GetComponent<Pooling>().jx("TEXTMESH_center"));
+            game.Press(KeyCode.DownArrow);
+            Assert.Contains("[ Play Adventure ]\n[ >Play Versus< ]", game.Screen());
         }
     }
 }

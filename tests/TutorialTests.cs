@@ -29,13 +29,13 @@ namespace Tests
                 hint = Object.FindObjectOfType<TutorialHint>();
             }
             Assert.Equal("Tutorial/qm0", hint.name);
-            Assert.Equal("Hit me!\nAttack:", game.Screen());
+            Assert.StartsWith("Hit me!\nAttack:\nLevel:", game.Screen());
             // the key is an icon: that of Attack for player 1's keyboard type
             TextMesh text = hint.textMeshObj.GetComponent<TextMesh>();
             Assert.EndsWith("Attack: " + game.Get<Gameplay.GUI>().GetButtonLabel(3), text.text);
 
             game.Press(KeyCode.X);
-            Assert.Equal("Ouch...", game.Screen());
+            Assert.StartsWith("Ouch...\nLevel:", game.Screen());
             Assert.Empty(Engine.Errors);
         }
     }

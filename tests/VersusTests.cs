@@ -37,7 +37,7 @@ namespace Tests
             s2df_main_cam main = game.Get<s2df_main_cam>();
             Assert.True(main.modePVP);
             Assert.False(main.UI_pause);
-            Assert.Equal("Blue 0   Red 0", game.Screen());
+            Assert.Equal("Blue 0   Red 0\nBlue 0\nScore:\n*****", game.Screen());
             obj_unit hero = main.player_heroes[0].GetComponent<obj_unit>();
             obj_unit bot = main.GetFloorObject().GetComponentInChildren<obj_player>().GetComponent<obj_unit>();
             Assert.True(bot.GetComponent<AI_unit>().AI_activated);
@@ -69,7 +69,7 @@ namespace Tests
             Assert.False(main.UI_pause);
             Assert.True(hero.gameObject.activeSelf);
             Assert.Equal(hero.max_HP, hero.UNIT_HP);
-            Assert.Equal("Blue 1   Red 0", game.Screen());
+            Assert.Equal("Blue 1   Red 0\nBlue 1\nScore:\n*****", game.Screen());
         }
 
         [Fact]
