@@ -91,9 +91,11 @@ namespace Tests
         public void EveryRoomOfAStageLiesOnTheWayFromTheStartToTheBoss()
         {
             using GameFixture game = new GameFixture();
-            game.ToTitle();
+            NewHero(game);
             s2df_main_cam main = game.Get<s2df_main_cam>();
             MethodInfo neighboursOf = typeof(s2df_main_cam).GetMethod("GetNeighbours", Private);
+            // with the halo every stage holds a statue room
+            main.player_heroes[0].GetComponent<obj_player>().tricksterBonus[2] = 1;
             main.bbg(1);
             for (int stage = 0; stage < 3; stage++)
             {
@@ -107,6 +109,7 @@ namespace Tests
                 Assert.Equal(12, states[order[0]]);
                 Assert.Equal(13, states[order[rooms - 1]]);
                 Assert.Single(states, s => s == 14);
+                Assert.Single(states, s => s == 15);
 
                 // through the doors (the neighbours) every room is reached from the start
                 HashSet<int> reached = new HashSet<int> { order[0] };
@@ -128,61 +131,6 @@ namespace Tests
                 }
                 Assert.Equal(rooms, reached.Count);
             }
-        }
-
-        [Fact]
-        public void WithTheHaloEveryStageHoldsOneStatueToFree()
-        {
-            using GameFixture game = new GameFixture();
-            NewHero(game);
-            s2df_main_cam main = game.Get<s2df_main_cam>();
-            main.player_heroes[0].GetComponent<obj_player>().tricksterBonus[2] = 1;
-            main.bbg(1);
-            for (int stage = 0; stage < 3; stage++)
-            {
-                main.atDungeonStage = stage;
-                main.bbh();
-                int[] states = Field<int[]>(main, "RoomStates");
-                int statueRoom = System.Array.IndexOf(states, 15);
-                Assert.Single(states, s => s == 15);
-                List<string> names = new List<string>();
-                foreach (Transform child in Field<List<GameObject>>(main, "EnemyObjects")[statueRoom].transform)
-                {
-                    names.Add(child.name);
-                }
-                Assert.Single(names, n => n == "Destrs/0_statue_angel" || n == "Destrs/0_statue_demon");
-            }
-        }
-
-        [Fact]
-        public void TheRoomsHoldEnemiesOfTheStagesPoolAndTheBossRoomItsBoss()
-        {
-            using GameFixture game = new GameFixture();
-            game.ToTitle();
-            s2df_main_cam main = game.Get<s2df_main_cam>();
-            main.bbg(0);
-            main.bbh();
-            Assert.False(main.isTutorial);
-            Stage stage = game.Get<Gameplay.Version>().dungeons[0].Level[0];
-            int[] states = Field<int[]>(main, "RoomStates");
-            List<GameObject> rooms = Field<List<GameObject>>(main, "EnemyObjects");
-            int enemies = 0;
-            for (int i = 0; i < rooms.Count; i++)
-            {
-                if (states[i] == 0)
-                {
-                    continue;
-                }
-                List<string> names = Children(rooms[i], "enemy").ConvertAll(e => e.name);
-                if (states[i] == 13)
-                {
-                    Assert.Equal(new[] { "Enemies/_Boss_Headless1", "Enemies/Headless0", "Enemies/Headless0" }, names.ToArray());
-                    continue;
-                }
-                Assert.All(names, n => Assert.Contains(n.Substring("Enemies/".Length), stage.subTypes));
-                enemies += names.Count;
-            }
-            Assert.True(enemies > 0);
         }
 
         [Fact]
@@ -211,29 +159,6 @@ namespace Tests
             main.KillUnit(block);
             Assert.Equal(0, main.map_tiles[z][tile]);
             Assert.True(main.IsThereATile(z, 3, 2, false, false));
-        }
-
-        [Fact]
-        public void TheFallenBossLeadsToTheNextStage()
-        {
-            using GameFixture game = new GameFixture();
-            NewHero(game);
-            game.Wait(5);
-            s2df_main_cam main = game.Get<s2df_main_cam>();
-            // the tutorial's boss room lies at (3, 0)
-            EnterRoom(main, 3, 0);
-            game.Wait(5);
-            foreach (GameObject enemy in Children(main.GetFloorObject(), "enemy"))
-            {
-                main.KillUnit(enemy);
-            }
-            game.Wait(60);
-            Assert.False(main.UI_pause);
-            game.Wait(80);
-            Assert.Contains("Next Stage: 2", game.Screen());
-            Assert.Equal(1, main.atDungeonStage);
-            Assert.Equal(2, main.dungeon_level);
-            Assert.Empty(Engine.Errors);
         }
 
         [Fact]

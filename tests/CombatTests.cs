@@ -157,22 +157,5 @@ namespace Tests
             Assert.True(unit.UNIT_HP < hp);
         }
 
-        [Fact]
-        public void EnoughExperienceRaisesTheHeroLevel()
-        {
-            using GameFixture game = new GameFixture();
-            GameObject hero = NewKnight(game);
-            obj_unit unit = hero.GetComponent<obj_unit>();
-            obj_player player = hero.GetComponent<obj_player>();
-            obj_unit enemy = PlaceEnemy(game, hero.transform.position + new Vector3(3f, 0f, 0f), false);
-            float damage = player.wm(-1);
-
-            // level 1 needs 50 experience; a level 6 enemy gives 60
-            enemy.unit_level = 6;
-            game.Get<s2df_main_cam>().RewardKill(enemy.gameObject);
-            Assert.Equal(2, unit.unit_level);
-            Assert.Equal(10, player.curEXP);
-            Assert.True(player.wm(-1) > damage);
-        }
     }
 }

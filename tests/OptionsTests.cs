@@ -60,7 +60,7 @@ namespace Tests
             game.Start();
             OpenOptions(game, KeyCode.J, KeyCode.S);
             string screen = game.Screen();
-            Assert.Contains("Keyboard Controls: [ Type B ]", screen);
+            Assert.Contains("Keyboard Controls: [ >Type B< ]", screen);
             Assert.Contains("Game Difficulty: Hard", screen);
             Assert.Contains("Sound volume: 4", screen);
             Assert.Contains("Music volume: 0", screen);

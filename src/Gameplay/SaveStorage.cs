@@ -154,6 +154,7 @@ namespace Gameplay
             systemToken = UnityEngine.Random.Range(1, int.MaxValue);
             WriteTextFile(_path, systemToken.ToString());
         }
+
         public static void SaveGameData(ref List<int> indexes)
         {
             string _path = OptionsDir + "/game";

@@ -1179,7 +1179,8 @@ namespace Gameplay
 				}
 				AI_unit boss_ai_u = boss.GetComponent<AI_unit> ();
 				if (boss_ai_u) {
-					// The new boss is ticked once right away, so it acts on its spawn frame.
+					// The new boss's AI is reset right away, not ticked: an active AI gathers the
+					// enemies it fights and its timers start from zero.
 					boss_ai_u.ResetAI ();
 				}
 			}
@@ -1244,8 +1245,7 @@ namespace Gameplay
 		/// softcore heroes) and, once no active hero of an adventure is left alive, the game over.
 		/// In versus the match goes on.
 		/// </summary>
-		private void DestroyPlayer(GameObject obj)
-		{
+		private void DestroyPlayer(GameObject obj) {
 			obj_player obj_p = obj.GetComponent<obj_player> ();
 			int pl = obj_p.PLAYER_number;
 			SpawnDeathEffect (obj);
@@ -1276,8 +1276,7 @@ namespace Gameplay
 		/// A big treasure: every active hero is offered two items and gold (the third entry),
 		/// rolled at the dungeon level, in the paused treasure menu.
 		/// </summary>
-		private void DropItem()
-		{
+		private void DropItem() {
 			newItemSelection = new List<List<Item>> ();
 			for (int i=0; i<player_heroes.Length; i++) {
 				List<Item> items = new List<Item> ();
@@ -1300,8 +1299,7 @@ namespace Gameplay
 		/// <summary>
 		/// Fully heals every living hero.
 		/// </summary>
-		private void HealPlayers()
-		{
+		private void HealPlayers() {
 			for (int i=0; i<player_heroes.Length; i++) {
 				if (player_active [i] && GameHelpers.IsActiveObject (player_heroes [i])) {
 					player_heroes [i].GetComponent<obj_unit> ().HealPercent (100f);
@@ -1313,8 +1311,7 @@ namespace Gameplay
 		/// An enemy of the current room has died: the room's enemy starts (8, see SpawnRoomTiles)
 		/// are plain floor again.
 		/// </summary>
-		private void TileOccupancyRevert()
-		{
+		private void TileOccupancyRevert() {
 			int pl_id = GetCurrentPlayerForDungeon ();
 			if (pl_id < 0) {
 				return;
@@ -1326,15 +1323,13 @@ namespace Gameplay
 			}
 		}
 
-		private int GetCurrentPlayerForDungeon()
-		{
+		private int GetCurrentPlayerForDungeon() {
 			// The current room, whose index is also its row of map_tiles; -1 before any dungeon
 			// has been built.
 			return GetRoomIndex ((int)CurrentRoom.x, (int)CurrentRoom.y);
 		}
 
-		private void Screenshake(bool b)
-		{
+		private void Screenshake(bool b) {
 			// A shake throws the camera off its target for a moment, and Update eases it back;
 			// false ends a shake by putting the camera on its target.
 			if (b) {
@@ -1344,8 +1339,7 @@ namespace Gameplay
 			}
 		}
 
-		private void SwitchViewPlayer()
-		{
+		private void SwitchViewPlayer() {
 			// The active heroes are shown and take part (their HP bar comes with the first time),
 			// and those outside the current room are brought into its centre, side by side, so a
 			// new stage or a joining hero starts in view.
@@ -1368,8 +1362,7 @@ namespace Gameplay
 		/// The main player's select during a fight pauses the game (b) and opens the pause menu:
 		/// the versus one (21) in a match, else the dungeon one (14). bck(false) resumes.
 		/// </summary>
-		private void StartPVPLevelSlot(bool b)
-		{
+		private void StartPVPLevelSlot(bool b) {
 			UI_pause = b;
 			if (modePVP) {
 				guiController.ChangeState (guiController.acPlayer, 21);
@@ -1378,37 +1371,31 @@ namespace Gameplay
 			}
 		}
 
-		private bool GetPlayerIsActive(int playerID)
-		{
+		private bool GetPlayerIsActive(int playerID) {
 			return player_active [playerID];
 		}
 
-		public int GetFloorIndex()
-		{
+		public int GetFloorIndex() {
 			return GetCurrentPlayerForDungeon ();
 		}
 
-		public GameObject GetFloorObject()
-		{
+		public GameObject GetFloorObject() {
 			return CurrentRoomObject;
 		}
 
-		public ScreenResolution GetPosToFloorCoord(Vector2 worldPos)
-		{
+		public ScreenResolution GetPosToFloorCoord(Vector2 worldPos) {
 			// Tiles are one unit wide and centred on whole steps from the current room's first
 			// tile, so a position rounds to the nearest tile.
 			Vector2 origin = GetRoomOrigin ();
 			return new ScreenResolution ((int)Mathf.Floor (worldPos.x - origin.x + 0.5f), (int)Mathf.Floor (worldPos.y - origin.y + 0.5f));
 		}
 
-		public Vector2 GetPosToTileCoord(ScreenResolution tile)
-		{
+		public Vector2 GetPosToTileCoord(ScreenResolution tile) {
 			Vector2 origin = GetRoomOrigin ();
 			return new Vector2 (origin.x + tile.x, origin.y + tile.y);
 		}
 
-		public bool IsThereATile(int z, int x, int y, bool comesFromAir, bool justComeFromAir)
-		{
+		public bool IsThereATile(int z, int x, int y, bool comesFromAir, bool justComeFromAir) {
 			// Off the room's tiles there is no floor. A pit (9) holds only units that come from
 			// the air, and a destructible (20 and up, see SpawnRoomTiles) only units that go
 			// through it (justComeFromAir); all other codes are floor.
@@ -1425,8 +1412,7 @@ namespace Gameplay
 			return true;
 		}
 
-		public void bbg(int dungeon)
-		{
+		public void bbg(int dungeon) {
 			// The chosen dungeon starts an adventure at its first stage and its first enemy
 			// level, with the time and every player's hits and damage counted from zero.
 			modePVP = false;
@@ -1443,23 +1429,20 @@ namespace Gameplay
 			}
 		}
 
-		public void bbi()
-		{
+		public void bbi() {
 			// All heroes are ready for the next stage (atDungeonStage, whose enemy level bch has
 			// set): it is built as the first one is.
 			bbh ();
 		}
 
-		public string bbl(int hits)
-		{
-			// The evasion shown for the hits a hero took in a dungeon: 100% without a hit, halved
-			// by every hundred hits.
+		public string bbl(int hits) {
+			// The evasion shown for the hits a hero took in a dungeon: 100% without a hit, then
+			// 100 / (1 + hits / 100)%, so 100 hits give 50% and 200 hits 33.3%.
 			float evasion = 100f * 100f / (100f + hits);
 			return GameHelpers.FormatFloat (evasion, "0.0");
 		}
 
-		public void bbo()
-		{
+		public void bbo() {
 			// Every player has picked a champion: the versus match is a stage of one room with a
 			// random tileset and colours, and the champions and bots fight in it.
 			modePVP = true;
@@ -1485,15 +1468,13 @@ namespace Gameplay
 			UI_pause = false;
 		}
 
-		public void bbv()
-		{
+		public void bbv() {
 			// The stage is given up to be played again from its prepare screen: the fight ends as
 			// when the dungeon is left, and the stage is built anew when the heroes start it.
 			bbw ();
 		}
 
-		public void bbw()
-		{
+		public void bbw() {
 			// The fight ends: the dungeon is left, lost or won, or the versus match is left. The game
 			// stays paused for the menus that follow, the fallen heroes get up with full health for
 			// the next fight, and the heroes are saved.
@@ -1513,8 +1494,7 @@ namespace Gameplay
 			pvpText.SetActive (false);
 		}
 
-		public void bci()
-		{
+		public void bci() {
 			// Every hero has taken the reward of the angel or demon: the heroes are saved and the
 			// game goes on.
 			for (int i=0; i<player_active.Length; i++) {
@@ -1525,8 +1505,7 @@ namespace Gameplay
 			StartCoroutine (ResumeAfterMenus ());
 		}
 
-		public void bck(bool b)
-		{
+		public void bck(bool b) {
 			// Leaves the pause menu: every menu closes (the idle players' first, as the GUI does) and
 			// the game goes on, unless b keeps it paused.
 			for (int i=0; i<player_active.Length; i++) {
@@ -1542,8 +1521,7 @@ namespace Gameplay
 			UI_pause = b;
 		}
 
-		public void bcl(int playerID, int slot, int inventoryIndex, int action)
-		{
+		public void bcl(int playerID, int slot, int inventoryIndex, int action) {
 			// An item stored in the inventory: action 0 equips it (the item it replaces takes its
 			// place), action 2 sells it for the price the inventory shows.
 			obj_player obj_p = player_heroes [playerID].GetComponent<obj_player> ();
@@ -1563,8 +1541,7 @@ namespace Gameplay
 			AssignHeroToSlot (playerID);
 		}
 
-		public void bcw(List<List<int>> storeNumbers)
-		{
+		public void bcw(List<List<int>> storeNumbers) {
 			// Every hero gets the big treasure it chose (page, link): an item equipped (link 0) or
 			// stored, or the gold of the third offer. Without items or free inventory space only the
 			// gold was offered: the third offer's gold, or 1 when there were no offers at all.

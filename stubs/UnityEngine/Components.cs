@@ -51,7 +51,7 @@ namespace UnityEngine
         {
             if (destroyed)
             {
-                throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+                throw new MissingReferenceException(GetType().Name + " used after it was destroyed");
             }
         }
 
@@ -87,42 +87,22 @@ namespace UnityEngine
             }
             if (go == null || !go.activeInHierarchy)
             {
-                Engine.ReportError(new UnityException("Coroutine couldn't be started because the the game object '" + name + "' is inactive!"));
+                Engine.ReportError(new UnityException("no coroutine on " + name + ": its object is not active"));
                 return null;
             }
             return Scheduler.Start(this, routine);
         }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this)
-            {
-                routine.Stop();
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine coroutine in routines)
-            {
-                if (ReferenceEquals(coroutine.root, routine))
-                {
-                    coroutine.Stop();
-                }
-            }
-        }
     }
 
     /// <summary>
-    /// Position, rotation and scale relative to the parent; world values are computed through the
-    /// parent chain (position = parent position + parent rotation * (parent scale * local position)).
+    /// Position and scale relative to the parent; world values are computed through the parent
+    /// chain (position = parent position + parent scale * local position). The rotation is only kept.
     /// </summary>
     public class Transform : Component, IEnumerable
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
         private Vector3 localPositionValue;
-        private Quaternion localRotationValue = Quaternion.identity;
         private Vector3 localScaleValue = Vector3.one;
 
         internal Transform()
@@ -133,12 +113,6 @@ namespace UnityEngine
         {
             get => localPositionValue;
             set => localPositionValue = value;
-        }
-
-        public Quaternion localRotation
-        {
-            get => localRotationValue;
-            set => localRotationValue = value;
         }
 
         public Vector3 localScale
@@ -153,34 +127,18 @@ namespace UnityEngine
             set => localPositionValue = parentTransform == null ? value : parentTransform.InverseTransformPoint(value);
         }
 
-        public Quaternion rotation
-        {
-            get => parentTransform == null ? localRotationValue : parentTransform.rotation * localRotationValue;
-            set => localRotationValue = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
-        }
-
         public Vector3 lossyScale => parentTransform == null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue);
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => localRotationValue.eulerAngles;
-            set => localRotationValue = Quaternion.Euler(value);
-        }
+        public Vector3 localEulerAngles { get; set; }
 
         public Vector3 TransformPoint(Vector3 point)
         {
-            return position + rotation * Vector3.Scale(lossyScale, point);
+            return position + Vector3.Scale(lossyScale, point);
         }
 
         public Vector3 InverseTransformPoint(Vector3 point)
         {
-            Vector3 local = Quaternion.Inverse(rotation) * (point - position);
+            Vector3 local = point - position;
             Vector3 scale = lossyScale;
             return new Vector3(SafeDivide(local.x, scale.x), SafeDivide(local.y, scale.y), SafeDivide(local.z, scale.z));
         }
@@ -189,20 +147,18 @@ namespace UnityEngine
 
         // ---- Hierarchy ----
 
-        /// <summary>Setting the parent keeps the world position, rotation and scale (as SetParent(p, true)).</summary>
+        /// <summary>Setting the parent keeps the world position and scale (as SetParent(p, true)).</summary>
         public Transform parent
         {
             get => parentTransform;
             set => SetParent(value, true);
         }
 
-        public int childCount => children.Count;
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if ((object)parent != null && parent.IsChildOf(this))
             {
-                Engine.ReportError(new UnityException("Cannot make '" + name + "' a child of itself or of one of its children."));
+                Engine.ReportError(new UnityException(name + " cannot go under itself or its own child"));
                 return;
             }
             if (ReferenceEquals(parent, parentTransform))
@@ -210,13 +166,11 @@ namespace UnityEngine
                 return;
             }
             Vector3 worldPosition = position;
-            Quaternion worldRotation = rotation;
             Vector3 worldScale = lossyScale;
             SetParentRaw(parent);
             if (worldPositionStays)
             {
                 position = worldPosition;
-                rotation = worldRotation;
                 if (parent != null)
                 {
                     Vector3 parentScale = parent.lossyScale;
@@ -239,15 +193,6 @@ namespace UnityEngine
             parentTransform?.children.Remove(this);
             parentTransform = parent;
             parent?.children.Add(this);
-        }
-
-        public Transform GetChild(int index)
-        {
-            if (index < 0 || index >= children.Count)
-            {
-                throw new UnityException("Transform child out of bounds");
-            }
-            return children[index];
         }
 
         /// <summary>A child (active or not) by name, or by a path such as "a/b".</summary>

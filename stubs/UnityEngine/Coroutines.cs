@@ -29,8 +29,6 @@ namespace UnityEngine
     /// <summary>A running coroutine, as returned by StartCoroutine; yield it to wait for its end.</summary>
     public sealed class Coroutine : YieldInstruction
     {
-        internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal int resumeFrame;
@@ -38,10 +36,8 @@ namespace UnityEngine
         internal Coroutine waitingFor;
         internal List<Coroutine> waiters;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator root)
+        internal Coroutine(IEnumerator root)
         {
-            this.owner = owner;
-            this.root = root;
             stack.Push(root);
         }
 
@@ -62,7 +58,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var coroutine = new Coroutine(owner, routine);
+            var coroutine = new Coroutine(routine);
             owner.routines.RemoveAll(c => c.done);
             owner.routines.Add(coroutine);
             running.Add(coroutine);

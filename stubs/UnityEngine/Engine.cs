@@ -25,9 +25,6 @@ namespace UnityEngine
         /// <summary>Every exception thrown by a script call (and every error Unity would log), in order.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
-        /// <summary>The paths passed to ScreenCapture.CaptureScreenshot (nothing is written).</summary>
-        public static readonly List<string> Screenshots = new List<string>();
-
         /// <summary>True once the game called Application.Quit.</summary>
         public static bool QuitRequested => Application.quitRequested;
 
@@ -112,7 +109,6 @@ namespace UnityEngine
             Screen.ResetState();
             Errors.Clear();
             printedErrors.Clear();
-            Screenshots.Clear();
             dirty = false;
             stepping = false;
         }
@@ -233,12 +229,12 @@ namespace UnityEngine
         {
             if (target.isAsset)
             {
-                ReportError(new UnityException("Destroying assets is not permitted to avoid data loss."));
+                ReportError(new UnityException("an asset is not destroyed: " + target.name));
                 return;
             }
             if (target is Transform)
             {
-                ReportError(new UnityException("Destroying the transform component is not allowed."));
+                ReportError(new UnityException("a Transform goes only with its object"));
                 return;
             }
             if (delay <= 0f)
@@ -290,7 +286,7 @@ namespace UnityEngine
                     DestroyGameObject(gameObject);
                     break;
                 case Transform _:
-                    ReportError(new UnityException("Destroying the transform component is not allowed."));
+                    ReportError(new UnityException("a Transform goes only with its object"));
                     break;
                 case Component component:
                     DestroyComponent(component);

@@ -15,7 +15,7 @@ namespace UnityEngine
         /// <summary>Part of the running scene (gets lifecycle calls); false for prefabs and clones in the making.</summary>
         internal bool inScene;
 
-        public GameObject() : this("New Game Object")
+        public GameObject() : this("GameObject")
         {
         }
 
@@ -56,7 +56,7 @@ namespace UnityEngine
             {
                 if (value < 0 || value > 31)
                 {
-                    Engine.ReportError(new UnityException("A game object can only be in one layer. The layer needs to be in the range [0...31]"));
+                    Engine.ReportError(new UnityException("layer " + value + " is not one of 0 to 31"));
                     return;
                 }
                 layerValue = value;
@@ -123,11 +123,11 @@ namespace UnityEngine
             ThrowIfDestroyed();
             if (componentType == null || !typeof(Component).IsAssignableFrom(componentType))
             {
-                throw new ArgumentException("AddComponent asking for invalid type");
+                throw new ArgumentException("not a component type: " + componentType);
             }
             if (componentType.IsAbstract || componentType == typeof(Transform))
             {
-                Engine.ReportError(new UnityException("Cannot add component of type '" + componentType.Name + "' to '" + name + "'."));
+                Engine.ReportError(new UnityException(componentType.Name + " cannot be added to " + name));
                 return null;
             }
             var component = (Component)Activator.CreateInstance(componentType, true);
@@ -256,11 +256,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             ThrowIfDestroyed();
-            bool received = Engine.SendMessage(this, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Engine.ReportError(new UnityException("SendMessage " + methodName + " has no receiver!"));
-            }
+            Engine.SendMessage(this, methodName, value);
         }
     }
 

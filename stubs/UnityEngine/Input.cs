@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// The game reads it as Unity's Input; the host sets the state with the Set* methods. At each
-    /// Engine.Step the held keys are copied, and GetKeyDown/GetKeyUp compare them with the previous
+    /// Engine.Step the held keys are copied, and GetKeyDown compares them with the previous
     /// frame's. Joystick buttons are keys like any other (Joystick1Button0, ...).
     /// </summary>
     public static class Input
@@ -64,7 +64,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => frameKeys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => frameKeys.Contains(key) && !previousKeys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => !frameKeys.Contains(key) && previousKeys.Contains(key);
         public static float GetAxisRaw(string axisName) => axes.TryGetValue(axisName, out float value) ? value : 0f;
         public static string[] GetJoystickNames() => (string[])joystickNames.Clone();
     }

@@ -57,11 +57,6 @@ namespace UnityEngine
 
         public static Vector3 one => new Vector3(1f, 1f, 1f);
 
-        public static Vector3 Cross(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        }
-
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
@@ -85,118 +80,6 @@ namespace UnityEngine
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
-        }
-    }
-
-    /// <summary>
-    /// A rotation. Transforms keep it and combine it, but nothing is drawn with it.
-    /// </summary>
-    public struct Quaternion : IEquatable<Quaternion>
-    {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Quaternion(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
-
-        public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
-
-        /// <summary>
-        /// Unity's order: a rotation around z, then around x, then around y (degrees).
-        /// </summary>
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            double hx = x * Mathf.Deg2Rad * 0.5;
-            double hy = y * Mathf.Deg2Rad * 0.5;
-            double hz = z * Mathf.Deg2Rad * 0.5;
-            double sx = Math.Sin(hx), cx = Math.Cos(hx);
-            double sy = Math.Sin(hy), cy = Math.Cos(hy);
-            double sz = Math.Sin(hz), cz = Math.Cos(hz);
-            return new Quaternion(
-                (float)(sx * cy * cz + cx * sy * sz),
-                (float)(cx * sy * cz - sx * cy * sz),
-                (float)(cx * cy * sz - sx * sy * cz),
-                (float)(cx * cy * cz + sx * sy * sz));
-        }
-
-        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                double sinX = 2.0 * (w * x - y * z);
-                sinX = Math.Max(-1.0, Math.Min(1.0, sinX));
-                double ax = Math.Asin(sinX);
-                double ay = Math.Atan2(2.0 * (w * y + x * z), 1.0 - 2.0 * (x * x + y * y));
-                double az = Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (x * x + z * z));
-                return new Vector3(NormalizeAngle(ax), NormalizeAngle(ay), NormalizeAngle(az));
-            }
-            set
-            {
-                this = Euler(value);
-            }
-        }
-
-        private static float NormalizeAngle(double radians)
-        {
-            double degrees = radians * Mathf.Rad2Deg % 360.0;
-            if (degrees < 0.0)
-            {
-                degrees += 360.0;
-            }
-            if (degrees >= 359.9999)
-            {
-                degrees = 0.0;
-            }
-            return (float)degrees;
-        }
-
-        public static Quaternion Inverse(Quaternion q)
-        {
-            float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-            if (n < 1e-12f)
-            {
-                return identity;
-            }
-            return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-        }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-
-        public static Vector3 operator *(Quaternion q, Vector3 v)
-        {
-            // v' = v + 2w (q x v) + 2 q x (q x v)
-            var u = new Vector3(q.x, q.y, q.z);
-            Vector3 t = Vector3.Cross(u, v) * 2f;
-            return v + t * q.w + Vector3.Cross(u, t);
-        }
-
-        public bool Equals(Quaternion other)
-        {
-            return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        }
-
-        public override bool Equals(object other) => other is Quaternion q && Equals(q);
-        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
         }
     }
 
@@ -343,8 +226,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = 3.14159274f;
-        public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
 
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);

@@ -93,7 +93,6 @@ namespace UnityEngine
     {
         public static void CaptureScreenshot(string filename, int superSize)
         {
-            Engine.Screenshots.Add(filename);
         }
     }
 

@@ -155,12 +155,12 @@ namespace UnityEngine
         private static readonly Dictionary<Type, bool> serializableCache = new Dictionary<Type, bool>();
         private static readonly Assembly engineAssembly = typeof(Object).Assembly;
 
-        /// <summary>A copy at the original's world position and rotation, as a new root of the scene.</summary>
+        /// <summary>A copy at the original's world position, as a new root of the scene.</summary>
         internal static Object Instantiate(Object original)
         {
             if (!Object.IsAlive(original))
             {
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("nothing to copy: the original is null or destroyed");
             }
             GameObject sourceObject = original as GameObject ?? (original as Component)?.go;
             if (sourceObject == null)
@@ -183,7 +183,6 @@ namespace UnityEngine
 
             Transform sourceTransform = sourceObject.tr;
             root.tr.position = sourceTransform.position;
-            root.tr.rotation = sourceTransform.rotation;
             Engine.EnterScene(root);
             return map[original];
         }
@@ -197,7 +196,7 @@ namespace UnityEngine
             Transform from = source.tr;
             Transform to = copy.tr;
             to.localPosition = from.localPosition;
-            to.localRotation = from.localRotation;
+            to.localEulerAngles = from.localEulerAngles;
             to.localScale = from.localScale;
             map[source] = copy;
             map[from] = to;

@@ -17,7 +17,7 @@ namespace UnityEngine
             {
                 if (!ownsMaterial)
                 {
-                    shared = new Material { name = (shared != null ? shared.name : "Default-Material") + " (Instance)" };
+                    shared = new Material { name = (shared != null ? shared.name : "material") + " copy" };
                     ownsMaterial = true;
                 }
                 return shared;
@@ -123,6 +123,5 @@ namespace UnityEngine.UI
     public class Text : MonoBehaviour
     {
         public string text { get; set; } = "";
-        public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
     }
 }

@@ -466,7 +466,7 @@ namespace UnityEngine
                 }
                 return System.Convert.ChangeType(value.GetDouble(), type, CultureInfo.InvariantCulture);
             }
-            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color) || type == typeof(Quaternion))
+            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color))
             {
                 return ConvertStruct(value, type);
             }
@@ -551,10 +551,6 @@ namespace UnityEngine
             if (type == typeof(Vector3))
             {
                 return new Vector3(At(0, 0f), At(1, 0f), At(2, 0f));
-            }
-            if (type == typeof(Quaternion))
-            {
-                return n.Count == 4 ? new Quaternion(n[0], n[1], n[2], n[3]) : Quaternion.Euler(At(0, 0f), At(1, 0f), At(2, 0f));
             }
             return new Color(At(0, 0f), At(1, 0f), At(2, 0f), At(3, 1f));
         }
