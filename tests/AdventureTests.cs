@@ -88,6 +88,27 @@ namespace Tests
         }
 
         [Fact]
+        public void TheHerosPanelShowsItsRatingsLevelAndExpFromItsSpawn()
+        {
+            using GameFixture game = new GameFixture();
+            NewHero(game);
+            game.Wait(5);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            obj_player player = main.player_heroes[0].GetComponent<obj_player>();
+            IngamePlayerInfo panel = game.Get<Gameplay.GUI>().ingamePlayerInfo[0];
+            Assert.Equal("1", panel.valueLevel.text);
+            Assert.Equal("0.00%", panel.valueExp.text);
+            Assert.Equal(GameHelpers.FormatFloat(player.wo(), "0.00"), panel.valueDefRating.text);
+            string attack = panel.valueAttRating.text;
+            Assert.Equal(GameHelpers.FormatFloat(player.wn(), "0.00"), attack);
+
+            // a weapon's damage raises the attack rating on the panel
+            typeof(s2df_main_cam).GetMethod("EquipItem", Private).Invoke(main, new object[] { player, ItemFactory.CreateItem(0, 1, 1, player) });
+            Assert.NotEqual(attack, panel.valueAttRating.text);
+            Assert.Equal(GameHelpers.FormatFloat(player.wn(), "0.00"), panel.valueAttRating.text);
+        }
+
+        [Fact]
         public void EveryRoomOfAStageLiesOnTheWayFromTheStartToTheBoss()
         {
             using GameFixture game = new GameFixture();

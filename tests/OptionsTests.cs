@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Gameplay;
 using UnityEngine;
@@ -65,6 +66,34 @@ namespace Tests
             Assert.Contains("Sound volume: 4", screen);
             Assert.Contains("Music volume: 0", screen);
             Assert.Contains("Brightness: 3", screen);
+        }
+
+        [Fact]
+        public void TheIngameLookReachesTheHerosSpriteAtSpawnAndOnApply()
+        {
+            using GameFixture game = new GameFixture();
+            OpenOptions(game);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            main.player_active[0] = true;
+            main.heroNames[0] = "Looky";
+            main.SpawnPlayer(new List<int> { 0, 0 }, 0);
+            SpriteRenderer sprite = main.player_heroes[0].GetComponent<AnimationController>().mySprite;
+            Assert.Same(main.characterMaterials[0], sprite.material);
+
+            // the look line (sixth), its third look, then Apply Changes two lines down
+            for (int i = 0; i < 5; i++)
+            {
+                game.Press(KeyCode.DownArrow);
+            }
+            game.Press(KeyCode.RightArrow);
+            game.Press(KeyCode.RightArrow);
+            game.Press(KeyCode.X);
+            Assert.Same(main.characterMaterials[0], sprite.material);
+            game.Press(KeyCode.DownArrow);
+            game.Press(KeyCode.DownArrow);
+            game.Press(KeyCode.X);
+            Assert.Equal(2, main.optionsIngameLook);
+            Assert.Same(main.characterMaterials[2], sprite.material);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Gameplay;
 using Steamworks;
 using UnityEngine;
@@ -36,6 +37,34 @@ namespace Tests
             Assert.Equal(5, SteamStandIn.Stats["LVL_ARCHER"]);
             Assert.Contains("ACH_LVL_ARCHER1", SteamStandIn.Achievements);
             Assert.DoesNotContain(Engine.Errors, e => e.StackTrace != null && e.StackTrace.Contains("SteamScript"));
+        }
+
+        [Fact]
+        public void ClearingADungeonUnlocksItsAchievementAndAHardcoreHerosToo()
+        {
+            using GameFixture game = new GameFixture();
+            game.ToTitle();
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            main.player_active[0] = true;
+            main.heroNames[0] = "Steamy";
+            main.SpawnPlayer(new List<int> { 0, 0 }, 0);
+            MethodInfo dungeonCleared = typeof(s2df_main_cam).GetMethod("bcf", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            // The Crypt, softcore
+            main.bbg(0);
+            main.bbh();
+            dungeonCleared.Invoke(main, null);
+            game.Wait(2);
+            Assert.Contains("ACH_D1", SteamStandIn.Achievements);
+            Assert.DoesNotContain("ACH_HC1", SteamStandIn.Achievements);
+
+            main.player_heroes[0].GetComponent<obj_player>().isHardcore = true;
+            main.bbg(1);
+            main.bbh();
+            dungeonCleared.Invoke(main, null);
+            game.Wait(2);
+            Assert.Contains("ACH_D2", SteamStandIn.Achievements);
+            Assert.Contains("ACH_HC2", SteamStandIn.Achievements);
         }
 
         [Fact]

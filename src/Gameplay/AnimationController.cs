@@ -47,6 +47,8 @@ namespace Gameplay
             loc_ob = GetComponent<ActorBase>();
             unit = GetComponent<obj_unit>();
             cam_main = Camera.main.GetComponent<s2df_main_cam>();
+            // A unit spawns with the Options' in-game look.
+            cam_main.ApplyCharacterMaterial(mySprite);
         }
 
         void OnEnable()

@@ -445,6 +445,11 @@ namespace Gameplay
             for (int m = 0; m < statDMG.Length; m++) { statDMG[m] *= (100f + dmgPerc[m]) / 100f; }
             statHP *= (100f + hpPerc) / 100f;
             unit.RescaleHpToValue(statHP);
+
+            // The in-game panel shows the ratings of the character screen, the level and the exp.
+            GUI gui = Camera.main.GetComponent<GUI>();
+            gui.SetRatings(PLAYER_number, wo(), wn());
+            gui.SetExp(PLAYER_number, level, curEXP, Camera.main.GetComponent<s2df_main_cam>().GetLevelExperience(level));
         }
 
         // stat numbers as in GUI.ItemStatsText

@@ -753,7 +753,7 @@ namespace Gameplay
 			guiController.SetExp (pl, obj_u.unit_level, obj_p.curEXP, needed);
 		}
 
-		private int GetLevelExperience (int level) {
+		public int GetLevelExperience (int level) {
 			int step = 0;
 			for (int i=0; i<GameHelpers.LevelRequirements.Length; i++) {
 				if (level >= GameHelpers.LevelRequirements [i]) {
@@ -1638,6 +1638,12 @@ namespace Gameplay
 				}
 				if (obj_p.lastAdventureDungeon <= atDungeon) {
 					obj_p.lastAdventureDungeon = atDungeon + 1;
+				}
+				// Dungeon n unlocks ACH_D(n+1), for a hardcore hero also ACH_HC(n+1), which follows
+				// the fourteen ACH_D in SteamScript's list.
+				achievementScript.UnlockAchievementByIndex (atDungeon);
+				if (obj_p.isHardcore) {
+					achievementScript.UnlockAchievementByIndex (14 + atDungeon);
 				}
 				// A hardcore hero that clears the last dungeon has completed its run.
 				if (obj_p.isHardcore && atDungeon >= progress.dungeons.Length - 2) {

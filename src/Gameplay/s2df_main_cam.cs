@@ -945,6 +945,11 @@ namespace Gameplay
             audioManager.volumeMusic = optionsVolMusic * 0.25f;
             audioManager.ei();
             ApplyBrightness();
+            // The heroes take the in-game look at once; other units take it when they spawn.
+            foreach (GameObject player in players)
+            {
+                ApplyCharacterMaterial(player.GetComponent<AnimationController>().mySprite);
+            }
             // Fullscreen always stores resolution index 0 and uses the monitor's native size. It
             // only switches mode when the screen is not already fullscreen.
             if (optionsFullscreen)
