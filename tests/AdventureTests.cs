@@ -109,6 +109,28 @@ namespace Tests
         }
 
         [Fact]
+        public void ClearingTheThirdDungeonUnlocksTheSentinelForLaterStarts()
+        {
+            using GameFixture game = new GameFixture();
+            game.ToTitle();
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            main.player_active[0] = true;
+            main.heroNames[0] = "ab";
+            main.SpawnPlayer(new List<int> { 3, 0 }, 0);
+            main.bbg(2);
+            main.bbh();
+            typeof(s2df_main_cam).GetMethod("bcf", Private).Invoke(main, null);
+
+            // the Sentinel (unlocked by dungeon 3) shows in the hero list on the next start
+            game.Start();
+            game.ToTitle();
+            game.Press(KeyCode.X);
+            game.Press(KeyCode.X);
+            Assert.Equal(3, game.Get<s2df_main_cam>().gameValues[0]);
+            Assert.DoesNotContain("Class locked!", game.Screen());
+        }
+
+        [Fact]
         public void EveryRoomOfAStageLiesOnTheWayFromTheStartToTheBoss()
         {
             using GameFixture game = new GameFixture();

@@ -1619,6 +1619,12 @@ namespace Gameplay
 			int score = (int)(dungeon_level * 100f * GameHelpers.CasualMultipliers [optionsDifficulty] * 100f / (100f + hits));
 			guiController.lastScore = score;
 			UnlockScoreAchievements (score);
+			// Clearing dungeon n (counted from 1) unlocks the classes and champions that ask for
+			// it ("Clear dungeon n in adventure mode to unlock"); the start loads it back.
+			if (gameValues [0] <= atDungeon) {
+				gameValues [0] = atDungeon + 1;
+				SaveStorage.SaveGameData (ref gameValues);
+			}
 			for (int i=0; i<player_active.Length; i++) {
 				if (!bds (i)) {
 					continue;

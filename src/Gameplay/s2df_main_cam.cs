@@ -336,6 +336,7 @@ namespace Gameplay
             progressJson = new JSONObject();
             pvpController.aa();
             SaveStorage.gi(ref systemToken);
+            SaveStorage.LoadGameData(ref gameValues);
             RefreshSaveData();
             InitializeOptions();
             ResetBindingState();
