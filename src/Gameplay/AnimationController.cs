@@ -47,16 +47,15 @@ namespace Gameplay
             loc_ob = GetComponent<ActorBase>();
             unit = GetComponent<obj_unit>();
             cam_main = Camera.main.GetComponent<s2df_main_cam>();
-            // A unit spawns with the Options' in-game look.
-            cam_main.ApplyCharacterMaterial(mySprite);
         }
 
         void OnEnable()
         {
-            // Pooled units come back standing.
+            // Pooled units come back standing, and every unit spawns with the Options' in-game look.
             isAir = false;
             air_z = 0;
             playIdle();
+            cam_main.ApplyCharacterMaterial(mySprite);
         }
 
         void Update()
