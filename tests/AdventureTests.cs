@@ -88,6 +88,49 @@ namespace Tests
         }
 
         [Fact]
+        public void TheHerosPanelShowsItsRatingsLevelAndExpFromItsSpawn()
+        {
+            using GameFixture game = new GameFixture();
+            NewHero(game);
+            game.Wait(5);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            obj_player player = main.player_heroes[0].GetComponent<obj_player>();
+            IngamePlayerInfo panel = game.Get<Gameplay.GUI>().ingamePlayerInfo[0];
+            Assert.Equal("1", panel.valueLevel.text);
+            Assert.Equal("0.00%", panel.valueExp.text);
+            Assert.Equal(GameHelpers.FormatFloat(player.wo(), "0.00"), panel.valueDefRating.text);
+            string attack = panel.valueAttRating.text;
+            Assert.Equal(GameHelpers.FormatFloat(player.wn(), "0.00"), attack);
+
+            // a weapon's damage raises the attack rating on the panel
+            typeof(s2df_main_cam).GetMethod("EquipItem", Private).Invoke(main, new object[] { player, ItemFactory.CreateItem(0, 1, 1, player) });
+            Assert.NotEqual(attack, panel.valueAttRating.text);
+            Assert.Equal(GameHelpers.FormatFloat(player.wn(), "0.00"), panel.valueAttRating.text);
+        }
+
+        [Fact]
+        public void ClearingTheThirdDungeonUnlocksTheSentinelForLaterStarts()
+        {
+            using GameFixture game = new GameFixture();
+            game.ToTitle();
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            main.player_active[0] = true;
+            main.heroNames[0] = "ab";
+            main.SpawnPlayer(new List<int> { 3, 0 }, 0);
+            main.bbg(2);
+            main.bbh();
+            typeof(s2df_main_cam).GetMethod("bcf", Private).Invoke(main, null);
+
+            // the Sentinel (unlocked by dungeon 3) shows in the hero list on the next start
+            game.Start();
+            game.ToTitle();
+            game.Press(KeyCode.X);
+            game.Press(KeyCode.X);
+            Assert.Equal(3, game.Get<s2df_main_cam>().gameValues[0]);
+            Assert.DoesNotContain("Class locked!", game.Screen());
+        }
+
+        [Fact]
         public void EveryRoomOfAStageLiesOnTheWayFromTheStartToTheBoss()
         {
             using GameFixture game = new GameFixture();

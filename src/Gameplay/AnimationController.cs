@@ -51,10 +51,11 @@ namespace Gameplay
 
         void OnEnable()
         {
-            // Pooled units come back standing.
+            // Pooled units come back standing, and every unit spawns with the Options' in-game look.
             isAir = false;
             air_z = 0;
             playIdle();
+            cam_main.ApplyCharacterMaterial(mySprite);
         }
 
         void Update()

@@ -753,7 +753,7 @@ namespace Gameplay
 			guiController.SetExp (pl, obj_u.unit_level, obj_p.curEXP, needed);
 		}
 
-		private int GetLevelExperience (int level) {
+		public int GetLevelExperience (int level) {
 			int step = 0;
 			for (int i=0; i<GameHelpers.LevelRequirements.Length; i++) {
 				if (level >= GameHelpers.LevelRequirements [i]) {
@@ -1596,6 +1596,12 @@ namespace Gameplay
 			int score = (int)(dungeon_level * 100f * GameHelpers.CasualMultipliers [optionsDifficulty] * 100f / (100f + hits));
 			guiController.lastScore = score;
 			UnlockScoreAchievements (score);
+			// Clearing dungeon n (counted from 1) unlocks the classes and champions that ask for
+			// it ("Clear dungeon n in adventure mode to unlock"); the start loads it back.
+			if (gameValues [0] <= atDungeon) {
+				gameValues [0] = atDungeon + 1;
+				SaveStorage.SaveGameData (ref gameValues);
+			}
 			for (int i=0; i<player_active.Length; i++) {
 				if (!bds (i)) {
 					continue;
@@ -1615,6 +1621,12 @@ namespace Gameplay
 				}
 				if (obj_p.lastAdventureDungeon <= atDungeon) {
 					obj_p.lastAdventureDungeon = atDungeon + 1;
+				}
+				// Dungeon n unlocks ACH_D(n+1), for a hardcore hero also ACH_HC(n+1), which follows
+				// the fourteen ACH_D in SteamScript's list.
+				achievementScript.UnlockAchievementByIndex (atDungeon);
+				if (obj_p.isHardcore) {
+					achievementScript.UnlockAchievementByIndex (14 + atDungeon);
 				}
 				// A hardcore hero that clears the last dungeon has completed its run.
 				if (obj_p.isHardcore && atDungeon >= progress.dungeons.Length - 2) {
