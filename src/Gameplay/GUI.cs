@@ -1304,6 +1304,8 @@ namespace Gameplay
                     }
                     else
                     {
+                        // The other players leave the versus slots they joined.
+                        this.sideScroller.player_active[i] = false;
                         this.ChangeState(i, 3);
                     }
                 }
@@ -1824,7 +1826,7 @@ namespace Gameplay
 
             for (int i = 0; i < 4; i++)
             {
-                if (i != this.acPlayer) this.ChangeState(i, 0);
+                if (i != this.acPlayer) this.LeavePlayerSlot(i);
             }
 
             this.ChangeState(this.acPlayer, 8);

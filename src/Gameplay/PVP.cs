@@ -130,17 +130,11 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// build the chosen champion for a player; a player who controls no force does not take
-        /// part in the match
+        /// build the chosen champion for a player; the forces may be chosen before or after it,
+        /// so StartMatch decides who takes part
         /// </summary>
         public void jp(int playerIndex, int slot)
         {
-            if (System.Array.IndexOf(this.forceControl, playerIndex) < 0)
-            {
-                this.sideScroller.player_active[playerIndex] = false;
-                return;
-            }
-
             GameObject champion = this.SpawnChampion(slot, this.sideScroller.parent_players);
             champion.GetComponent<obj_player>().PLAYER_number = playerIndex;
             champion.GetComponent<AI_unit>().AI_activated = false;
@@ -165,6 +159,12 @@ namespace Gameplay
             int[] teamSpots = new int[] { 0, 2, 1, 3 };
             // A bot takes the number of a player slot that holds no champion of a player.
             int botNumber = 0;
+
+            // A player who controls no force does not take part in the match.
+            for (int pl = 0; pl < this.sideScroller.player_active.Length; pl++)
+            {
+                if (System.Array.IndexOf(this.forceControl, pl) < 0) this.sideScroller.player_active[pl] = false;
+            }
 
             this.fighters.Clear();
             for (int at = 0; at < this.forceControl.Length; at++)

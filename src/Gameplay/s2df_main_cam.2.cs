@@ -1508,9 +1508,17 @@ namespace Gameplay
 					AssignHeroToSlot (i);
 				}
 			}
-			// The versus background and scores go with the match.
+			// The versus background and scores go with the match, and so do the champions: a next
+			// match has them picked again.
 			pvpBG.SetActive (false);
 			pvpText.SetActive (false);
+			for (int i=0; i<player_heroes.Length && modePVP; i++) {
+				if (player_heroes [i] != null) {
+					players.Remove (player_heroes [i]);
+					DestroyObject (player_heroes [i]);
+					player_heroes [i] = null;
+				}
+			}
 		}
 
 		public void bci()
