@@ -1,3 +1,4 @@
+using System.IO;
 using Gameplay;
 using Steamworks;
 using UnityEngine;
@@ -21,6 +22,16 @@ namespace Tests
         {
             game.ToTitle();
             Keys(game, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.DownArrow, KeyCode.X);
+        }
+
+        // As ToTeamSettings, with a pad for player 2: A is button 0, D-Pad Left button 13.
+        private static void ToTeamSettingsWithPad(GameFixture game)
+        {
+            Directory.CreateDirectory(GameFixture.DataFile("gamepads"));
+            File.WriteAllText(GameFixture.DataFile("gamepads/Pad.json"), "{\"left\": \"button 13\", \"A\": \"button 0\"}");
+            game.Start();
+            Input.SetJoystickNames("Pad");
+            ToTeamSettings(game);
         }
 
         [Fact]
@@ -98,6 +109,43 @@ namespace Tests
             Assert.Contains("Red: Bot", game.Screen());
             Keys(game, KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.X);
             Assert.Contains("Which champion", game.Screen());
+        }
+
+        [Fact]
+        public void PlayerTwoWhoPicksBeforeTheTeamsAreConfirmedFightsWithThePad()
+        {
+            using GameFixture game = new GameFixture();
+            ToTeamSettingsWithPad(game);
+            // player 2 joins and picks the first champion before player 1's Okay and pick
+            Keys(game, KeyCode.Joystick1Button0, KeyCode.Joystick1Button0, KeyCode.X, KeyCode.X);
+
+            GameObject champion = game.Get<s2df_main_cam>().player_heroes[1];
+            Assert.True(champion.activeSelf);
+            Assert.False(champion.GetComponent<AI_unit>().AI_activated);
+            Assert.Equal(1, champion.GetComponent<ActorBase>().force);
+            float x = champion.transform.position.x;
+            game.Hold(KeyCode.Joystick1Button13, 20);
+            Assert.True(champion.transform.position.x < x);
+        }
+
+        [Fact]
+        public void LeavingVersusFreesPlayerTwoSoANewAdventureStartsForPlayerOne()
+        {
+            using GameFixture game = new GameFixture();
+            ToTeamSettingsWithPad(game);
+            // player 1's Okay, player 2 joins and picks, player 1 picks
+            Keys(game, KeyCode.X, KeyCode.Joystick1Button0, KeyCode.Joystick1Button0, KeyCode.X);
+
+            // pause, Main Menu
+            Keys(game, KeyCode.Return, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.X);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            Assert.False(main.player_active[1]);
+            Assert.Null(main.player_heroes[1]);
+
+            // Play Adventure, a new Knight with a name of two letters
+            Keys(game, KeyCode.UpArrow, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.Return);
+            Assert.False(main.UI_pause);
+            Assert.False(main.modePVP);
         }
     }
 }

@@ -1508,12 +1508,12 @@ namespace Gameplay
 					AssignHeroToSlot (i);
 				}
 			}
-			// The versus background and scores go with the match, and so do the champions: a next
-			// match has them picked again.
+			// The versus background and scores go with the match, and so do the champions: the
+			// next match has them picked again.
 			pvpBG.SetActive (false);
 			pvpText.SetActive (false);
-			for (int i=0; i<player_heroes.Length && modePVP; i++) {
-				if (player_heroes [i] != null) {
+			for (int i=0; i<player_heroes.Length; i++) {
+				if (modePVP && player_heroes [i] != null) {
 					players.Remove (player_heroes [i]);
 					DestroyObject (player_heroes [i]);
 					player_heroes [i] = null;
