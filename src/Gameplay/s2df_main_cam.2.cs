@@ -1489,9 +1489,17 @@ namespace Gameplay
 					AssignHeroToSlot (i);
 				}
 			}
-			// The versus background and scores go with the match.
+			// The versus background and scores go with the match, and so do the champions: the
+			// next match has them picked again.
 			pvpBG.SetActive (false);
 			pvpText.SetActive (false);
+			for (int i=0; i<player_heroes.Length; i++) {
+				if (modePVP && player_heroes [i] != null) {
+					players.Remove (player_heroes [i]);
+					DestroyObject (player_heroes [i]);
+					player_heroes [i] = null;
+				}
+			}
 		}
 
 		public void bci() {
