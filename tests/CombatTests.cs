@@ -71,6 +71,35 @@ namespace Tests
         }
 
         [Fact]
+        public void SkySlashLiftsAnEnemyThatTheComboHitsInTheAirUntilItLies()
+        {
+            using GameFixture game = new GameFixture();
+            GameObject hero = NewKnight(game);
+            obj_unit enemy = PlaceEnemy(game, hero.transform.position + new Vector3(1.2f, 0f, 0f), false);
+            AnimationController anim = enemy.GetComponent<AnimationController>();
+
+            // Sky Slash: "melee, high air"
+            game.Press(KeyCode.Z);
+            Assert.True(anim.isAir);
+            Assert.Equal("airFlinch", anim.atAni);
+
+            // the hit knocks it away; held in front of the hero, as by a wall, the combo hits it in the air
+            float hp = enemy.UNIT_HP;
+            for (int i = 0; i < 30; i++)
+            {
+                enemy.transform.position = hero.transform.position + new Vector3(1.2f, 0f, 0f);
+                game.Hold(KeyCode.X, 1);
+            }
+            Assert.True(enemy.UNIT_HP < hp);
+            Assert.True(anim.isAir);
+
+            // it falls and lies on the ground
+            game.Wait(30);
+            Assert.Equal("grounded", anim.atAni);
+            Assert.True(anim.isGrounded);
+        }
+
+        [Fact]
         public void EnemyAttacksHurtTheHeroUntilItsDeathEndsTheAdventure()
         {
             using GameFixture game = new GameFixture();
