@@ -54,9 +54,10 @@ namespace Tests
             game.Wait(20);
             Assert.Equal(player.wm(-1) * enemy.level_dmg_taken, full - enemy.UNIT_HP, 3);
 
-            // The melee skill throws its shot.
+            // The melee skill throws its shot, which flies for a tenth of a second.
             game.Wait(40);
-            game.Press(KeyCode.Z);
+            game.Hold(KeyCode.Z, 1);
+            game.Wait(11);
             Assert.NotNull(FindShot(game, "Shots/shot_sky_slash"));
 
             for (int i = 0; i < 40 && enemy.IsAlive(); i++)
