@@ -28,10 +28,12 @@ namespace Gameplay
         }
 
         // Stay rather than enter, so a hero already standing in the door when it opens goes
-        // through as well. While the party is moving between rooms no door takes it further.
+        // through as well. While the party is moving between rooms no door takes it further, and
+        // only the current room's doors lead on: the room just left stays shown for a moment and
+        // its doors would move the party from the wrong room.
         private void OnTriggerStay2D(Collider2D other)
         {
-            if (isOpen && !_script.IsInputLocked() && other.GetComponent<obj_player>())
+            if (isOpen && !_script.IsInputLocked() && transform.parent.gameObject == _script.GetFloorObject() && other.GetComponent<obj_player>())
             {
                 _script.MoveThroughDoor(gameObject);
             }

@@ -1040,8 +1040,8 @@ namespace Gameplay
             else
             {
                 // Twelve rooms, two more with each stage. Each room grows out of the one laid out
-                // before it, or out of an earlier one where that is boxed in, so the boss room at
-                // the end of the walk lies far from the start. One room on the way holds a
+                // before it, or out of an earlier one where that is boxed in, and the boss room at
+                // the end of the walk lies farthest from the start. One room on the way holds a
                 // treasure (4); the others hold enemies, with a chest in rooms 6 and maybe in 1.
                 // Every third stage or so, and every stage with the halo (HasTricksterBonusTwo),
                 // one of them also holds a statue with an angel or demon to free (5).
@@ -1074,6 +1074,43 @@ namespace Gameplay
                     RoomIndexes[k] = next;
                     RoomLayouts[next] = k;
                 }
+                // The walk ends at the room with the most doors to pass from the start (the first
+                // laid out of those, unless the last one is): it trades places with the last room.
+                int[] doorsToPass = new int[cells];
+                for (int cell = 0; cell < cells; cell++)
+                {
+                    doorsToPass[cell] = -1;
+                }
+                doorsToPass[RoomIndexes[0]] = 0;
+                Queue<int> reached = new Queue<int>();
+                reached.Enqueue(RoomIndexes[0]);
+                while (reached.Count > 0)
+                {
+                    int cell = reached.Dequeue();
+                    bool[] doors = GetNeighbours(cell % MapWidth, cell / MapWidth);
+                    for (int d = 0; d < 4; d++)
+                    {
+                        int other = GetRoomIndex(cell % MapWidth + stepX[d], cell / MapWidth + stepY[d]);
+                        if (doors[d] && doorsToPass[other] < 0)
+                        {
+                            doorsToPass[other] = doorsToPass[cell] + 1;
+                            reached.Enqueue(other);
+                        }
+                    }
+                }
+                int end = roomCount - 1;
+                for (int k = 1; k < roomCount; k++)
+                {
+                    if (doorsToPass[RoomIndexes[k]] > doorsToPass[RoomIndexes[end]])
+                    {
+                        end = k;
+                    }
+                }
+                int farthest = RoomIndexes[end];
+                RoomIndexes[end] = RoomIndexes[roomCount - 1];
+                RoomLayouts[RoomIndexes[end]] = end;
+                RoomIndexes[roomCount - 1] = farthest;
+                RoomLayouts[farthest] = roomCount - 1;
                 RoomStates[RoomIndexes[Random.Range(1, roomCount - 1)]] = 4;
                 if (HasTricksterBonusTwo() || Random.Range(0, 3) == 0)
                 {

@@ -5,24 +5,22 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    /// <summary>Moves its object by its velocity each physics step; it falls by gravityScale * Physics2D.gravity.</summary>
+    /// <summary>
+    /// Moves its object by its velocity each physics step; it falls by gravityScale * Physics2D.gravity.
+    /// The non-trigger colliders on its object stop against static colliders (walls).
+    /// </summary>
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1f;
 
-        public Vector2 position
-        {
-            get => transform.position;
-            set => transform.position = new Vector3(value.x, value.y, transform.position.z);
-        }
-
-        internal void Integrate(float dt)
+        internal void Integrate(float dt, List<Collider2D> walls)
         {
             velocity += Physics2D.gravity * gravityScale * dt;
             Vector2 step = velocity * dt;
             if (step.x != 0f || step.y != 0f)
             {
+                step = Physics2D.StopAtWalls(this, step, walls);
                 Transform t = go.tr;
                 t.position = t.position + new Vector3(step.x, step.y, 0f);
             }
@@ -39,6 +37,8 @@ namespace UnityEngine
 
         public float MinX => center.x - (circle ? radius : half.x);
         public float MaxX => center.x + (circle ? radius : half.x);
+        public float MinY => center.y - (circle ? radius : half.y);
+        public float MaxY => center.y + (circle ? radius : half.y);
 
         public bool Overlaps(Shape other)
         {
@@ -126,7 +126,7 @@ namespace UnityEngine
     /// The layer collision matrix and the trigger step. Two colliders can trigger
     /// when at least one is a trigger, both are enabled on active objects, their layers collide,
     /// and they do not belong to one body (same object, one inside the other's hierarchy, or the
-    /// same Rigidbody2D). There is no collision response.
+    /// same Rigidbody2D). The only collision response is that a body stops at a wall.
     /// </summary>
     public static class Physics2D
     {
@@ -139,7 +139,7 @@ namespace UnityEngine
         {
             if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
             {
-                throw new ArgumentOutOfRangeException(nameof(layer1), "layer numbers must be between 0 and 31");
+                throw new ArgumentOutOfRangeException(nameof(layer1), "a layer is a number from 0 to 31");
             }
             if (ignore)
             {
@@ -157,7 +157,7 @@ namespace UnityEngine
         {
             if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
             {
-                throw new ArgumentOutOfRangeException(nameof(layer1), "layer numbers must be between 0 and 31");
+                throw new ArgumentOutOfRangeException(nameof(layer1), "a layer is a number from 0 to 31");
             }
             return (ignoreMatrix[layer1] & (1u << layer2)) != 0;
         }
@@ -186,11 +186,19 @@ namespace UnityEngine
         /// <summary>Moves the bodies, then fires trigger exit, enter and stay messages.</summary>
         internal static void Simulate(float dt)
         {
+            var walls = new List<Collider2D>();
+            foreach (Collider2D collider in Engine.colliders)
+            {
+                if (!collider.isTrigger && IsLive(collider) && collider.attachedRigidbody == null)
+                {
+                    walls.Add(collider);
+                }
+            }
             foreach (Rigidbody2D body in Engine.bodies.ToArray())
             {
                 if (!body.destroyed && body.go.activeInHierarchy)
                 {
-                    body.Integrate(dt);
+                    body.Integrate(dt, walls);
                 }
             }
 
@@ -253,6 +261,70 @@ namespace UnityEngine
                     SendPair(a, b, m => m.OnTriggerStay2D);
                 }
             }
+        }
+
+        // Positions that were stopped at a wall may lie this far inside it after rounding; a
+        // chosen tolerance, far below a frame's step.
+        private const float Touch = 1e-4f;
+
+        /// <summary>
+        /// Shortens a body's step so that the non-trigger colliders on its object do not move into
+        /// a wall (a live non-trigger collider with no Rigidbody2D on a layer that collides): first
+        /// along x, then along y, each shape taken as its bounding box. The velocity along a
+        /// blocked axis ends. A collider that already overlaps a wall may move out of it.
+        /// </summary>
+        internal static Vector2 StopAtWalls(Rigidbody2D body, Vector2 step, List<Collider2D> walls)
+        {
+            foreach (Component component in body.go.components)
+            {
+                if (!(component is Collider2D collider) || collider.isTrigger || !IsLive(collider))
+                {
+                    continue;
+                }
+                Shape shape = collider.WorldShape();
+                foreach (Collider2D wall in walls)
+                {
+                    if (GetIgnoreLayerCollision(collider.go.layerValue, wall.go.layerValue))
+                    {
+                        continue;
+                    }
+                    Shape w = wall.WorldShape();
+                    if (shape.MinY < w.MaxY && shape.MaxY > w.MinY)
+                    {
+                        if (step.x > 0f && shape.MaxX <= w.MinX + Touch)
+                        {
+                            step.x = Math.Max(0f, Math.Min(step.x, w.MinX - shape.MaxX));
+                        }
+                        else if (step.x < 0f && shape.MinX >= w.MaxX - Touch)
+                        {
+                            step.x = Math.Min(0f, Math.Max(step.x, w.MaxX - shape.MinX));
+                        }
+                    }
+                }
+                shape.center.x += step.x;
+                foreach (Collider2D wall in walls)
+                {
+                    if (GetIgnoreLayerCollision(collider.go.layerValue, wall.go.layerValue))
+                    {
+                        continue;
+                    }
+                    Shape w = wall.WorldShape();
+                    if (shape.MinX < w.MaxX && shape.MaxX > w.MinX)
+                    {
+                        if (step.y > 0f && shape.MaxY <= w.MinY + Touch)
+                        {
+                            step.y = Math.Max(0f, Math.Min(step.y, w.MinY - shape.MaxY));
+                        }
+                        else if (step.y < 0f && shape.MinY >= w.MaxY - Touch)
+                        {
+                            step.y = Math.Min(0f, Math.Max(step.y, w.MaxY - shape.MinY));
+                        }
+                    }
+                }
+            }
+            Vector2 v = body.velocity;
+            body.velocity = new Vector2(step.x == 0f ? 0f : v.x, step.y == 0f ? 0f : v.y);
+            return step;
         }
 
         private static bool Ignored(LiveCollider a, LiveCollider b)
