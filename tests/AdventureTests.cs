@@ -67,7 +67,8 @@ namespace Tests
             WalkUntilRoomChanges(game, KeyCode.RightArrow);
             game.Wait(2);
             Assert.Contains("Hit me!", game.Screen());
-            game.Hold(KeyCode.RightArrow, 150);
+            // to below the door in the middle of the north wall
+            game.Hold(KeyCode.RightArrow, 178);
             WalkUntilRoomChanges(game, KeyCode.UpArrow);
             GameObject room = main.GetFloorObject();
             Assert.Equal(new Vector2(1f, 1f), Field<Vector2>(main, "CurrentRoom"));
@@ -77,6 +78,9 @@ namespace Tests
             Assert.Equal(new[] { "Enemies/Ghost0", "Enemies/HeadlessTutNoShield" }, enemies.ConvertAll(e => e.name).ToArray());
             List<GameObject> doors = Children(room, "room_changer");
             Assert.All(doors, d => Assert.True(d.GetComponent<RoomDoor>().bars.activeSelf));
+            // the bars hold the party in (the room's floor starts at y 8)
+            game.Hold(KeyCode.DownArrow, 60);
+            Assert.True(main.player_heroes[0].transform.position.y > 8f);
 
             main.KillUnit(enemies[0]);
             game.Wait(2);
@@ -84,11 +88,32 @@ namespace Tests
             main.KillUnit(enemies[1]);
             game.Wait(2);
             Assert.All(doors, d => Assert.False(d.GetComponent<RoomDoor>().bars.activeSelf));
+            WalkUntilRoomChanges(game, KeyCode.DownArrow);
+            Assert.Equal(new Vector2(1f, 0f), Field<Vector2>(main, "CurrentRoom"));
             Assert.Empty(Engine.Errors);
         }
 
         [Fact]
-        public void EveryRoomOfAStageLiesOnTheWayFromTheStartToTheBoss()
+        public void OnlyTheCurrentRoomsDoorsLeadOnAndTheRoomLeftIsHidden()
+        {
+            using GameFixture game = new GameFixture();
+            NewHero(game);
+            game.Wait(5);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            // east, then straight back and east again while the room just left is still shown,
+            // its door overlapping the current room's
+            WalkUntilRoomChanges(game, KeyCode.RightArrow);
+            WalkUntilRoomChanges(game, KeyCode.LeftArrow);
+            Assert.Equal(new Vector2(0f, 0f), Field<Vector2>(main, "CurrentRoom"));
+            WalkUntilRoomChanges(game, KeyCode.RightArrow);
+            Assert.Equal(new Vector2(1f, 0f), Field<Vector2>(main, "CurrentRoom"));
+            game.Wait(30);
+            Assert.Single(Field<List<GameObject>>(main, "EnemyObjects"), r => r != null && r.activeSelf);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void EveryRoomOfAStageLiesOnTheWayFromTheStartToTheBossFarthestAway()
         {
             using GameFixture game = new GameFixture();
             game.ToTitle();
@@ -108,9 +133,10 @@ namespace Tests
                 Assert.Equal(13, states[order[rooms - 1]]);
                 Assert.Single(states, s => s == 14);
 
-                // through the doors (the neighbours) every room is reached from the start
-                HashSet<int> reached = new HashSet<int> { order[0] };
-                Queue<int> next = new Queue<int>(reached);
+                // through the doors (the neighbours) every room is reached from the start, and
+                // none has more doors to pass than the boss room
+                Dictionary<int, int> reached = new Dictionary<int, int> { [order[0]] = 0 };
+                Queue<int> next = new Queue<int>(reached.Keys);
                 int[] stepX = { 1, 0, -1, 0 };
                 int[] stepY = { 0, -1, 0, 1 };
                 while (next.Count > 0)
@@ -120,13 +146,14 @@ namespace Tests
                     for (int i = 0; i < 4; i++)
                     {
                         int other = (cell / 5 + stepY[i]) * 5 + cell % 5 + stepX[i];
-                        if (neighbours[i] && reached.Add(other))
+                        if (neighbours[i] && reached.TryAdd(other, reached[cell] + 1))
                         {
                             next.Enqueue(other);
                         }
                     }
                 }
                 Assert.Equal(rooms, reached.Count);
+                Assert.Equal(System.Linq.Enumerable.Max(reached.Values), reached[order[rooms - 1]]);
             }
         }
 
