@@ -1,3 +1,4 @@
+using System.Reflection;
 using Gameplay;
 using UnityEngine;
 using Xunit;
@@ -36,6 +37,45 @@ namespace Tests
 
             game.Press(KeyCode.X);
             Assert.Equal("Ouch...", game.Screen());
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AShieldTakesNoHpUntilTheMoveOfItsKeyHitsIt()
+        {
+            using GameFixture game = new GameFixture();
+            game.ToTitle();
+            foreach (KeyCode key in new[] { KeyCode.X, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.Return })
+            {
+                game.Press(key);
+            }
+            game.Wait(5);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            // the shield room (1, 2): a blue shield (X) stands in its upper right
+            typeof(s2df_main_cam).GetMethod("EnterRoom", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { 1f, 2f, new Vector2(-1f, -1f) });
+            game.Wait(30);
+            obj_unit enemy = null;
+            foreach (Transform child in main.GetFloorObject().transform)
+            {
+                if (child.name == "Enemies/HeadlessTutShieldX") { enemy = child.GetComponent<obj_unit>(); }
+            }
+            Assert.True(enemy.HasBuff("protect_x"));
+            enemy.GetComponent<AI_unit>().AI_activated = false;
+            GameObject hero = main.player_heroes[0];
+            hero.transform.position = enemy.transform.position - new Vector3(1.2f, 0f, 0f);
+            float full = enemy.UNIT_HP;
+
+            // the basic attack (A) hits the blue shield and takes no HP
+            game.Press(KeyCode.X);
+            Assert.Equal(full, enemy.UNIT_HP);
+            Assert.True(enemy.HasBuff("protect_x"));
+
+            // the melee skill (X) breaks it and hurts
+            game.Wait(40);
+            hero.transform.position = enemy.transform.position - new Vector3(1.2f, 0f, 0f);
+            game.Press(KeyCode.Z);
+            Assert.False(enemy.HasBuff("protect_x"));
+            Assert.True(enemy.UNIT_HP < full);
             Assert.Empty(Engine.Errors);
         }
     }
