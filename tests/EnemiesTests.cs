@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Gameplay;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class EnemiesTests
+    {
+        private static List<obj_unit> Enemies(s2df_main_cam main)
+        {
+            List<obj_unit> found = new List<obj_unit>();
+            foreach (Transform child in main.GetFloorObject().transform)
+            {
+                if (child.tag == "enemy") { found.Add(child.GetComponent<obj_unit>()); }
+            }
+            return found;
+        }
+
+        [Fact]
+        public void TheAltarWakesTheStatuesBossesWhoseDeathsClearTheFrozenTemple()
+        {
+            using GameFixture game = new GameFixture();
+            game.ToTitle();
+            foreach (KeyCode key in new[] { KeyCode.X, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.Return })
+            {
+                game.Press(key);
+            }
+            game.Wait(5);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            // the boss room of the Frozen Temple's last stage
+            main.bbg(2);
+            main.atDungeonStage = 2;
+            main.bbh();
+            BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+            int boss = System.Array.IndexOf((int[])typeof(s2df_main_cam).GetField("RoomStates", hidden).GetValue(main), 13);
+            typeof(s2df_main_cam).GetMethod("EnterRoom", hidden).Invoke(main, new object[] { (float)(boss % 5), (float)(boss / 5), new Vector2(-1f, -1f) });
+            game.Wait(5);
+            obj_unit altar = Enemies(main).Find(e => e.name == "Enemies/_Boss_Altar");
+            Assert.True(altar.ep_IsAncientsAltar);
+
+            altar.ChangeHpSimple(-altar.UNIT_HP, -1);
+            game.Wait(5);
+            List<obj_unit> bosses = Enemies(main);
+            Assert.Equal(new[] { "Enemies/_Boss_Garlic0", "Enemies/_Boss_Frolic0", "Enemies/_Boss_Motown0" }, bosses.ConvertAll(e => e.name).ToArray());
+            Assert.Equal("motown_a", bosses[2].attackName);
+
+            bosses.ForEach(e => e.ChangeHpSimple(-e.UNIT_HP, -1));
+            game.Wait(400);
+            Assert.Contains("Dungeon Cleared", game.Screen());
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}
