@@ -74,11 +74,13 @@ namespace Gameplay
                 if (shot.isBreakable) { cam_main.KillUnit(gameObject); }
                 return;
             }
-            // A shield holds until the move of its key hits it: the basic attack (-1) is A, the
-            // skill slots 0, 1 and 2 are X, B and Y (the key table). A hit of any other key takes no HP.
-            string shield = shot.skillIndex >= -1 && shot.skillIndex <= 2 ? new[] { "protect_a", "protect_x", "protect_b", "protect_y" }[shot.skillIndex + 1] : "";
+
+            // A shield holds until the move of its key hits it: the basic attack (-1) is A, skill
+            // slots 0, 1 and 2 are X, B and Y (the key table). A hit of another key takes no HP.
+            string[] shields = { "protect_a", "protect_x", "protect_b", "protect_y" };
+            string shield = shot.skillIndex >= -1 && shot.skillIndex < shields.Length - 1 ? shields[shot.skillIndex + 1] : "";
             if (unit.HasBuff(shield)) { unit.RemoveBuff(shield); }
-            else if (unit.HasBuff("protect_a") || unit.HasBuff("protect_b") || unit.HasBuff("protect_x") || unit.HasBuff("protect_y")) { return; }
+            else if (System.Array.Exists(shields, unit.HasBuff)) { return; }
 
             // hitCounter[0] ends at 0 for a guarded hit and at 2 for a critical one.
             int[] hitCounter = new int[] { 1 };
