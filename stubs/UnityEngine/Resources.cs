@@ -11,8 +11,8 @@ using System.Text.Json.Nodes;
 namespace UnityEngine
 {
     /// <summary>
-    /// Prefabs come from Resources/&lt;path&gt;.json (else Resources/&lt;folder&gt;/_default.json, named after
-    /// the requested file), built once per path and kept out of the scene until instantiated:
+    /// Prefabs come from Resources/&lt;path&gt;.json (no file: null), built once per path and kept out
+    /// of the scene until instantiated:
     /// {"name":"n","tag":"t","layer":0,"active":true,"position":[x,y,z],"rotation":[x,y,z],"scale":[x,y,z],
     ///  "components":[{"type":"Full.TypeName","enabled":true,"fields":{"field":value}}],"children":[...]}.
     /// Any other asset type (Sprite, Material, AudioClip, ...) gives a blank placeholder named after
@@ -73,18 +73,6 @@ namespace UnityEngine
         }
 
         // ---- Files ----
-
-        private static string FindFile(string path, string extension, bool allowDefault)
-        {
-            string exact = FindCaseInsensitive(path + extension);
-            if (exact != null || !allowDefault)
-            {
-                return exact;
-            }
-            int slash = path.LastIndexOf('/');
-            string folder = slash < 0 ? "" : path.Substring(0, slash + 1);
-            return FindCaseInsensitive(folder + "_default" + extension);
-        }
 
         /// <summary>Unity's resource paths ignore case; the file system here may not.</summary>
         private static string FindCaseInsensitive(string relative)
@@ -152,20 +140,18 @@ namespace UnityEngine
             {
                 return cached;
             }
-            string file = FindFile(path, ".json", true);
+            string file = FindCaseInsensitive(path + ".json");
             if (file == null)
             {
                 prefabs[key] = null;
                 return null;
             }
-            bool isDefault = Path.GetFileNameWithoutExtension(file).Equals("_default", StringComparison.OrdinalIgnoreCase)
-                && !LastPart(path).Equals("_default", StringComparison.OrdinalIgnoreCase);
             try
             {
                 using JsonDocument document = JsonDocument.Parse(ReadPrefab(file, 0).ToJsonString());
                 var pending = new List<(object target, JsonElement fields)>();
                 JsonElement root = document.RootElement;
-                string name = !isDefault && root.TryGetProperty("name", out JsonElement given) && given.ValueKind == JsonValueKind.String
+                string name = root.TryGetProperty("name", out JsonElement given) && given.ValueKind == JsonValueKind.String
                     ? given.GetString()
                     : LastPart(path);
                 GameObject prefab = Build(root, name, null, pending, file);
@@ -195,7 +181,7 @@ namespace UnityEngine
                 return prefab;
             }
             string path = basePath.GetValue<string>().Replace('\\', '/').Trim('/');
-            string baseFile = FindFile(path, ".json", false);
+            string baseFile = FindCaseInsensitive(path + ".json");
             if (baseFile == null || depth > 16)
             {
                 throw new InvalidDataException("no base prefab '" + path + "'");
