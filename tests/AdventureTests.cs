@@ -14,15 +14,6 @@ namespace Tests
 
         // title, main menu, Play Adventure, New Hero, Knight, a name of two letters, confirmed:
         // a single new hero starts the tutorial stage of the first dungeon
-        private static void NewHero(GameFixture game)
-        {
-            game.ToTitle();
-            foreach (KeyCode key in new[] { KeyCode.X, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.Return })
-            {
-                game.Press(key);
-            }
-        }
-
         private static void WalkUntilRoomChanges(GameFixture game, KeyCode key)
         {
             s2df_main_cam main = game.Get<s2df_main_cam>();
@@ -55,7 +46,7 @@ namespace Tests
         public void ANewHeroWalksThroughADoorAndClearsTheRoomBehindIt()
         {
             using GameFixture game = new GameFixture();
-            NewHero(game);
+            game.NewHero();
             game.Wait(5);
             s2df_main_cam main = game.Get<s2df_main_cam>();
             Assert.False(main.UI_pause);
@@ -97,7 +88,7 @@ namespace Tests
         public void OnlyTheCurrentRoomsDoorsLeadOnAndTheRoomLeftIsHidden()
         {
             using GameFixture game = new GameFixture();
-            NewHero(game);
+            game.NewHero();
             game.Wait(5);
             s2df_main_cam main = game.Get<s2df_main_cam>();
             // east, then straight back and east again while the room just left is still shown,
@@ -116,7 +107,7 @@ namespace Tests
         public void TheHerosPanelShowsItsRatingsLevelAndExpFromItsSpawn()
         {
             using GameFixture game = new GameFixture();
-            NewHero(game);
+            game.NewHero();
             game.Wait(5);
             s2df_main_cam main = game.Get<s2df_main_cam>();
             obj_player player = main.player_heroes[0].GetComponent<obj_player>();
@@ -159,7 +150,7 @@ namespace Tests
         public void EveryRoomOfAStageLiesOnTheWayFromTheStartToTheBossFarthestAway()
         {
             using GameFixture game = new GameFixture();
-            NewHero(game);
+            game.NewHero();
             s2df_main_cam main = game.Get<s2df_main_cam>();
             MethodInfo neighboursOf = typeof(s2df_main_cam).GetMethod("GetNeighbours", Private);
             // with the halo every stage holds a statue room
@@ -235,7 +226,7 @@ namespace Tests
         public void TheLastStagesBossClearsTheDungeon()
         {
             using GameFixture game = new GameFixture();
-            NewHero(game);
+            game.NewHero();
             game.Wait(5);
             s2df_main_cam main = game.Get<s2df_main_cam>();
             main.atDungeonStage = 2;

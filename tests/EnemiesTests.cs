@@ -22,11 +22,7 @@ namespace Tests
         public void TheAltarWakesTheStatuesBossesWhoseDeathsClearTheFrozenTemple()
         {
             using GameFixture game = new GameFixture();
-            game.ToTitle();
-            foreach (KeyCode key in new[] { KeyCode.X, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.Return })
-            {
-                game.Press(key);
-            }
+            game.NewHero();
             game.Wait(5);
             s2df_main_cam main = game.Get<s2df_main_cam>();
             // the boss room of the Frozen Temple's last stage

@@ -57,6 +57,16 @@ namespace Tests
             Host.Wait(StartupFrames);
         }
 
+        /// <summary>A new hero (the first class, softcore) made through the menus: the tutorial starts.</summary>
+        public void NewHero()
+        {
+            ToTitle();
+            foreach (KeyCode key in new[] { KeyCode.X, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.Return })
+            {
+                Press(key);
+            }
+        }
+
         public void Press(KeyCode key) => Host.Press(key);
 
         public void Hold(KeyCode key, int frames) => Host.Hold(key, frames);

@@ -12,11 +12,7 @@ namespace Tests
         {
             using GameFixture game = new GameFixture();
             // a single new hero (level 1) starts the tutorial stage of the first dungeon
-            game.ToTitle();
-            foreach (KeyCode key in new[] { KeyCode.X, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.Return })
-            {
-                game.Press(key);
-            }
+            game.NewHero();
             game.Wait(5);
             s2df_main_cam main = game.Get<s2df_main_cam>();
             Assert.True(main.isTutorial);
@@ -44,11 +40,7 @@ namespace Tests
         public void AShieldTakesNoHpUntilTheMoveOfItsKeyHitsIt()
         {
             using GameFixture game = new GameFixture();
-            game.ToTitle();
-            foreach (KeyCode key in new[] { KeyCode.X, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.Return })
-            {
-                game.Press(key);
-            }
+            game.NewHero();
             game.Wait(5);
             s2df_main_cam main = game.Get<s2df_main_cam>();
             // the shield room (1, 2): a blue shield (X) stands in its upper right

@@ -87,7 +87,7 @@ namespace UnityEngine
 
         internal abstract Shape WorldShape();
 
-        /// <summary>The offset in world space: position + rotation * (lossyScale * offset).</summary>
+        /// <summary>The offset in world space: position + lossyScale * offset.</summary>
         internal Vector2 WorldCenter() => go.tr.TransformPoint(offset);
     }
 
@@ -281,49 +281,47 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Shape shape = collider.WorldShape();
+                var blocking = new List<Shape>();
                 foreach (Collider2D wall in walls)
                 {
-                    if (GetIgnoreLayerCollision(collider.go.layerValue, wall.go.layerValue))
+                    if (!GetIgnoreLayerCollision(collider.go.layerValue, wall.go.layerValue))
                     {
-                        continue;
+                        blocking.Add(wall.WorldShape());
                     }
-                    Shape w = wall.WorldShape();
+                }
+                Shape shape = collider.WorldShape();
+                foreach (Shape w in blocking)
+                {
                     if (shape.MinY < w.MaxY && shape.MaxY > w.MinY)
                     {
-                        if (step.x > 0f && shape.MaxX <= w.MinX + Touch)
-                        {
-                            step.x = Math.Max(0f, Math.Min(step.x, w.MinX - shape.MaxX));
-                        }
-                        else if (step.x < 0f && shape.MinX >= w.MaxX - Touch)
-                        {
-                            step.x = Math.Min(0f, Math.Max(step.x, w.MaxX - shape.MinX));
-                        }
+                        step.x = Clip(step.x, shape.MinX, shape.MaxX, w.MinX, w.MaxX);
                     }
                 }
                 shape.center.x += step.x;
-                foreach (Collider2D wall in walls)
+                foreach (Shape w in blocking)
                 {
-                    if (GetIgnoreLayerCollision(collider.go.layerValue, wall.go.layerValue))
-                    {
-                        continue;
-                    }
-                    Shape w = wall.WorldShape();
                     if (shape.MinX < w.MaxX && shape.MaxX > w.MinX)
                     {
-                        if (step.y > 0f && shape.MaxY <= w.MinY + Touch)
-                        {
-                            step.y = Math.Max(0f, Math.Min(step.y, w.MinY - shape.MaxY));
-                        }
-                        else if (step.y < 0f && shape.MinY >= w.MaxY - Touch)
-                        {
-                            step.y = Math.Min(0f, Math.Max(step.y, w.MaxY - shape.MinY));
-                        }
+                        step.y = Clip(step.y, shape.MinY, shape.MaxY, w.MinY, w.MaxY);
                     }
                 }
             }
             Vector2 v = body.velocity;
             body.velocity = new Vector2(step.x == 0f ? 0f : v.x, step.y == 0f ? 0f : v.y);
+            return step;
+        }
+
+        /// <summary>A step along one axis, cut short where it would enter a wall's span from outside.</summary>
+        private static float Clip(float step, float min, float max, float wallMin, float wallMax)
+        {
+            if (step > 0f && max <= wallMin + Touch)
+            {
+                return Math.Max(0f, Math.Min(step, wallMin - max));
+            }
+            if (step < 0f && min >= wallMax - Touch)
+            {
+                return Math.Min(0f, Math.Max(step, wallMax - min));
+            }
             return step;
         }
 
