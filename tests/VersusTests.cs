@@ -146,6 +146,8 @@ namespace Tests
             Keys(game, KeyCode.UpArrow, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.Return);
             Assert.False(main.UI_pause);
             Assert.False(main.modePVP);
+            // the hero's own panel, not the match's score
+            Assert.Contains("Level:\n1\nExp:\n0.00%", game.Screen());
         }
     }
 }

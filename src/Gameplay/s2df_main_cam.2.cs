@@ -1490,7 +1490,8 @@ namespace Gameplay
 				}
 			}
 			// The versus background and scores go with the match, and so do the champions: the
-			// next match has them picked again.
+			// next match has them picked again. Until it starts the game is out of versus mode, so
+			// a hero that spawns meanwhile shows its own panel.
 			pvpBG.SetActive (false);
 			pvpText.SetActive (false);
 			for (int i=0; i<player_heroes.Length; i++) {
@@ -1500,6 +1501,7 @@ namespace Gameplay
 					player_heroes [i] = null;
 				}
 			}
+			modePVP = false;
 		}
 
 		public void bci() {
