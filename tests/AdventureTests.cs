@@ -37,11 +37,6 @@ namespace Tests
             return found;
         }
 
-        private static void EnterRoom(s2df_main_cam main, int x, int y)
-        {
-            typeof(s2df_main_cam).GetMethod("EnterRoom", Private).Invoke(main, new object[] { (float)x, (float)y, new Vector2(-1f, -1f) });
-        }
-
         [Fact]
         public void ANewHeroWalksThroughADoorAndClearsTheRoomBehindIt()
         {
@@ -234,7 +229,7 @@ namespace Tests
             game.Wait(5);
             int[] states = Field<int[]>(main, "RoomStates");
             int boss = System.Array.IndexOf(states, 13);
-            EnterRoom(main, boss % 5, boss / 5);
+            game.EnterRoom(boss % 5, boss / 5);
             game.Wait(5);
             foreach (GameObject enemy in Children(main.GetFloorObject(), "enemy"))
             {

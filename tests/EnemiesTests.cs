@@ -31,7 +31,7 @@ namespace Tests
             main.bbh();
             BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
             int boss = System.Array.IndexOf((int[])typeof(s2df_main_cam).GetField("RoomStates", hidden).GetValue(main), 13);
-            typeof(s2df_main_cam).GetMethod("EnterRoom", hidden).Invoke(main, new object[] { (float)(boss % 5), (float)(boss / 5), new Vector2(-1f, -1f) });
+            game.EnterRoom(boss % 5, boss / 5);
             game.Wait(5);
             obj_unit altar = Enemies(main).Find(e => e.name == "Enemies/_Boss_Altar");
             Assert.True(altar.ep_IsAncientsAltar);

@@ -67,6 +67,13 @@ namespace Tests
             }
         }
 
+        /// <summary>The party steps into room (x, y) of the stage's map, as through a door.</summary>
+        public void EnterRoom(int x, int y)
+        {
+            typeof(Gameplay.s2df_main_cam).GetMethod("EnterRoom", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(Get<Gameplay.s2df_main_cam>(), new object[] { (float)x, (float)y, new Vector2(-1f, -1f) });
+        }
+
         public void Press(KeyCode key) => Host.Press(key);
 
         public void Hold(KeyCode key, int frames) => Host.Hold(key, frames);

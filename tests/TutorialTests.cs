@@ -1,4 +1,3 @@
-using System.Reflection;
 using Gameplay;
 using UnityEngine;
 using Xunit;
@@ -44,7 +43,7 @@ namespace Tests
             game.Wait(5);
             s2df_main_cam main = game.Get<s2df_main_cam>();
             // the shield room (1, 2): a blue shield (X) stands in its upper right
-            typeof(s2df_main_cam).GetMethod("EnterRoom", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { 1f, 2f, new Vector2(-1f, -1f) });
+            game.EnterRoom(1, 2);
             game.Wait(30);
             obj_unit enemy = null;
             foreach (Transform child in main.GetFloorObject().transform)
