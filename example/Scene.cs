@@ -28,13 +28,17 @@ namespace Example
             cam.AddComponent<input>();
             cam.AddComponent<SteamManager>();
             cam.AddComponent<SteamScript>();
-            cam.AddComponent<ZoneHash>();
+            ZoneHash zoneHash = cam.AddComponent<ZoneHash>();
             Tileset tileset = cam.AddComponent<Tileset>();
             cam.AddComponent<CommunicationManager>();
             s2df_main_cam main = cam.AddComponent<s2df_main_cam>();
             GUI gui = cam.AddComponent<GUI>();
 
             pvp.forceControl = new int[4];
+            // The summons make no shape of their own. Their zone reaches the far corner of a
+            // 17 by 7 room from anywhere in it, so its radius is 19.
+            zoneHash.skills = new string[] { "summon_avatar", "summon_avatar_3", "summon_flame", "eye_clone" };
+            zoneHash.zones = new string[] { "summonZone", "summonZone", "summonZone", "summonZone" };
 
             tileset.wallLong = Sprites("Tiles/wallLong", 6);
             tileset.wallLongDoor = Sprites("Tiles/wallLongDoor", 6);

@@ -18,12 +18,12 @@ namespace Tests
             return game.Get<s2df_main_cam>().player_heroes[0];
         }
 
-        /// <summary>An enemy of the first dungeon placed in the current room, its AI on or off.</summary>
-        private static obj_unit PlaceEnemy(GameFixture game, Vector3 at, bool ai)
+        /// <summary>An enemy (by default one of the first dungeon) placed in the current room, its AI on or off.</summary>
+        private static obj_unit PlaceEnemy(GameFixture game, Vector3 at, bool ai, string prefab = "Enemies/Headless0")
         {
             s2df_main_cam main = game.Get<s2df_main_cam>();
             GameObject room = (GameObject)typeof(s2df_main_cam).GetField("CurrentRoomObject", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
-            GameObject enemy = GameHelpers.SpawnPooled(room, "Enemies/Headless0", at.x, at.y);
+            GameObject enemy = GameHelpers.SpawnPooled(room, prefab, at.x, at.y);
             enemy.GetComponent<AI_unit>().AI_activated = ai;
             obj_unit unit = enemy.GetComponent<obj_unit>();
             unit.ActivateUnit();
@@ -187,5 +187,20 @@ namespace Tests
             Assert.True(unit.UNIT_HP < hp);
         }
 
+        [Fact]
+        public void ASummonerSeeingTheHeroSummonsItsSummon()
+        {
+            using GameFixture game = new GameFixture();
+            GameObject hero = NewKnight(game);
+            PlaceEnemy(game, hero.transform.position + new Vector3(4f, 0f, 0f), true, "Enemies/SkyfolkSummoner0");
+
+            GameObject summon = null;
+            for (int i = 0; i < 60 && summon == null; i++)
+            {
+                game.Wait(30);
+                summon = FindShot(game, "Enemies/Avatar0");
+            }
+            Assert.True(summon.GetComponent<obj_unit>().isSummon);
+        }
     }
 }
