@@ -10,10 +10,7 @@ namespace Tests
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-        private static T Field<T>(s2df_main_cam main, string name) => (T)typeof(s2df_main_cam).GetField(name, Private).GetValue(main);
-
-        // title, main menu, Play Adventure, New Hero, Knight, a name of two letters, confirmed:
-        // a single new hero starts the tutorial stage of the first dungeon
+        // The hero walks with the key until the party is in another room (400 frames at most).
         private static void WalkUntilRoomChanges(GameFixture game, KeyCode key)
         {
             s2df_main_cam main = game.Get<s2df_main_cam>();
@@ -24,30 +21,15 @@ namespace Tests
             }
         }
 
-        private static List<GameObject> Children(GameObject room, string tag)
-        {
-            List<GameObject> found = new List<GameObject>();
-            foreach (Transform child in room.transform)
-            {
-                if (child.tag == tag)
-                {
-                    found.Add(child.gameObject);
-                }
-            }
-            return found;
-        }
-
         [Fact]
         public void ANewHeroWalksThroughADoorAndClearsTheRoomBehindIt()
         {
             using GameFixture game = new GameFixture();
-            game.NewHero();
-            game.Wait(5);
-            s2df_main_cam main = game.Get<s2df_main_cam>();
+            s2df_main_cam main = game.NewHero();
             Assert.False(main.UI_pause);
             Assert.DoesNotContain("Loading", game.Screen());
             Assert.True(main.isTutorial);
-            Assert.Equal(12, System.Array.FindAll(Field<int[]>(main, "RoomStates"), s => s != 0).Length);
+            Assert.Equal(12, System.Array.FindAll(game.Field<int[]>("RoomStates"), s => s != 0).Length);
 
             // east into the first hint's room, then north into the first fight
             WalkUntilRoomChanges(game, KeyCode.RightArrow);
@@ -57,12 +39,12 @@ namespace Tests
             game.Hold(KeyCode.RightArrow, 178);
             WalkUntilRoomChanges(game, KeyCode.UpArrow);
             GameObject room = main.GetFloorObject();
-            Assert.Equal(new Vector2(1f, 1f), Field<Vector2>(main, "CurrentRoom"));
+            Assert.Equal(new Vector2(1f, 1f), game.Field<Vector2>("CurrentRoom"));
 
             game.Wait(30);
-            List<GameObject> enemies = Children(room, "enemy");
+            List<GameObject> enemies = GameFixture.Children(room, "enemy");
             Assert.Equal(new[] { "Enemies/Ghost0", "Enemies/HeadlessTutNoShield" }, enemies.ConvertAll(e => e.name).ToArray());
-            List<GameObject> doors = Children(room, "room_changer");
+            List<GameObject> doors = GameFixture.Children(room, "room_changer");
             Assert.All(doors, d => Assert.True(d.GetComponent<RoomDoor>().bars.activeSelf));
             // the bars hold the party in (the room's floor starts at y 8)
             game.Hold(KeyCode.DownArrow, 60);
@@ -75,7 +57,7 @@ namespace Tests
             game.Wait(2);
             Assert.All(doors, d => Assert.False(d.GetComponent<RoomDoor>().bars.activeSelf));
             WalkUntilRoomChanges(game, KeyCode.DownArrow);
-            Assert.Equal(new Vector2(1f, 0f), Field<Vector2>(main, "CurrentRoom"));
+            Assert.Equal(new Vector2(1f, 0f), game.Field<Vector2>("CurrentRoom"));
             Assert.Empty(Engine.Errors);
         }
 
@@ -83,18 +65,16 @@ namespace Tests
         public void OnlyTheCurrentRoomsDoorsLeadOnAndTheRoomLeftIsHidden()
         {
             using GameFixture game = new GameFixture();
-            game.NewHero();
-            game.Wait(5);
-            s2df_main_cam main = game.Get<s2df_main_cam>();
+            s2df_main_cam main = game.NewHero();
             // east, then straight back and east again while the room just left is still shown,
             // its door overlapping the current room's
             WalkUntilRoomChanges(game, KeyCode.RightArrow);
             WalkUntilRoomChanges(game, KeyCode.LeftArrow);
-            Assert.Equal(new Vector2(0f, 0f), Field<Vector2>(main, "CurrentRoom"));
+            Assert.Equal(new Vector2(0f, 0f), game.Field<Vector2>("CurrentRoom"));
             WalkUntilRoomChanges(game, KeyCode.RightArrow);
-            Assert.Equal(new Vector2(1f, 0f), Field<Vector2>(main, "CurrentRoom"));
+            Assert.Equal(new Vector2(1f, 0f), game.Field<Vector2>("CurrentRoom"));
             game.Wait(30);
-            Assert.Single(Field<List<GameObject>>(main, "EnemyObjects"), r => r != null && r.activeSelf);
+            Assert.Single(game.Field<List<GameObject>>("EnemyObjects"), r => r != null && r.activeSelf);
             Assert.Empty(Engine.Errors);
         }
 
@@ -102,9 +82,7 @@ namespace Tests
         public void TheHerosPanelShowsItsRatingsLevelAndExpFromItsSpawn()
         {
             using GameFixture game = new GameFixture();
-            game.NewHero();
-            game.Wait(5);
-            s2df_main_cam main = game.Get<s2df_main_cam>();
+            s2df_main_cam main = game.NewHero();
             obj_player player = main.player_heroes[0].GetComponent<obj_player>();
             IngamePlayerInfo panel = game.Get<Gameplay.GUI>().ingamePlayerInfo[0];
             Assert.Equal("1", panel.valueLevel.text);
@@ -123,21 +101,17 @@ namespace Tests
         public void ClearingTheThirdDungeonUnlocksTheSentinelForLaterStarts()
         {
             using GameFixture game = new GameFixture();
-            game.ToTitle();
-            s2df_main_cam main = game.Get<s2df_main_cam>();
-            main.player_active[0] = true;
-            main.heroNames[0] = "ab";
-            main.SpawnPlayer(new List<int> { 3, 0 }, 0);
-            main.bbg(2);
-            main.bbh();
-            typeof(s2df_main_cam).GetMethod("bcf", Private).Invoke(main, null);
+            game.SpawnHero(0);
+            game.ClearDungeon(2);
 
-            // the Sentinel (unlocked by dungeon 3) shows in the hero list on the next start
+            // the Sentinel (unlocked by dungeon 3), fourth in the new hero's class list of the next start
             game.Start();
             game.ToTitle();
-            game.Press(KeyCode.X);
-            game.Press(KeyCode.X);
-            Assert.Equal(3, game.Get<s2df_main_cam>().gameValues[0]);
+            foreach (KeyCode key in new[] { KeyCode.X, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow })
+            {
+                game.Press(key);
+            }
+            Assert.Contains(">Sentinel<", game.Screen());
             Assert.DoesNotContain("Class locked!", game.Screen());
         }
 
@@ -145,8 +119,7 @@ namespace Tests
         public void EveryRoomOfAStageLiesOnTheWayFromTheStartToTheBossFarthestAway()
         {
             using GameFixture game = new GameFixture();
-            game.NewHero();
-            s2df_main_cam main = game.Get<s2df_main_cam>();
+            s2df_main_cam main = game.NewHero();
             MethodInfo neighboursOf = typeof(s2df_main_cam).GetMethod("GetNeighbours", Private);
             // with the halo every stage holds a statue room
             main.player_heroes[0].GetComponent<obj_player>().tricksterBonus[2] = 1;
@@ -155,8 +128,8 @@ namespace Tests
             {
                 main.atDungeonStage = stage;
                 main.bbh();
-                int[] states = Field<int[]>(main, "RoomStates");
-                int[] order = Field<int[]>(main, "RoomIndexes");
+                int[] states = game.Field<int[]>("RoomStates");
+                int[] order = game.Field<int[]>("RoomIndexes");
                 int rooms = 12 + 2 * stage;
                 // explored rooms: start 12, boss 13, one treasure room 14, the others 11, 15 (statue), 16
                 Assert.Equal(rooms, System.Array.FindAll(states, s => s != 0).Length);
@@ -221,17 +194,15 @@ namespace Tests
         public void TheLastStagesBossClearsTheDungeon()
         {
             using GameFixture game = new GameFixture();
-            game.NewHero();
-            game.Wait(5);
-            s2df_main_cam main = game.Get<s2df_main_cam>();
+            s2df_main_cam main = game.NewHero();
             main.atDungeonStage = 2;
             main.bbh();
             game.Wait(5);
-            int[] states = Field<int[]>(main, "RoomStates");
+            int[] states = game.Field<int[]>("RoomStates");
             int boss = System.Array.IndexOf(states, 13);
             game.EnterRoom(boss % 5, boss / 5);
             game.Wait(5);
-            foreach (GameObject enemy in Children(main.GetFloorObject(), "enemy"))
+            foreach (GameObject enemy in GameFixture.Children(main.GetFloorObject(), "enemy"))
             {
                 main.KillUnit(enemy);
             }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Gameplay;
 using UnityEngine;
 using Xunit;
@@ -21,9 +20,7 @@ namespace Tests
         /// <summary>An enemy (by default one of the first dungeon) placed in the current room, its AI on or off.</summary>
         private static obj_unit PlaceEnemy(GameFixture game, Vector3 at, bool ai, string prefab = "Enemies/Headless0")
         {
-            s2df_main_cam main = game.Get<s2df_main_cam>();
-            GameObject room = (GameObject)typeof(s2df_main_cam).GetField("CurrentRoomObject", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
-            GameObject enemy = GameHelpers.SpawnPooled(room, prefab, at.x, at.y);
+            GameObject enemy = GameHelpers.SpawnPooled(game.Field<GameObject>("CurrentRoomObject"), prefab, at.x, at.y);
             enemy.GetComponent<AI_unit>().AI_activated = ai;
             obj_unit unit = enemy.GetComponent<obj_unit>();
             unit.ActivateUnit();

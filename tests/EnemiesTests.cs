@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Gameplay;
 using UnityEngine;
 using Xunit;
@@ -8,29 +7,18 @@ namespace Tests
 {
     public class EnemiesTests
     {
-        private static List<obj_unit> Enemies(s2df_main_cam main)
-        {
-            List<obj_unit> found = new List<obj_unit>();
-            foreach (Transform child in main.GetFloorObject().transform)
-            {
-                if (child.tag == "enemy") { found.Add(child.GetComponent<obj_unit>()); }
-            }
-            return found;
-        }
+        private static List<obj_unit> Enemies(s2df_main_cam main) => GameFixture.Children(main.GetFloorObject(), "enemy").ConvertAll(e => e.GetComponent<obj_unit>());
 
         [Fact]
         public void TheAltarWakesTheStatuesBossesWhoseDeathsClearTheFrozenTemple()
         {
             using GameFixture game = new GameFixture();
-            game.NewHero();
-            game.Wait(5);
-            s2df_main_cam main = game.Get<s2df_main_cam>();
+            s2df_main_cam main = game.NewHero();
             // the boss room of the Frozen Temple's last stage
             main.bbg(2);
             main.atDungeonStage = 2;
             main.bbh();
-            BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
-            int boss = System.Array.IndexOf((int[])typeof(s2df_main_cam).GetField("RoomStates", hidden).GetValue(main), 13);
+            int boss = System.Array.IndexOf(game.Field<int[]>("RoomStates"), 13);
             game.EnterRoom(boss % 5, boss / 5);
             game.Wait(5);
             obj_unit altar = Enemies(main).Find(e => e.name == "Enemies/_Boss_Altar");

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using Example;
+using Gameplay;
 using UnityEngine;
 using Xunit;
 
@@ -57,22 +60,63 @@ namespace Tests
             Host.Wait(StartupFrames);
         }
 
-        /// <summary>A new hero (the first class, softcore) made through the menus: the tutorial starts.</summary>
-        public void NewHero()
+        /// <summary>A new hero (the first class, softcore) made through the menus: the tutorial has started.</summary>
+        public s2df_main_cam NewHero()
         {
             ToTitle();
             foreach (KeyCode key in new[] { KeyCode.X, KeyCode.X, KeyCode.DownArrow, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.X, KeyCode.Return })
             {
                 Press(key);
             }
+            Wait(5);
+            return Get<s2df_main_cam>();
         }
 
-        /// <summary>The party steps into room (x, y) of the stage's map, as through a door.</summary>
+        /// <summary>From the title, player 1's hero of the class spawns at once, as when the hero menus end.</summary>
+        public obj_player SpawnHero(int heroClass, bool hardcore = false)
+        {
+            ToTitle();
+            s2df_main_cam main = Get<s2df_main_cam>();
+            main.player_active[0] = true;
+            main.heroNames[0] = "ab";
+            main.SpawnPlayer(new List<int> { heroClass, hardcore ? 1 : 0 }, 0);
+            return main.player_heroes[0].GetComponent<obj_player>();
+        }
+
+        /// <summary>Dungeon n (from 0) is built and cleared, as when its last boss falls.</summary>
+        public void ClearDungeon(int dungeon)
+        {
+            s2df_main_cam main = Get<s2df_main_cam>();
+            main.bbg(dungeon);
+            main.bbh();
+            typeof(s2df_main_cam).GetMethod("bcf", Hidden).Invoke(main, null);
+            Wait(2);
+        }
+
+        /// <summary>The party is placed straight into room (x, y) of the stage's map.</summary>
         public void EnterRoom(int x, int y)
         {
-            typeof(Gameplay.s2df_main_cam).GetMethod("EnterRoom", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(Get<Gameplay.s2df_main_cam>(), new object[] { (float)x, (float)y, new Vector2(-1f, -1f) });
+            typeof(s2df_main_cam).GetMethod("EnterRoom", Hidden).Invoke(Get<s2df_main_cam>(), new object[] { (float)x, (float)y, new Vector2(-1f, -1f) });
         }
+
+        /// <summary>A private field of the game's main script, e.g. Field&lt;int[]&gt;("RoomStates").</summary>
+        public T Field<T>(string name) => (T)typeof(s2df_main_cam).GetField(name, Hidden).GetValue(Get<s2df_main_cam>());
+
+        /// <summary>The children of an object with the tag, e.g. a room's "enemy"s.</summary>
+        public static List<GameObject> Children(GameObject parent, string tag)
+        {
+            List<GameObject> found = new List<GameObject>();
+            foreach (Transform child in parent.transform)
+            {
+                if (child.tag == tag)
+                {
+                    found.Add(child.gameObject);
+                }
+            }
+            return found;
+        }
+
+        private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
 
         public void Press(KeyCode key) => Host.Press(key);
 

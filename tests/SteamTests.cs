@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Reflection;
 using Gameplay;
 using Steamworks;
 using UnityEngine;
@@ -14,14 +12,9 @@ namespace Tests
         {
             using GameFixture game = new GameFixture();
             SteamStandIn.SetStoredStat("STAT_MATCHES", 7);
-            game.ToTitle();
-            s2df_main_cam main = game.Get<s2df_main_cam>();
-
-            main.player_active[0] = true;
-            main.heroNames[0] = "Steamy";
-            main.SpawnPlayer(new List<int> { 4, 1 }, 0);
+            Assert.True(game.SpawnHero(4, true).isHardcore);
             game.Wait(2);
-            Assert.True(main.player_heroes[0].GetComponent<obj_player>().isHardcore);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
             Assert.Contains("ACH_START_HC", SteamStandIn.Achievements);
             // the stats loaded at the start are stored back as they were
             Assert.Equal(7, SteamStandIn.Stats["STAT_MATCHES"]);
@@ -43,26 +36,15 @@ namespace Tests
         public void ClearingADungeonUnlocksItsAchievementAndAHardcoreHerosToo()
         {
             using GameFixture game = new GameFixture();
-            game.ToTitle();
-            s2df_main_cam main = game.Get<s2df_main_cam>();
-            main.player_active[0] = true;
-            main.heroNames[0] = "Steamy";
-            main.SpawnPlayer(new List<int> { 0, 0 }, 0);
-            MethodInfo dungeonCleared = typeof(s2df_main_cam).GetMethod("bcf", BindingFlags.NonPublic | BindingFlags.Instance);
+            obj_player hero = game.SpawnHero(0);
 
             // The Crypt, softcore
-            main.bbg(0);
-            main.bbh();
-            dungeonCleared.Invoke(main, null);
-            game.Wait(2);
+            game.ClearDungeon(0);
             Assert.Contains("ACH_D1", SteamStandIn.Achievements);
             Assert.DoesNotContain("ACH_HC1", SteamStandIn.Achievements);
 
-            main.player_heroes[0].GetComponent<obj_player>().isHardcore = true;
-            main.bbg(1);
-            main.bbh();
-            dungeonCleared.Invoke(main, null);
-            game.Wait(2);
+            hero.isHardcore = true;
+            game.ClearDungeon(1);
             Assert.Contains("ACH_D2", SteamStandIn.Achievements);
             Assert.Contains("ACH_HC2", SteamStandIn.Achievements);
         }

@@ -11,9 +11,7 @@ namespace Tests
         {
             using GameFixture game = new GameFixture();
             // a single new hero (level 1) starts the tutorial stage of the first dungeon
-            game.NewHero();
-            game.Wait(5);
-            s2df_main_cam main = game.Get<s2df_main_cam>();
+            s2df_main_cam main = game.NewHero();
             Assert.True(main.isTutorial);
 
             // east into the next room, up to the dummy, facing it
@@ -39,17 +37,11 @@ namespace Tests
         public void AShieldTakesNoHpUntilTheMoveOfItsKeyHitsIt()
         {
             using GameFixture game = new GameFixture();
-            game.NewHero();
-            game.Wait(5);
-            s2df_main_cam main = game.Get<s2df_main_cam>();
+            s2df_main_cam main = game.NewHero();
             // the shield room (1, 2): a blue shield (X) stands in its upper right
             game.EnterRoom(1, 2);
             game.Wait(30);
-            obj_unit enemy = null;
-            foreach (Transform child in main.GetFloorObject().transform)
-            {
-                if (child.name == "Enemies/HeadlessTutShieldX") { enemy = child.GetComponent<obj_unit>(); }
-            }
+            obj_unit enemy = GameFixture.Children(main.GetFloorObject(), "enemy").Find(e => e.name == "Enemies/HeadlessTutShieldX").GetComponent<obj_unit>();
             Assert.True(enemy.HasBuff("protect_x"));
             enemy.GetComponent<AI_unit>().AI_activated = false;
             GameObject hero = main.player_heroes[0];

@@ -87,7 +87,9 @@ namespace Tests
         public void TheMainPlayerControlsOneForceAndNoPlayerTwo()
         {
             using GameFixture game = new GameFixture();
-            ToTeamSettings(game);
+            ToTeamSettingsWithPad(game);
+            // player 2 joins, but will control no force
+            game.Press(KeyCode.Joystick1Button0);
 
             // both forces bots
             Keys(game, KeyCode.DownArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.X);
@@ -109,6 +111,9 @@ namespace Tests
             Assert.Contains("Red: Bot", game.Screen());
             Keys(game, KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.X);
             Assert.Contains("Which champion", game.Screen());
+            // when both have picked, player 2 stays out of the match
+            Keys(game, KeyCode.X, KeyCode.Joystick1Button0);
+            Assert.False(game.Get<s2df_main_cam>().player_active[1]);
         }
 
         [Fact]
@@ -133,12 +138,15 @@ namespace Tests
         {
             using GameFixture game = new GameFixture();
             ToTeamSettingsWithPad(game);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            // player 2 joins; player 1 goes back to the versus menu and in again: player 2 has left
+            Keys(game, KeyCode.Joystick1Button0, KeyCode.C, KeyCode.X);
+            Assert.False(main.player_active[1]);
             // player 1's Okay, player 2 joins and picks, player 1 picks
             Keys(game, KeyCode.X, KeyCode.Joystick1Button0, KeyCode.Joystick1Button0, KeyCode.X);
 
             // pause, Main Menu
             Keys(game, KeyCode.Return, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.X);
-            s2df_main_cam main = game.Get<s2df_main_cam>();
             Assert.False(main.player_active[1]);
             Assert.Null(main.player_heroes[1]);
 
