@@ -1494,11 +1494,13 @@ namespace Gameplay
 			// a hero that spawns meanwhile shows its own panel.
 			pvpBG.SetActive (false);
 			pvpText.SetActive (false);
-			for (int i=0; i<player_heroes.Length; i++) {
-				if (modePVP && player_heroes [i] != null) {
-					players.Remove (player_heroes [i]);
-					DestroyObject (player_heroes [i]);
-					player_heroes [i] = null;
+			if (modePVP) {
+				for (int i=0; i<player_heroes.Length; i++) {
+					if (player_heroes [i] != null) {
+						players.Remove (player_heroes [i]);
+						DestroyObject (player_heroes [i]);
+						player_heroes [i] = null;
+					}
 				}
 			}
 			modePVP = false;
@@ -1606,8 +1608,8 @@ namespace Gameplay
 			int score = (int)(dungeon_level * 100f * GameHelpers.CasualMultipliers [optionsDifficulty] * 100f / (100f + hits));
 			guiController.lastScore = score;
 			UnlockScoreAchievements (score);
-			// Clearing dungeon n (counted from 1) unlocks the classes and champions that ask for
-			// it ("Clear dungeon n in adventure mode to unlock"); the start loads it back.
+			// Clearing dungeon n (counted from 1) unlocks the classes and champions whose text asks
+			// to clear dungeon n in adventure mode; the start loads it back.
 			if (gameValues [0] <= atDungeon) {
 				gameValues [0] = atDungeon + 1;
 				SaveStorage.SaveGameData (ref gameValues);
@@ -1632,8 +1634,8 @@ namespace Gameplay
 				if (obj_p.lastAdventureDungeon <= atDungeon) {
 					obj_p.lastAdventureDungeon = atDungeon + 1;
 				}
-				// Dungeon n unlocks ACH_D(n+1), for a hardcore hero also ACH_HC(n+1), which follows
-				// the fourteen ACH_D in SteamScript's list.
+				// Dungeon n (counted from 1) unlocks ACH_Dn, for a hardcore hero also ACH_HCn, which
+				// follows the fourteen ACH_D in SteamScript's list.
 				achievementScript.UnlockAchievementByIndex (atDungeon);
 				if (obj_p.isHardcore) {
 					achievementScript.UnlockAchievementByIndex (14 + atDungeon);

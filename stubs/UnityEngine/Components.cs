@@ -131,12 +131,12 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles { get; set; }
 
-        public Vector3 TransformPoint(Vector3 point)
+        internal Vector3 TransformPoint(Vector3 point)
         {
             return position + Vector3.Scale(lossyScale, point);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 point)
+        internal Vector3 InverseTransformPoint(Vector3 point)
         {
             Vector3 local = point - position;
             Vector3 scale = lossyScale;

@@ -486,9 +486,8 @@ namespace UnityEngine
             }
         }
 
-        internal static bool SendMessage(GameObject gameObject, string methodName, object value)
+        internal static void SendMessage(GameObject gameObject, string methodName)
         {
-            bool received = false;
             foreach (Component component in gameObject.components.ToArray())
             {
                 if (component is MonoBehaviour behaviour && !behaviour.destroyed)
@@ -496,15 +495,14 @@ namespace UnityEngine
                     MethodInfo method = FindNamed(behaviour.GetType(), methodName);
                     if (method != null)
                     {
-                        received = true;
-                        Call(behaviour, method, Arguments(method, value));
+                        Call(behaviour, method, Arguments(method));
                     }
                 }
             }
-            return received;
         }
 
-        private static object[] Arguments(MethodInfo method, object value)
+        // a receiver that takes an argument gets its type's default, as no value is sent
+        private static object[] Arguments(MethodInfo method)
         {
             ParameterInfo[] parameters = method.GetParameters();
             if (parameters.Length == 0)
@@ -512,11 +510,7 @@ namespace UnityEngine
                 return null;
             }
             Type parameterType = parameters[0].ParameterType;
-            if (value == null && parameterType.IsValueType)
-            {
-                value = Activator.CreateInstance(parameterType);
-            }
-            return new[] { value };
+            return new[] { parameterType.IsValueType ? Activator.CreateInstance(parameterType) : null };
         }
 
         private static MethodInfo FindNamed(Type type, string methodName)

@@ -101,7 +101,7 @@ namespace UnityEngine
         {
             if (destroyed)
             {
-                throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+                throw new MissingReferenceException("GameObject used after it was destroyed");
             }
         }
 
@@ -250,19 +250,13 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {
-            SendMessage(methodName, null, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
             ThrowIfDestroyed();
-            Engine.SendMessage(this, methodName, value);
+            Engine.SendMessage(this, methodName);
         }
     }
 
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
         DontRequireReceiver = 1
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: vectors, quaternion, colours, Mathf and Random.
+// Stand-in for the Unity engine: vectors, colours, Mathf and Random.
 using System;
 using System.Globalization;
 

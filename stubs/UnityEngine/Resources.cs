@@ -148,7 +148,7 @@ namespace UnityEngine
             }
             try
             {
-                using JsonDocument document = JsonDocument.Parse(ReadPrefab(file, 0).ToJsonString());
+                using JsonDocument document = JsonDocument.Parse(ReadPrefab(file).ToJsonString());
                 var pending = new List<(object target, JsonElement fields)>();
                 JsonElement root = document.RootElement;
                 string name = root.TryGetProperty("name", out JsonElement given) && given.ValueKind == JsonValueKind.String
@@ -173,7 +173,7 @@ namespace UnityEngine
         }
 
         /// <summary>A prefab's JSON with its base prefabs merged under it.</summary>
-        private static JsonObject ReadPrefab(string file, int depth)
+        private static JsonObject ReadPrefab(string file)
         {
             JsonObject prefab = JsonNode.Parse(File.ReadAllText(file), null, jsonOptions).AsObject();
             if (!prefab.TryGetPropertyValue("base", out JsonNode basePath))
@@ -182,11 +182,11 @@ namespace UnityEngine
             }
             string path = basePath.GetValue<string>().Replace('\\', '/').Trim('/');
             string baseFile = FindCaseInsensitive(path + ".json");
-            if (baseFile == null || depth > 16)
+            if (baseFile == null)
             {
                 throw new InvalidDataException("no base prefab '" + path + "'");
             }
-            JsonObject merged = ReadPrefab(baseFile, depth + 1);
+            JsonObject merged = ReadPrefab(baseFile);
             merged.Remove("name");
             prefab.Remove("base");
             Merge(merged, prefab);
