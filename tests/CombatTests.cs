@@ -9,12 +9,9 @@ namespace Tests
         /// <summary>A new knight made through the menus, standing in the tutorial's first room.</summary>
         private static GameObject NewKnight(GameFixture game)
         {
-            game.ToTitle();
-            foreach (string line in new[] { "X", "X", "wait 30", "X", "wait 30", "X", "X", "X", "X", "Return", "wait 120" })
-            {
-                game.Host.Run(line);
-            }
-            return game.Get<s2df_main_cam>().player_heroes[0];
+            s2df_main_cam main = game.NewHero();
+            game.Wait(115);
+            return main.player_heroes[0];
         }
 
         /// <summary>An enemy (by default one of the first dungeon) placed in the current room, its AI on or off.</summary>
