@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Reflection;
 using Gameplay;
 using UnityEngine;
 using Xunit;
@@ -42,6 +44,7 @@ namespace Tests
             obj_player player = hero.GetComponent<obj_player>();
             obj_unit enemy = PlaceEnemy(game, hero.transform.position + new Vector3(1.2f, 0f, 0f), false);
             float full = enemy.UNIT_HP;
+            int zones = GameFixture.Children(enemy.gameObject, "zone").Count;
 
             // The first attack's magnet hits with the attack's damage, scaled by the enemy's level.
             game.Hold(KeyCode.X, 1);
@@ -63,6 +66,42 @@ namespace Tests
             Assert.False(enemy.IsAlive());
             Assert.False(enemy.gameObject.activeInHierarchy);
             Assert.Equal(10 * enemy.unit_level, player.curEXP);
+
+            // the next enemy of its kind is the same object again, with its zones made anew
+            Assert.Same(enemy, PlaceEnemy(game, hero.transform.position + new Vector3(3f, 0f, 0f), false));
+            game.Wait(1);
+            Assert.Equal(zones, GameFixture.Children(enemy.gameObject, "zone").Count);
+        }
+
+        [Fact]
+        public void AnEnemyGoingRoundAPitPlansItsWayToTheTileItGoesTo()
+        {
+            using GameFixture game = new GameFixture();
+            NewKnight(game);
+            s2df_main_cam main = game.Get<s2df_main_cam>();
+            // a pit across the room but for its lowest row
+            for (int y = 1; y < main.tiles_height; y++) { main.map_tiles[main.GetFloorIndex()][y * main.tiles_width + 8] = 9; }
+            AI_unit ai = PlaceEnemy(game, main.GetPosToTileCoord(new ScreenResolution(4, 3)), false).GetComponent<AI_unit>();
+
+            BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(AI_unit).GetMethod("GoToTile", hidden).Invoke(ai, new object[] { new ScreenResolution(12, 3) });
+            List<ScreenResolution> path = (List<ScreenResolution>)typeof(AI_unit).GetField("pathFindingList", hidden).GetValue(ai);
+            Assert.True(ScreenResolution.IsEqual(new ScreenResolution(12, 3), path[path.Count - 1]));
+        }
+
+        [Fact]
+        public void ABoomerangComesBackNoFasterThanTwiceItsSpeed()
+        {
+            using GameFixture game = new GameFixture();
+            GameObject hero = NewKnight(game);
+            GameObject boomerang = GameHelpers.SpawnAngledShot(hero, "shot_boomerang", hero.transform.position.x, hero.transform.position.y, -1f, new Vector3(4f, 4f, 1f), 0, true);
+            Rigidbody2D body = boomerang.GetComponent<Rigidbody2D>();
+
+            // thrown right at speed 10, its sideways gravity turns it after half a second
+            game.Wait(60);
+            Assert.Equal(-20f, body.velocity.x, 3);
+            game.Wait(10);
+            Assert.Equal(-20f, body.velocity.x, 3);
         }
 
         [Fact]

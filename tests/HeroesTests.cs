@@ -57,12 +57,16 @@ namespace Tests
             hero.GetComponent<obj_unit>().unit_level = 5;
             player.eq_items[1] = new Item(1, "Iron Armor", 10, 3, 5, 0, new System.Collections.Generic.List<int> { 18 }, new System.Collections.Generic.List<float> { 1f }, 6);
             main.AssignHeroToSlot(0);
+            // a file of other data in the save folder (here the game's progress) is no hero
+            SaveStorage.SaveGameData(ref main.gameValues);
+            File.Copy(GameFixture.DataFile("options/game"), GameFixture.DataFile("save/zz"));
 
             game.Start();
             ToAdventure(game);
             game.Press(KeyCode.X);
             string files = game.Screen();
             Assert.Contains("ab", files);
+            Assert.DoesNotContain("zz", files);
             Assert.Contains("Level 5 Barbarian", files);
             Assert.Contains("Gold: 321", files);
             game.Press(KeyCode.X);

@@ -86,7 +86,7 @@ public class AI_unit : MonoBehaviour {
 		behAngerOriginal = behAnger;
 	}
 	/// <summary>
-	/// ResetAI also calls this after Reset has cleared the flag. Each run creates the zones again
+	/// ResetAI also calls this after Reset has cleared the flag. Each run replaces the zones
 	/// and sets the air flags.
 	/// </summary>
 	void Start () {
@@ -95,7 +95,7 @@ public class AI_unit : MonoBehaviour {
 		}
 		tiles_width = s2df_main_cam.tiles_width;
 		tiles_height = s2df_main_cam.tiles_height;
-		CreateDefaultSkills();
+		RebuildZones();
 		// Floating units plan paths with the air flags that are passed to IsThereATile.
 		if (obj_unit && obj_unit.UNIT_floating) {
 			computerComesFromAir = true;
@@ -332,15 +332,15 @@ public class AI_unit : MonoBehaviour {
 		}
 		for (int i = 0; i < skillName.Length; i++) {	// Assign skill group name.
 			string skillN = skillName[i];
-			// An unknown name keeps a null group name and gets no zone.
+			GameObject zone = null;
+			// An unknown name gets an empty group name and no zone.
 			if (!CombatTables.AttackStates.ContainsKey(skillN)) {
 				print ("Skill '" + skillN + "' not found.");
+				skillGroupName[i] = "";
 			} else {
 				skillGroupName[i] = CombatTables.AttackStates[skillN].sktype;
-				// A zone is made only when sklife is non-empty. Zone i then matches skill i only
-				// if every skill got one.
+				// A zone is made only when sklife is non-empty.
 				if (CombatTables.AttackStates[skillN].sklife.Length > 0) {
-					GameObject zone;
 					string zoneName = zoneHash.GetZone(skillN);
 					if (zoneName.Length > 0) {
 						zone = GameHelpers.CreateNamedZone (gameObject, zoneName, myTransform.position.x, myTransform.position.y);
@@ -352,10 +352,11 @@ public class AI_unit : MonoBehaviour {
 						// zones2 and zoneTargets.
 						zone.GetComponent<Zone>().index = zones2.Count;
 					}
-					zones2.Add(zone);
-					zoneTargets.Add(new List<GameObject>());
 				}
 			}
+			// Every skill takes a place, with no zone if it has none, so zone i matches skill i.
+			zones2.Add(zone);
+			zoneTargets.Add(new List<GameObject>());
 		}
 	}
 	private void CreateDefaultZones () {
@@ -1070,8 +1071,8 @@ public class AI_unit : MonoBehaviour {
 		}
 		ScreenResolution p = trajectory[1];
 		int dir = ScreenResolution.GetDirX(trajectory[0], p);
-		// Returns only the tiles where GetDirX changes between consecutive steps. Lists shorter
-		// than 3 tiles come back unchanged.
+		// Returns the tiles where GetDirX changes between consecutive steps, then the last tile.
+		// Lists shorter than 3 tiles come back unchanged.
 		for (int i = 2; i < trajectory.Count; i++) {
 			int n_dir = ScreenResolution.GetDirX(p, trajectory[i]);
 			if (n_dir != dir) {
@@ -1080,6 +1081,7 @@ public class AI_unit : MonoBehaviour {
 			}
 			p = trajectory[i];
 		}
+		myTrajectory.Add(p);
 		return myTrajectory;
 	}
 	private List<ScreenResolution> ShortenTrajectory (List<ScreenResolution> trajectory, int z, int shorteningsAvailable) {

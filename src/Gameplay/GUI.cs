@@ -280,6 +280,7 @@ namespace Gameplay
                 if (this.messageTimer[i] <= 0.0f)
                 {
                     this.displayedMessage[i] = "";
+                    this.RefreshDisplay(i);
                 }
             }
         }
@@ -3509,7 +3510,7 @@ namespace Gameplay
             List<string> atLine = new List<string>();
 
             string content = "- Choose Name -\n\nWelcome, new hero!\nWhat is your name?\n\n" + this.GetNameDisplay(playerID) + "\n\n";
-            content += "[[1]]   [[2]]   [[3]]  [[4]]  [[5]]  [[6]]  [[7]]   [[8]]  [[9]]  [[o]]\n[[q]]  [[w]]  [[e]]  [[r]]  [[t]]  [[y]]   [[u]]   [[i]]  [[o]]  [[p]]\n[[a]]  [[s]]   [[d]]  [[f]]  [[g]]  [[h]]   [[j]]   [[k]]  [[l]]   <color=#00000000>-</color>\n[[z]]  [[x]]   [[c]]  [[v]]  [[b]]  [[n]]  [[m]]  [[-]]  [[_]]   <color=#00000000>-</color>\n\n";
+            content += "[[1]]   [[2]]   [[3]]  [[4]]  [[5]]  [[6]]  [[7]]   [[8]]  [[9]]  [[0]]\n[[q]]  [[w]]  [[e]]  [[r]]  [[t]]  [[y]]   [[u]]   [[i]]  [[o]]  [[p]]\n[[a]]  [[s]]   [[d]]  [[f]]  [[g]]  [[h]]   [[j]]   [[k]]  [[l]]   <color=#00000000>-</color>\n[[z]]  [[x]]   [[c]]  [[v]]  [[b]]  [[n]]  [[m]]  [[-]]  [[_]]   <color=#00000000>-</color>\n\n";
             content += "[ [[Del]] ]                   [ [[Okay]] ]\n\n";
             // Softcore is shown whenever the flag is missing, so a hero without the stored flag
             // counts as softcore.

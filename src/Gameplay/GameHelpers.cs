@@ -100,7 +100,8 @@ namespace Gameplay
 				shot.speed = 0.0001f;
 				shot.caster = caster;
 				shot.SHOT_duration = duration;
-				shot.outDamage = GameHelpers.CalculateBaseDamage(gameObject, caster, skillIndex);
+				// A shot as the caster passes on the damage of the unit that cast it.
+				shot.outDamage = GameHelpers.CalculateBaseDamage(gameObject, casterShot ? casterShot.caster : caster, skillIndex);
 				shot.skillIndex = skillIndex;
 				shot.onDamageEffectReady = true;
 				if (casterUnit)
@@ -114,6 +115,10 @@ namespace Gameplay
 				if (casterPlayer)
 				{
 					shot.PLAYER_number = casterPlayer.PLAYER_number;
+				}
+				else if (casterShot)
+				{
+					shot.PLAYER_number = casterShot.PLAYER_number;
 				}
 				else
 				{
@@ -136,6 +141,10 @@ namespace Gameplay
 				shot.Initialize();
 			}
 			GameHelpers.ApplyCasterColor(gameObject, caster);
+			if (casterShot)
+			{
+				GameHelpers.ApplyTint(gameObject, casterShot.hitColor);
+			}
 			return gameObject;
 		}
 
@@ -449,7 +458,7 @@ namespace Gameplay
 				{
 					// Non-trigger colliders are removed so the zone copies only hit areas, not
 					// solid bodies.
-					global::UnityEngine.Object.Destroy(collider);
+					global::UnityEngine.Object.DestroyImmediate(collider);
 				}
 			}
 			BoxCollider2D box = gameObject.GetComponent<BoxCollider2D>();

@@ -12,7 +12,7 @@ namespace Gameplay
     {
         public static List<string> FileNameChars = new List<string>()
         {
-        "1", "2", "3", "4", "5", "6", "7", "8", "9", "o",
+        "1", "2", "3", "4", "5", "6", "7", "8", "9", "0",
         "q", "w", "e", "r", "t", "y", "u", "i", "o", "p",
         "a", "s", "d", "f", "g", "h", "j", "k", "l", "z",
         "x", "c", "v", "b", "n", "m", "-", "_",
@@ -46,16 +46,17 @@ namespace Gameplay
             string _path = SaveDir + "/" + fileName;
 
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Create(_path);
+            MemoryStream file = new MemoryStream();
             try
             {
                 bf.Serialize(file, data);
             } catch (SerializationException e)
             {
                 MonoBehaviour.print("[SAVE ERROR]: " + e.Message);
+                return;
             }
 
-            file.Close();
+            File.WriteAllBytes(_path, file.ToArray());
             cam.savaDataChanged = true;
         }
         public static HeroData LoadHero(string fileName)
@@ -72,12 +73,13 @@ namespace Gameplay
 
 
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new SavedTypes(typeof(HeroData), typeof(Item), typeof(Item[]), typeof(List<Item>), typeof(List<List<Item>>), typeof(List<int>), typeof(List<float>), typeof(PU));
             FileStream file = File.Open(_path, FileMode.Open);
 
             HeroData data;
             try
             {
-                data = (HeroData)bf.Deserialize(file);
+                data = bf.Deserialize(file) as HeroData;
             }
             catch (SerializationException e)
             {
@@ -180,12 +182,13 @@ namespace Gameplay
 
 
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new SavedTypes(typeof(List<int>));
             FileStream file = File.Open(_path, FileMode.Open);
 
             List<int> _list;
             try
             {
-                _list = (List<int>)bf.Deserialize(file);
+                _list = bf.Deserialize(file) as List<int>;
             }
             catch (SerializationException e)
             {
@@ -344,6 +347,30 @@ namespace Gameplay
             int num = scale2x ? 4 : 1;
 
             ScreenCapture.CaptureScreenshot(fullImagePath, num);
+        }
+
+        /// <summary>
+        /// Lets a save file name only the types that the game writes into it; any other type is
+        /// refused before it is made.
+        /// </summary>
+        private class SavedTypes : SerializationBinder
+        {
+            private readonly Type[] types;
+
+            public SavedTypes(params Type[] types)
+            {
+                this.types = types;
+            }
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (Array.IndexOf(types, type) < 0)
+                {
+                    throw new SerializationException("A save may not hold '" + typeName + "'.");
+                }
+                return type;
+            }
         }
     }
 }

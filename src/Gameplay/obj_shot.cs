@@ -92,6 +92,7 @@ namespace Gameplay
         {
             if (!ini_done) { return; }
             SHOT_duration = SHOT_duration_max;
+            SHOT_Angle = basicAngle;
             Target = null;
             caster = null;
             caster_form = null;
@@ -219,8 +220,8 @@ namespace Gameplay
                 float basic_grav_fall_y_max = (-speed * 2f);
                 float basic_grav_climb_y_max = (speed * 2f);
                 basic_SHOT_gy -= SHOT_Gravity * Time.deltaTime / GameHelpers.ArmorConstant;
-                if (basic_SHOT_gy + basic_SHOT_vy < basic_grav_fall_y_max) { basic_SHOT_gy = basic_grav_fall_y_max; }
-                else if (basic_SHOT_gy + basic_SHOT_vy > basic_grav_climb_y_max) { basic_SHOT_gy = basic_grav_climb_y_max; }
+                if (basic_SHOT_gy + basic_SHOT_vy < basic_grav_fall_y_max) { basic_SHOT_gy = basic_grav_fall_y_max - basic_SHOT_vy; }
+                else if (basic_SHOT_gy + basic_SHOT_vy > basic_grav_climb_y_max) { basic_SHOT_gy = basic_grav_climb_y_max - basic_SHOT_vy; }
             }
             if (SHOT_GravityHori != 0)
             {
@@ -231,8 +232,8 @@ namespace Gameplay
                 float basic_grav_hori_max = (speed * 2f);
                 float basic_grav_fall_x_max = (-speed * 2f);
 
-                if (basic_SHOT_gx + basic_SHOT_vx < basic_grav_fall_x_max) { basic_SHOT_gx = basic_grav_fall_x_max; }
-                else if (basic_SHOT_gx + basic_SHOT_vx > basic_grav_hori_max) { basic_SHOT_gx = basic_grav_hori_max; }
+                if (basic_SHOT_gx + basic_SHOT_vx < basic_grav_fall_x_max) { basic_SHOT_gx = basic_grav_fall_x_max - basic_SHOT_vx; }
+                else if (basic_SHOT_gx + basic_SHOT_vx > basic_grav_hori_max) { basic_SHOT_gx = basic_grav_hori_max - basic_SHOT_vx; }
             }
         }
     }

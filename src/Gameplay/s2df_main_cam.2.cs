@@ -169,7 +169,7 @@ namespace Gameplay
 			// This deletes the selected save file. The changed flag is set only on success, and
 			// the list is refreshed either way.
 			bool success = SaveStorage.DeleteSave (saveFiles [s_id]);
-			savaDataChanged = success;
+			if (success) { savaDataChanged = true; }
 			RefreshSaveData ();
  			return success;
 		}

@@ -111,6 +111,12 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
+        /// <summary>Takes effect at once.</summary>
+        public static void DestroyImmediate(Object obj)
+        {
+            Engine.DestroyNow(obj);
+        }
+
         // ---- Instantiate ----
 
         public static T Instantiate<T>(T original) where T : Object
