@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Gameplay;
 using UnityEngine;
 using Xunit;
@@ -83,9 +82,8 @@ namespace Tests
             for (int y = 1; y < main.tiles_height; y++) { main.map_tiles[main.GetFloorIndex()][y * main.tiles_width + 8] = 9; }
             AI_unit ai = PlaceEnemy(game, main.GetPosToTileCoord(new ScreenResolution(4, 3)), false).GetComponent<AI_unit>();
 
-            BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
-            typeof(AI_unit).GetMethod("GoToTile", hidden).Invoke(ai, new object[] { new ScreenResolution(12, 3) });
-            List<ScreenResolution> path = (List<ScreenResolution>)typeof(AI_unit).GetField("pathFindingList", hidden).GetValue(ai);
+            typeof(AI_unit).GetMethod("GoToTile", GameFixture.Hidden).Invoke(ai, new object[] { new ScreenResolution(12, 3) });
+            List<ScreenResolution> path = (List<ScreenResolution>)typeof(AI_unit).GetField("pathFindingList", GameFixture.Hidden).GetValue(ai);
             Assert.True(ScreenResolution.IsEqual(new ScreenResolution(12, 3), path[path.Count - 1]));
         }
 
@@ -97,7 +95,8 @@ namespace Tests
             GameObject boomerang = GameHelpers.SpawnAngledShot(hero, "shot_boomerang", hero.transform.position.x, hero.transform.position.y, -1f, new Vector3(4f, 4f, 1f), 0, true);
             Rigidbody2D body = boomerang.GetComponent<Rigidbody2D>();
 
-            // thrown right at speed 10, its sideways gravity turns it after half a second
+            // thrown right at speed 10, its sideways gravity turns it back; from about 0.9 s it
+            // flies back at the limit
             game.Wait(60);
             Assert.Equal(-20f, body.velocity.x, 3);
             game.Wait(10);

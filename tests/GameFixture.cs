@@ -116,7 +116,8 @@ namespace Tests
             return found;
         }
 
-        private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+        /// <summary>The flags of a private member, for the game's methods and fields that tests reach.</summary>
+        public const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
 
         public void Press(KeyCode key) => Host.Press(key);
 
